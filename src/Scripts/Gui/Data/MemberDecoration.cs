@@ -1,0 +1,6 @@
+public class MemberDecoration
+{
+	public string position;
+	public string groupType;
+	public string itemId;
+}
