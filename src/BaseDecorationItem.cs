@@ -37,7 +37,7 @@ public class BaseDecorationItem
 	public delegate void OnCompleted();
 
 
-	public static void LoadXml(string filepath, OnCompleted callback)
+	public static void LoadXml(string filepath, OnCompleted callback = null)
 	{ 
 		if(arryInfo==null)
 		{

@@ -85,7 +85,7 @@ public class RankRewardItem : MonoBehaviour
 	}
 	
 	
-	public void UpdateRewardStatus(bool isNewReward)
+	public void UpdateRewardStatus(bool isNewReward = false)
 	{
 		if(Storage.GetStorageCount("MASSAGE", rewardData.score.ToString()) > 0){  /////This reward has been free.
 			Stamp.enabled = true;

@@ -1036,7 +1036,7 @@ public class Save2DB
 					mG.itemType = EnjoyJson.GetFieldString(itemMapping, "itemType");
 					mG.itemId = EnjoyJson.GetFieldString(itemMapping, "itemId");
 					mG.amount = EnjoyJson.GetFieldInt(itemMapping, "amount");
-					string timeStr = EnjoyJson.GetFieldString(itemMapping, "expireTime");
+					timeStr = EnjoyJson.GetFieldString(itemMapping, "expireTime");
 					if(timeStr!=null && timeStr.Length>0)
 					{
 						mG.endTime = EnjoySystemInfo.Server2LocalTime(timeStr);
@@ -2192,7 +2192,7 @@ public class Save2DB
 	/// <summary>
 	/// 注意,此save只能用在庫存的增加,進行結果為待寫成功而且關閉程式
 	/// </summary>
-	public static void SaveRewardObject(string saveType, bool hasGift, JSONObject jsonObj, OnCompleted callback, bool isLoading, JSONObject note=null)
+	public static void SaveRewardObject(string saveType, bool hasGift, JSONObject jsonObj, OnCompleted callback = null, bool isLoading = true, JSONObject note=null)
 	{
 		if(Global.isLocal)
 		{
@@ -2378,7 +2378,7 @@ public class Save2DB
 	/// <summary>
 	/// 儲存任務
 	/// </summary>
-	public static void UpdateMissionProgress(string act, BaseMission bm, string useType, string useItem, int itemCount)
+	public static void UpdateMissionProgress(string act, BaseMission bm, string useType = null, string useItem = null, int itemCount = 0)
 	{
 		if(Global.isLocal)
 		{
@@ -3054,6 +3054,7 @@ public class Save2DB
 					JSONObject jsonArrayItems = new JSONObject(JSONObject.Type.ARRAY);
 					for(int i1=0; i1 < listItems.Length; i1++)
 					{
+						JSONObject jsonObjItem;
 						int intGift = 0;
 						int intDouble = 0;
 						switch(listItems[i1].type)
@@ -3111,7 +3112,7 @@ public class Save2DB
                                             break;
                                     }
 
-									JSONObject jsonObjItem = new JSONObject(JSONObject.Type.OBJECT);
+									jsonObjItem = new JSONObject(JSONObject.Type.OBJECT);
 									if(packRecipe!=null)
                                     {
                                         packRecipe.setUnlock();
@@ -3172,7 +3173,7 @@ public class Save2DB
 						      break;
 					      }
 						
-						JSONObject jsonObjItem = new JSONObject(JSONObject.Type.OBJECT);
+						jsonObjItem = new JSONObject(JSONObject.Type.OBJECT);
 						jsonObjItem.AddField("productId", listItems[i1].productId);
 						jsonObjItem.AddField("itemType", listItems[i1].type);
 						jsonObjItem.AddField("itemId", listItems[i1].id);
@@ -4007,7 +4008,7 @@ public class Save2DB
 	/// <summary>
 	/// 換裝
 	/// </summary>
-	public static void SaveDressing(string act, JSONObject jsonObj, OnCompleted callback)
+	public static void SaveDressing(string act, JSONObject jsonObj = null, OnCompleted callback = null)
 	{
 		if(Global.isLocal)
 		{

@@ -80,7 +80,7 @@ public class UiTouchLive2d : MonoBehaviour {
     UiMainRoom.fromWhere = UiRoom.FromWhere.FromGameTouch;
     UiRoom.fromWhere = UiRoom.FromWhere.FromGameTouch;
     this.touchForceWheel = (TouchForce) null;
-    UiLoading.Ending(new EnjoyParameters.OnCompleted(this.PlayPreceding), (object) null);
+    UiLoading.Ending(new EnjoyParameters.OnCompleted(this.PlayPreceding), null);
     try {
       LAppLive2DManager.Instance.SetTouchMode2D(true);
     } catch (Exception ex) {
@@ -180,12 +180,12 @@ public class UiTouchLive2d : MonoBehaviour {
     }
     if (rewardObject != null) {
       UiTown.showNewScore = touchScore;
-      Save2DB.SaveMassageRank("score", UiTown.showNewScore, RankMassage.getBestScore(), UiTouchLive2d.touchRoleId, new Save2DB.OnCompleted(this.ComplededSaveScore), (object) null, rewardObject.arryItems);
+      Save2DB.SaveMassageRank("score", UiTown.showNewScore, RankMassage.getBestScore(), UiTouchLive2d.touchRoleId, new Save2DB.OnCompleted(this.ComplededSaveScore), null, rewardObject.arryItems);
       Debug.Log((object) ("UiTown.showNewScore.5========" + (object) UiTown.showNewScore));
     }
     else {
       UiTown.showNewScore = touchScore;
-      Save2DB.SaveMassageRank("score", UiTown.showNewScore, RankMassage.getBestScore(), UiTouchLive2d.touchRoleId, new Save2DB.OnCompleted(this.ComplededSaveScore), (object) null, (ArrayList) null);
+      Save2DB.SaveMassageRank("score", UiTown.showNewScore, RankMassage.getBestScore(), UiTouchLive2d.touchRoleId, new Save2DB.OnCompleted(this.ComplededSaveScore), null, null);
       Debug.Log((object) ("UiTown.showNewScore.6========" + (object) UiTown.showNewScore));
     }
   }
@@ -273,10 +273,10 @@ public class UiTouchLive2d : MonoBehaviour {
       this.pauseSpanTime = this.endTime - DateTime.Now;
       Debug.Log((object) ("暫停時的剩餘時間.pauseSpanTime=" + (object) this.pauseSpanTime));
       this.gameStatus = UiTouchLive2d.GAME_TOUCH_STATUS.GameTouchPause;
-      UiPopMsg.uiPopMsg.popUiMsg(AllTag.TouchBackSubject, AllTag.TouchBackContent, AllTag.ButtonOK, AllTag.ButtonCancel, new EnjoyParameters.OnCompletedWithIntager(this.ConfirmBack), false, false, (object) null);
+      UiPopMsg.uiPopMsg.popUiMsg(AllTag.TouchBackSubject, AllTag.TouchBackContent, AllTag.ButtonOK, AllTag.ButtonCancel, new EnjoyParameters.OnCompletedWithIntager(this.ConfirmBack), false, false, null);
     }
     else
-      UiPopMsg.uiPopMsg.popUiMsg(AllTag.TouchBackSubject, AllTag.TouchBackContent, AllTag.ButtonOK, AllTag.ButtonCancel, new EnjoyParameters.OnCompletedWithIntager(this.ConfirmBack), false, false, (object) null);
+      UiPopMsg.uiPopMsg.popUiMsg(AllTag.TouchBackSubject, AllTag.TouchBackContent, AllTag.ButtonOK, AllTag.ButtonCancel, new EnjoyParameters.OnCompletedWithIntager(this.ConfirmBack), false, false, null);
   }
 
   private void ConfirmBack(int sel) {

@@ -131,4 +131,10 @@ public class Album
 	public int selections;
 
 	public int status;
+
+	public enum TYPE
+	{
+		OWNED = 1,	// 已取得(新)
+		READ = 10	// 已看過
+	}
 }

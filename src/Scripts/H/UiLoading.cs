@@ -381,7 +381,7 @@ public class UiLoading : MonoBehaviour
 	/// 開始讀取時的黑色畫面, 自動尋找遊戲中UI Camera的ui_loading.
 	/// 呼叫時會開啟loading的GameObject.
 	/// </summary>
-	public static void Beginning(string mode, EnjoyParameters.OnCompleted callback)
+	public static void Beginning(string mode = "alpha", EnjoyParameters.OnCompleted callback = null)
 	{
 		preMode = mode;
 
@@ -432,7 +432,7 @@ public class UiLoading : MonoBehaviour
 	/// 解除載入時的黑色畫面,
 	/// </summary>
 	/// <param name="back">Callback.</param>
-	public static void Ending(EnjoyParameters.OnCompleted back, string pType = null)
+	public static void Ending(EnjoyParameters.OnCompleted back = null, string pType = null)
 	{
 		if (pType != null) preMode = pType;
 
@@ -503,7 +503,7 @@ public class UiLoading : MonoBehaviour
 	/// </summary>
 	/// <param name="isShowProgress">是否顯示進度條.</param>
 	/// <param name="back">下載後呼叫.</param>
-	public void LoadAssetBundle(bool isShowProgress, EnjoyParameters.OnCompleted back)
+	public void LoadAssetBundle(bool isShowProgress, EnjoyParameters.OnCompleted back = null)
 	{
 		if (Global.isLocal)
 		{

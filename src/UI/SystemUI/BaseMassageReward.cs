@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 
-public class BaseMassageReward
+public class BaseMassageReward : BaseBillboardReward
 {
 	/// <summary>
 	/// The arry rewards.
@@ -12,10 +12,6 @@ public class BaseMassageReward
 	public static DateTime? 	startTime;
 	public static DateTime? 	endTime;
 	public int    	beatCount;
-	public int    	serialNum;
-	public string 	rewardType;
-	public string 	rewardId;
-	public int    	rewardCount;
 	
 	/// <summary>
 	/// The massage identifier.

@@ -99,7 +99,7 @@ public class EnjoyAsset {
             callback.Invoke();
         }
     }
-    public static bool AddAsset(string id, string type, bool auto, int ver = 1) {
+    public static bool AddAsset(string id, string type, bool auto = true, int ver = 1) {
 		if (Global.isLocal) {
 			return false;
 		}

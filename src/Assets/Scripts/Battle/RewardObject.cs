@@ -39,7 +39,7 @@ public class RewardObject
 		this.arryItems.Add(jSONObject);
 	}
 
-	public RewardObject.REWARD_SATAUS PushRewardItem(string itemType, string itemId, int itemCount, string giftMsg = null, string updateMode = "add", bool isUnique = false)
+	public RewardObject.REWARD_SATAUS PushRewardItem(string itemType, string itemId, int itemCount = 1, string giftMsg = null, string updateMode = "add", bool isUnique = false)
 	{
 		RewardObject.REWARD_SATAUS result = RewardObject.REWARD_SATAUS.Normal;
 		if (updateMode == "Gift")

@@ -953,7 +953,7 @@ public class UiMainRoom : MonoBehaviour
             uiPanel.depth = 100;
             RewardJump rewardJump = objEffect.GetComponent<RewardJump>();
             rewardJump.OpenGui("VAR", "Coin",0.1f,150, this.jumpRewardBack);
-            int achieveNum = BaseAchieve.AddAchieveProgress("Ach2011", 1);
+            BaseAchieve.AddAchieveProgress("Ach2011", 1);
 
             int fullActPoint = Player.myPlayer.UpdateFullActionPoint();
             fullActPoint = Storage.AddStorage("ART", "FullActionPoint", BaseParameters.fullPerPoint);
@@ -1097,7 +1097,7 @@ public class UiMainRoom : MonoBehaviour
         jData.AddField("addCount", giveIdea);
         jEat.Add(jData);
 
-        int achieveNum = BaseAchieve.AddAchieveProgress("Ach2001", 1);
+        BaseAchieve.AddAchieveProgress("Ach2001", 1);
         int fullActPoint = Player.myPlayer.UpdateFullActionPoint();
         fullActPoint = Storage.AddStorage("ART", "FullActionPoint", BaseParameters.fullPerPoint);
         jData = new JSONObject(JSONObject.Type.OBJECT);
@@ -1583,7 +1583,7 @@ public class UiMainRoom : MonoBehaviour
     /// <summary>
     /// 當客人來吃蛋糕的時候、換蛋糕、初始設定
     /// </summary>
-    public void setCookie(string storyId, string shareCookie,bool isFirst)
+    public void setCookie(string storyId, string shareCookie,bool isFirst = false)
     {
         textureCookie.mainTexture = EnjoyAsset.GetTexture("Cookie", shareCookie);
 

@@ -13,7 +13,7 @@ public class UiTalk : MonoBehaviour {
 	public static int AffetrTalkLove;
 		
 	public static UiTalk uiTalk = null;
-	public static void CallStory(bool isCloseMenu, string storyName, EnjoyParameters.OnCompleted back, string storyId, string eventId, int ver) {
+	public static void CallStory(bool isCloseMenu, string storyName, EnjoyParameters.OnCompleted back, string storyId = null, string eventId = null, int ver = 0) {
 		Global.isTalkAuto = false;
 		Global.isTalkTurbo = false;
 		

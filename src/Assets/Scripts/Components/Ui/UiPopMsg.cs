@@ -19,7 +19,7 @@ public class UiPopMsg : MonoBehaviour {
 	void Start() {
 		uiPopMsg = gameObject.GetComponent<UiPopMsg>();
 	}
-	public void PopBuyAsk(string subject, string descript, string pic, string btn1, string btn2, string btn3, OnCompletedWithIntager callback, float btnDelayTime = 0) { // btn=char,'Gem_100'
+	public void PopBuyAsk(string subject, string descript, string pic, string btn1, string btn2 = null, string btn3 = null, OnCompletedWithIntager callback = null, float btnDelayTime = 0) { // btn=char,'Gem_100'
 		backBuyAsk = callback;
 		if (objBuyAsk != null) {
 			NGUITools.Destroy(objBuyAsk);
@@ -311,7 +311,7 @@ public class UiPopMsg : MonoBehaviour {
 		}
 	}
  
-	public void popUiMsg(string subject, string content, string btn1, string btn2, OnCompletedWithIntager callback, bool isWarnign = false, bool isBtnClose = false, string remark = null) { // btn=char,'Gem_100'
+	public void popUiMsg(string subject, string content, string btn1 = null, string btn2 = null, OnCompletedWithIntager callback = null, bool isWarnign = false, bool isBtnClose = false, string remark = null) { // btn=char,'Gem_100'
 		if (objPopMsg != null) {
 			NGUITools.Destroy(objPopMsg);
 			objPopMsg = null;

@@ -188,7 +188,7 @@ public class Player
 		}
 	}
 
-	public bool IsCoolDownTimeIndexOf(string key,int mins,int secs)
+	public bool IsCoolDownTimeIndexOf(string key,int mins,int secs = 0)
 	{
 		CoolDownTime coolDownTime = GetCoolDownTimeIndexOf (key);
 		if (coolDownTime != null)
@@ -457,7 +457,7 @@ public class Player
 	public class SortRecipe : IComparer
 	{
 		// Calls CaseInsensitiveComparer.Compare(object, object)
-		int IComparer.Compare( Object objX, Object objY )
+		int IComparer.Compare( System.Object objX, System.Object objY )
 		{
 			return ( (new CaseInsensitiveComparer()).Compare( ((BaseRoleRecipe)objX).id, ((BaseRoleRecipe)objY).id ) );
 		}

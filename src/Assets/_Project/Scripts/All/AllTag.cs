@@ -356,6 +356,7 @@ using System.Xml;
         public static string RankMassagePlayerName;             //"玩家姓名";
         public static string RankMassageNextTime;               //"距下次媒體評價";
         public static string RankPageTotal;                     //"繼續擴大累積積分";
+        public static string RankPageOnce;                      //"單次積分";
         public static string RankButtonRewardTop;               //"領取上個月獎勵";
         public static string RankRewardTopSubject;              //"恭喜";
         public static string RankRewardTopContent;              //"您在上個月榮登前10名寶座，請領取您本月之獎勵!";
@@ -366,6 +367,9 @@ using System.Xml;
         public static string MassageRewardSubject;              //"取得贈送封印石";
         public static string MassageRewardConfirmSubject;       //"捐贈確認";
         public static string MassageRewardConfirmContent;       //"捐贈%d送給%s，共%d巫女素材卡，確認是否要送出？";
+        public static string MassageUseStorage;                 //"使用一張巫女素材卡，確認是否要送出？";
+        public static string MassageNoMasterSubject;            //"提示";
+        public static string MassageNoMasterContent;            //"目前沒有巫女可以贈送";
         //我的附近
         public static string RankPageTop;                       //"玩家一覽";
         public static string RankRewardTop;                     //"昨日的頭等獎：";
@@ -1655,6 +1659,9 @@ using System.Xml;
                         case "RankPageTotal":
 						    RankPageTotal = temp1;
 						    break;
+                        case "RankPageOnce":
+						    RankPageOnce = temp1;
+						    break;
                         case "RankButtonRewardTop":
 						    RankButtonRewardTop = temp1;
 						    break;                        
@@ -1684,6 +1691,15 @@ using System.Xml;
 						    break;
 						case "MassageRewardConfirmContent":
 						    MassageRewardConfirmContent = temp1;
+						    break;
+						case "MassageUseStorage":
+						    MassageUseStorage = temp1;
+						    break;
+						case "MassageNoMasterSubject":
+						    MassageNoMasterSubject = temp1;
+						    break;
+						case "MassageNoMasterContent":
+						    MassageNoMasterContent = temp1;
 						    break;
                         
                         //我的附近                        

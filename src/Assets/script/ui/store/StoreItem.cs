@@ -1015,7 +1015,7 @@ public class StoreItem : MonoBehaviour
 		}
 	}
 	
-	public static void CaculateBuyResult(BaseStoreItem itemDate, int ovenIndex)
+	public static void CaculateBuyResult(BaseStoreItem itemDate, int ovenIndex = 0)
 	{
 
 		//如果是結帳需要扣除相對的資料

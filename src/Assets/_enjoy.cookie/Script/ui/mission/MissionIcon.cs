@@ -138,7 +138,7 @@ public class MissionIcon : MonoBehaviour
 	}
 
 
-	public void OpenGui(BaseMission bm, bool isPlayAppear)
+	public void OpenGui(BaseMission bm, bool isPlayAppear = false)
 	{
 		baseMission = bm;
 

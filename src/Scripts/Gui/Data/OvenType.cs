@@ -1,0 +1,8 @@
+// 烤箱的狀態 (Oven.state)
+public enum OvenType
+{
+	Normal,
+	Baking,
+	Reap,
+	ActionEvent
+}
