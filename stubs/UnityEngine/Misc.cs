@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -75,8 +77,11 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		static string id;
-		public static string deviceUniqueIdentifier { get { return id ?? (id = Guid.NewGuid().ToString("N")); } }
+		// the same on every run on this machine, as a device's is
+		public static string deviceUniqueIdentifier
+		{
+			get { return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant(); }
+		}
 	}
 
 	// input devices are not here: no touch, no mouse button

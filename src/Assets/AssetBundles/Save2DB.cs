@@ -2774,6 +2774,12 @@ public class Save2DB
 	public static void refreshFriend(string act, OnCompleted back=null)
 	{
 		Save2DB save2DB = new Save2DB(back);
+		if(Global.isLocal)
+		{
+			TextAsset result = Resources.Load<TextAsset>("Boundle/Save2DB/FriendInfo.json");
+			save2DB.CompletedFriendRefresh(result.ToString());
+			return;
+		}
 		
 		WWWForm wwwForm=new WWWForm();
 		wwwForm.AddField ("act", act);
@@ -3547,7 +3553,7 @@ public class Save2DB
 		{
 			Save2DB save2DB = new Save2DB(callback);
 			TextAsset result = Resources.Load<TextAsset>("Boundle/Save2DB/RankBillboard.json");
-			save2DB.CompletedRankMassage(result.ToString());
+			save2DB.CompletedRank(result.ToString());
 		}
 		else
 		{

@@ -487,7 +487,7 @@ public class UiSetting : MonoBehaviour {
 
 					case "Gem":
 						UiPopMsg.uiPopMsg.PopBuyAsk(AllTag.SettingInviteCodeSuccess,BaseParameters.InviteCode_ItemCount.ToString(),"Ui/Icon/UI_Gem",AllTag.ButtonOK);
-						Player.myPlayer.gameCoin += BaseParameters.InviteCode_ItemCount;
+						Player.myPlayer.enjoyCoin += BaseParameters.InviteCode_ItemCount;
 						break;
 					}
 					break;

@@ -110,6 +110,7 @@ public abstract class UITweener : MonoBehaviour
 		comp.duration = duration;
 		comp.style = Style.Once;
 		comp.animationCurve = null;
+		comp.onFinished.Clear(); // as NGUI's Begin: a restarted tween keeps no finish callbacks of its earlier run
 		comp.enabled = true;
 		return comp;
 	}

@@ -10,6 +10,7 @@ public class EnjoyScrollViewDetect : MonoBehaviour {
 	float startY;				// 捲動區一開始的Y
 	float listHeight;			// 每一項的高度
 	float lastY;
+	float lastContentsY;		// 項目所在的 Contents 的Y (開啟時 Contents 會滑入)
 
 	public void setView(ArrayList arryObjs, UIScrollView view, float posY, float height)
 	{
@@ -37,6 +38,7 @@ public class EnjoyScrollViewDetect : MonoBehaviour {
 			return;
 		}
 		lastY = scrollView.transform.localPosition.y;
+		lastContentsY = getContentsY();
 		float viewHeight = Screen.height;
 		float viewY = startY;
 		UIPanel panel = scrollView.GetComponent<UIPanel>();
@@ -81,9 +83,22 @@ public class EnjoyScrollViewDetect : MonoBehaviour {
 		}
 	}
 
+	float getContentsY()
+	{
+		if (arryList != null && arryList.Count > 0)
+		{
+			GameObject obj = arryList[0] as GameObject;
+			if (obj != null && obj.transform.parent != null && obj.transform.parent != scrollView.transform)
+			{
+				return obj.transform.parent.localPosition.y;
+			}
+		}
+		return 0f;
+	}
+
 	void Update()
 	{
-		if (scrollView != null && scrollView.transform.localPosition.y != lastY)
+		if (scrollView != null && (scrollView.transform.localPosition.y != lastY || getContentsY() != lastContentsY))
 		{
 			setListActive();
 		}

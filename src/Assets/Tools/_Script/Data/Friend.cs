@@ -182,11 +182,14 @@ public class Friend
 		}
 	}
 
+	/// <summary>
+	/// 拒絕邀請: 留在名單裡成為已移除 (REMOVE), 呼叫者之後還會用 getFriendByID 更新按鈕
+	/// </summary>
 	public static void removeFriend(int fUid)
 	{
 		Friend item = getFriendByID(fUid);
 		if (item != null) {
-			arryFriends.Remove(item);
+			item.state = "REMOVE";
 		}
 	}
 

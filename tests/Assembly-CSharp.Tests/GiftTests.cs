@@ -1,0 +1,155 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+// Job 9: Gifts and messages — the gift box (UiGift, MessageGift), push messages (PushInfo, UiPushMsg), gifts in the room (GiftAppear)
+public class GiftTests
+{
+	static UiPushMsg PushBar()
+	{
+		UiPushMsg bar = new GameObject("UiPushMsg").AddComponent<UiPushMsg>();
+		GameObject prefab = T3Ui.Prefab("PushMsg");
+		T3Ui.Add<UILabel>(prefab, "LabelMsg");
+		bar.prefebPushMsg = prefab;
+		T3Ui.Steps(1);
+		return bar;
+	}
+
+	// the push times are the server's (the start set its clock offset)
+	static ChatMsg Push(int id, string msg, double startHours, double endHours)
+	{
+		DateTime start = EnjoySystemInfo.ServerTimeNow().AddHours(startHours), end = EnjoySystemInfo.ServerTimeNow().AddHours(endHours);
+		return new ChatMsg { uid = id, type = "push", msg = msg, frequency = 1,
+			startTime = start.ToString("yyyy-MM-dd HH:mm:ss"), endTime = end.ToString("yyyy-MM-dd HH:mm:ss") };
+	}
+
+	// a pushed message runs across the bar after the check, then leaves; an expired one is dropped
+	[Fact]
+	public void PushedMessageRunsAcrossTheBarAndExpiredOnesAreDropped()
+	{
+		T3Ui.Start();
+		PushInfo.arryInfos = null;
+		UiPushMsg bar = PushBar();
+		PushInfo.addData(Push(5, "Sale today", -1, 1));
+		Assert.True(bar.IsInvoking("checkPushMsg"));
+		for (int i = 0; i < 110 && bar.transform.childCount == 0; i++) Host.Step(0.1f);
+		Assert.Equal(1, bar.transform.childCount);
+		Assert.Equal("Sale today", T3Ui.Text(bar.transform.GetChild(0).gameObject, "LabelMsg"));
+		for (int i = 0; i < 100 && bar.transform.childCount > 0; i++) Host.Step(0.1f);
+		Assert.Equal(0, bar.transform.childCount);
+
+		PushInfo.arryInfos = null;
+		PushInfo.addData(Push(6, "Old news", -3, -2));
+		for (int i = 0; i < 200 && PushInfo.getInfoByID(6) != null; i++) Host.Step(0.5f);
+		Assert.Null(PushInfo.getInfoByID(6));
+		Assert.Equal(0, bar.transform.childCount);
+		Assert.False(bar.IsInvoking("checkPushMsg"));
+	}
+
+	// the gift box: same-item check (used by the store and gacha), made gifts, removal by type
+	[Fact]
+	public void GiftBoxFindsSameItemsAndRemovesByType()
+	{
+		T3Ui.Start();
+		MessageGift.arryMessages = new ArrayList();
+		MessageGift.CreateGift("DRESS", "D01", 1, "from the store");
+		MessageGift.arryMessages.Add(new MessageGift { id = 9, type = "system", itemType = "MAT", itemId = "M001", amount = 3 });
+		Assert.True(MessageGift.HasTheSameItem("DRESS", "D01"));
+		Assert.False(MessageGift.HasTheSameItem("DECORATION", "D01"));
+		Assert.True(MessageGift.haveMat());
+		Assert.Equal(RewardObject.REWARD_SATAUS.Double, new RewardObject().PushRewardItem("DRESS", "D01", 1));
+
+		MessageGift.RemoveMessageByType("user");
+		Assert.False(MessageGift.HasTheSameItem("DRESS", "D01"));
+		MessageGift.removeAllMat();
+		Assert.False(MessageGift.haveMat());
+		Assert.Empty(MessageGift.arryMessages);
+	}
+
+	static UiGift BuildGiftBox()
+	{
+		UiGift ui = new GameObject("UiGift").AddComponent<UiGift>();
+		GameObject main = T3Ui.Prefab("GiftMain", typeof(EnjoyScrollViewDetect));
+		T3Ui.Go(main, "BtnClose", typeof(UIButton));
+		GameObject panel = T3Ui.Go(main, "pagePanel", typeof(UIPanel));
+		T3Ui.Add<UILabel>(T3Ui.Go(panel, "EnjoySubject", typeof(EnjoySubject)), "LabelSubject");
+		T3Ui.Go(panel, "PageTop", typeof(UITexture));
+		GameObject contents = T3Ui.Go(T3Ui.Go(panel, "Scroll View", typeof(UIScrollView), typeof(UIPanel), typeof(SpringPanel)), "Contents");
+		T3Ui.Add<UILabel>(T3Ui.Go(contents, "TextureTop", typeof(UITexture)), "LabelInfo");
+		T3Ui.Add<UILabel>(contents, "LabelTip");
+		ui.prefebGiftMain = main;
+
+		GameObject info = T3Ui.Prefab("GiftInfo");
+		T3Ui.Add<UILabel>(T3Ui.Go(info, "BtnAcceptAll", typeof(UIButton)), "LabelAcceptAll");
+		T3Ui.Add<UILabel>(info, "LabelDisableAcceptAll");
+		T3Ui.Add<UILabel>(info, "LabelInfo");
+		ui.prefebGiftInfo = info;
+
+		GameObject list = T3Ui.Prefab("GiftList", typeof(UITexture));
+		T3Ui.Add<UILabel>(T3Ui.Go(T3Ui.Go(list, "Frame"), "BtnAccept", typeof(UIButton)), "LabelAccept");
+		foreach (string label in new[] { "LabelName", "LabelDescript", "LabelNote" }) T3Ui.Add<UILabel>(list, label);
+		T3Ui.Add<UITexture>(list, "PictureDemo");
+		ui.prefebGiftList = list;
+		return ui;
+	}
+
+	// the gift box lists the gifts; accepting one adds it to the player and the box shows what is left
+	[Fact]
+	public void AcceptingAGiftAddsItAndTheBoxShowsWhatIsLeft()
+	{
+		T3Ui.Start(coin: 100);
+		MessageGift.arryMessages = new ArrayList {
+			new MessageGift { id = 1, type = "system", message = "Welcome", itemType = "VAR", itemId = "Coin", amount = 300, endTime = new DateTime(2099, 1, 1) },
+			new MessageGift { id = 2, type = "system", message = "Cookies", itemType = "ART", itemId = "HelpTicket", amount = 2, endTime = new DateTime(2026, 12, 31) } };
+		UiGift ui = BuildGiftBox();
+		ui.openGui();
+		T3Ui.Steps(8);
+		GameObject page = ui.transform.GetChild(0).gameObject;
+		Assert.Equal("2", T3Ui.Text(page, "GiftInfo(Clone)/LabelInfo"));
+		GameObject first = page.getChildGameObject("GiftList(Clone)");
+		Assert.Equal("[8E806F]Welcome", T3Ui.Text(first, "LabelDescript"));
+
+		UICamera.Click(first.getChildGameObject("BtnAccept"));
+		T3Ui.Steps(1);
+		Assert.Equal(400, Player.myPlayer.gameCoin);
+		Assert.Single(MessageGift.arryMessages);
+		Assert.Equal("1", T3Ui.Text(page, "GiftInfo(Clone)/LabelInfo"));
+		GameObject left = page.getChildGameObject("GiftList(Clone)");
+		Assert.Equal(AllTag.GiftMsgExpire.Replace("#time#", "2026/12/31"), T3Ui.Text(left, "LabelNote"));
+
+		UICamera.Click(left.getChildGameObject("BtnAccept"));
+		T3Ui.Steps(1);
+		Assert.Equal(2, Storage.GetStorageCount("ART", "HelpTicket"));
+		Assert.Equal(AllTag.GiftMsgEmpty, T3Ui.Text(page, "LabelTip"));
+		Assert.Null(page.getChildGameObject("GiftList(Clone)"));
+	}
+
+	// a gift lying in the café room: picking it up gives its coins, counts for the pick-up mission, and it goes
+	[Fact]
+	public void GiftInTheRoomGivesItsCoinsAndCountsForThePickUpMission()
+	{
+		T3Ui.Start(coin: 100);
+		ArrayList gifts = BaseAIGift.arryGifts, storyMissions = BaseMission.arryMissions;
+		BaseAIGift.arryGifts = new ArrayList { new BaseAIGift { id = "Gift1", pic = "", scale = 100, sound = "", giftType = "VAR", giftId = "Coin", min = 5, max = 6 } };
+		BaseMission pickUp = new BaseMission { type = "MISSION", id = "M_Pick", pageName = "升級", status = BaseMission.MISSION_STATUS.Normal,
+			arryRequire = new[] { new BaseMission.MissionRequire { rule = "撿東西", requireValue = 1 } } };
+		BaseMission.arryMissions = new ArrayList { pickUp };
+		try
+		{
+			Application.LoadLevel("Room");
+			T3Ui.MainMenu();
+			GameObject room = new GameObject("Room");
+			GameObject gift = T3Ui.Go(room, "Gift", typeof(UITexture), typeof(BoxCollider), typeof(UIButton), typeof(GiftAppear));
+			T3Ui.Steps(1);
+			Assert.True(gift != null);
+
+			UICamera.Click(gift);
+			T3Ui.Steps(1);
+			Assert.Equal(105, Player.myPlayer.gameCoin);
+			Assert.Equal(BaseMission.MISSION_STATUS.Success, pickUp.status);
+			Assert.True(gift == null);
+		}
+		finally { BaseAIGift.arryGifts = gifts; BaseMission.arryMissions = storyMissions; }
+	}
+}

@@ -1,0 +1,308 @@
+// Job 23, daily login gift: UiLoginGift stamps today's day on the 30-day card and gives its reward
+// (the login event comes with the offline login, Boundle/Save2DB/Member.json).
+// Job 22, new-player guide and gift: UiNewHand plays a guide script (dao/StartUp/Story/NewHand_0x.xml)
+// with NewHandTalk and NewHandArrow; UiNewhandGift gives the gift of each of the first seven days.
+using System;
+using UnityEngine;
+using Xunit;
+
+public class NewPlayerTests
+{
+	static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++) Host.Step(0.1f);
+	}
+
+	internal static UiLoginGift BuildLoginGift()
+	{
+		GameObject main = GameFixture.Prefab("LoginGiftMain");
+		GameFixture.Child<UILabel>(main, "TextureBg/BtnClose/Label");
+		GameFixture.Child<UIButton>(main, "TextureBg/BtnClose");
+		GameFixture.Child<UILabel>(main, "TextureBg/LabelTitle");
+		GameFixture.Child<UILabel>(main, "TextureBg/LabelDate");
+		GameObject day = GameFixture.Prefab("LoginGiftDay");
+		day.AddComponent<UITexture>();
+		GameFixture.Child<UILabel>(day, "LabelInfo");
+		GameObject stamp = GameFixture.Prefab("Stamp");
+		stamp.AddComponent<UITexture>();
+
+		UiLoginGift gift = new GameObject("UiLoginGift").AddComponent<UiLoginGift>();
+		gift.prefabMain = main;
+		gift.prefabList = day;
+		gift.prefabStmp = stamp;
+		return gift;
+	}
+
+	static int Stamps(GameObject day)
+	{
+		int count = 0;
+		for (int i = 0; i < day.transform.childCount; i++)
+			if (day.transform.GetChild(i).name.StartsWith("Stamp")) count++;
+		return count;
+	}
+
+	[Fact]
+	public void LoginGiftStampsTodayGivesItsRewardAndCloses()
+	{
+		GameFixture.StartOffline();
+		// the server's login: the first day was stamped, today's login not yet rewarded
+		Storage.SetStorage("ART", "LOGINREWARD", 1);
+		Storage.SetStorage("ART", "LOGINREWARD" + BaseLoginRewardInfo.id, 1);
+		int materials = Storage.GetStorageCount("MAT", "M001");
+		UiLoginGift gift = BuildLoginGift();
+		Frames(1);
+
+		gift.openGui(false);
+		GameObject info = gift.gameObject.getChildGameObject("TextureBg");
+		Assert.Equal(AllTag.LoginRewardSubject, info.GetComponent<UILabel>("LabelTitle").text);
+		Assert.Equal(30, info.transform.childCount - 3);
+		GameObject day1 = info.transform.GetChild(3).gameObject, day2 = info.transform.GetChild(4).gameObject;
+		Assert.Equal("x3", day2.GetComponent<UILabel>("LabelInfo").text);
+		Assert.Equal(1, Stamps(day1));
+		Assert.Equal(0, Stamps(day2));
+		GameObject close = info.GetComponent<UIButton>("BtnClose").gameObject;
+		Assert.False(close.activeSelf);
+
+		Frames(20);
+		Assert.Equal(1, Stamps(day2));
+		Assert.True(close.activeSelf);
+		Assert.Equal(2, Storage.GetStorageCount("ART", "LOGINREWARD" + BaseLoginRewardInfo.id));
+		Assert.Equal(0, Storage.GetStorageCount("ART", "LOGINREWARD"));
+		Assert.Equal(materials + 3, Storage.GetStorageCount("MAT", "M001"));
+
+		UICamera.Click(close);
+		Frames(1);
+		Assert.Equal(0, gift.transform.childCount);
+	}
+
+	static UiNewhandGift BuildNewhandGift()
+	{
+		GameObject main = GameFixture.Prefab("NewhandGift");
+		foreach (string label in new[] { "LabelSubject", "LabelContent", "LabelTitle", "BtnOk/LabelInfo" })
+			GameFixture.Child<UILabel>(main, label);
+		GameFixture.Child<UIButton>(main, "BtnClose");
+		GameFixture.Child<UIButton>(main, "BtnOk");
+		GameFixture.Child<UITexture>(main, "TextureGiftDemo");
+		GameObject day = GameFixture.Prefab("NewhandGiftDay");
+		GameFixture.Child<UITexture>(day, "TextureReloginMask");
+		GameFixture.Child<UILabel>(day, "btnRelogin/LabelInfo");
+		GameFixture.Child<UIButton>(day, "btnRelogin");
+		GameFixture.Child<UITexture>(day, "TextureDemo");
+		GameFixture.Child<UILabel>(day, "LabelCount");
+		GameObject stamp = GameFixture.Prefab("Stamp");
+		stamp.AddComponent<UITexture>();
+
+		GameObject big = GameFixture.Prefab("NewhandBigReward");
+		foreach (string name in new[] { "Subject", "ReultDemo" }) GameFixture.Child<UITexture>(big, name);
+		foreach (string name in new[] { "btnOK/LabelInfo", "LabelResultInfo" }) GameFixture.Child<UILabel>(big, name);
+		GameFixture.Child<UIButton>(big, "btnOK");
+
+		BaseNewhandGift.arryNewhandGift = null;
+		UiNewhandGift gift = new GameObject("UiNewhandGift").AddComponent<UiNewhandGift>();
+		gift.prefabUiGift = main;
+		gift.prefabUiList = day;
+		gift.prefabStamp = stamp;
+		gift.prefabReward = big;
+		gift.particalConfetti = GameFixture.Prefab("Confetti");
+		Frames(1);
+		return gift;
+	}
+
+	[Fact]
+	public void NewhandGiftShowsTheWeekAndGivesTodaysGift()
+	{
+		GameFixture.StartOffline();
+		Player.myPlayer.createTime = DateTime.Now.AddDays(-2).AddHours(-1);
+		Storage.SetStorage("ART", "NewhandGiftDay1", 1);
+		Storage.SetStorage("ART", "NewhandGiftDay2", 1);
+		UiNewhandGift gift = BuildNewhandGift();
+
+		gift.openGui(DateTime.Now - Player.myPlayer.createTime.Value);
+		GameObject main = gift.transform.GetChild(0).gameObject;
+		Assert.Equal(AllTag.MsgNewhandTitle + "x1000", main.GetComponent<UILabel>("LabelTitle").text);
+		GameObject[] days = new GameObject[7];
+		for (int i = 0; i < 7; i++) days[i] = main.getChildGameObject("NewhandGiftDay" + (i + 1));
+		Assert.Equal("x1000", days[2].GetComponent<UILabel>("LabelCount").text);
+		Frames(1);
+		for (int i = 0; i < 7; i++)
+		{
+			Assert.Equal(i <= 2 ? 1 : 0, Stamps(days[i]));
+			Assert.Equal(i <= 2, days[i].getChildGameObject("TextureReloginMask") != null);
+			Assert.Null(days[i].getChildGameObject("btnRelogin"));
+		}
+		Assert.Equal(0, Storage.GetStorageCount("ART", "NewhandGiftDay3"));
+
+		Frames(10);
+		Assert.Equal(1, Storage.GetStorageCount("ART", "NewhandGiftDay3"));
+		Assert.Equal(0, Storage.GetStorageCount("ART", "NewhandGiftDay4"));
+	}
+
+	static UiPopMsg BuildPopMsg()
+	{
+		UiPopMsg pop = new GameObject("UiPopMsg").AddComponent<UiPopMsg>();
+		pop.prefab = GameFixture.PopMsgPrefab();
+		pop.prefabBuyAsk = GameFixture.BuyAskPrefab();
+		return pop;
+	}
+
+	// a missed day can be had afterwards for gems (BaseParameters.reloginPrice), not without them
+	[Fact]
+	public void NewhandGiftOfAMissedDayCostsGems()
+	{
+		GameFixture.StartOffline();
+		Player.myPlayer.createTime = DateTime.Now.AddDays(-2).AddHours(-1);
+		Storage.SetStorage("ART", "NewhandGiftDay1", 1);
+		Storage.SetStorage("ART", "NewhandGiftDay3", 1);
+		Player.myPlayer.enjoyCoin = BaseParameters.reloginPrice - 1;
+		UiPopMsg pop = BuildPopMsg();
+		UiNewhandGift gift = BuildNewhandGift();
+		gift.openGui(DateTime.Now - Player.myPlayer.createTime.Value);
+		Frames(1);
+		GameObject day2 = gift.gameObject.getChildGameObject("NewhandGiftDay2");
+		Assert.Equal(1, Stamps(gift.gameObject.getChildGameObject("NewhandGiftDay3")));
+		Assert.Equal(0, Stamps(day2));
+		Assert.Equal(AllTag.ButtonGiftReLogin, day2.GetComponent<UILabel>("btnRelogin/LabelInfo").text);
+
+		// too few gems: the no-gem message, nothing given
+		UICamera.Click(day2.getChildGameObject("btnRelogin"));
+		UICamera.Click(pop.gameObject.getChildGameObject("Background/BtnShort1"));
+		Frames(10);
+		Assert.Equal(AllTag.ItemMsgNoGemSubject, pop.gameObject.GetComponent<UILabel>("Label_Title").text);
+		Assert.Equal(0, Storage.GetStorageCount("ART", "NewhandGiftDay2"));
+
+		UICamera.Click(pop.gameObject.getChildGameObject("PopMsg(Clone)/BtnShort2"));
+		Player.myPlayer.enjoyCoin = BaseParameters.reloginPrice + 5;
+		UICamera.Click(day2.getChildGameObject("btnRelogin"));
+		UICamera.Click(pop.gameObject.getChildGameObject("Background/BtnShort1"));
+		Frames(10);
+		Assert.Equal(1, Stamps(day2));
+		Assert.Equal(1, Storage.GetStorageCount("ART", "NewhandGiftDay2"));
+		Assert.Equal(5, Player.myPlayer.enjoyCoin);
+	}
+
+	// the room's UiNewHand prefab with its NewHandTalk and NewHandArrow prefabs, and the mission icons an arrow points at
+	static GameObject BuildNewHandPrefab()
+	{
+		GameObject talk = GameFixture.Prefab("NewHandTalk");
+		GameFixture.Child<UITexture>(talk, "MasterPicture");
+		GameFixture.Child<UILabel>(talk, "LabelTalk");
+		GameFixture.Child<UIButton>(talk, "BtnContinue");
+		GameFixture.Child<UITexture>(talk, "AlphaContinue");
+		talk.AddComponent<NewHandTalk>();
+		GameObject arrow = GameFixture.Prefab("NewHandArrow");
+		GameFixture.Child<UIButton>(arrow, "TargetIcon");
+		GameFixture.Child<BoxCollider>(arrow, "TargetIcon");
+		GameFixture.Child<UITexture>(arrow, "TargetIcon");
+		GameFixture.Child<UITexture>(arrow, "Direction");
+		arrow.AddComponent<NewHandArrow>();
+		GameObject prefab = GameFixture.Prefab("UiNewHand");
+		UiNewHand newHand = prefab.AddComponent<UiNewHand>();
+		newHand.prefabTalk = talk;
+		newHand.prefabArrow = arrow;
+
+		GameObject icons = new GameObject("UiMissionIcons");
+		icons.transform.localPosition = new Vector3(-255, 300, 0);
+		icons.AddComponent<UiMissionIcons>();
+		UiNewHand.uiNewHand = null;
+		UiNewHand.talkFrame = null;
+		UiNewHand.arrow = null;
+		Frames(1);
+		return prefab;
+	}
+
+	static string Said()
+	{
+		return UiNewHand.talkFrame.gameObject.GetComponent<UILabel>("LabelTalk").text;
+	}
+
+	[Fact]
+	public void FirstGuideTalksStepByStepThenLeadsToTheMissions()
+	{
+		GameFixture.StartOffline();
+		BaseMission.arryMembersMissions = null;
+		BaseMission.LoadXml("StartUp", "dao/StartUp/BaseMissions");
+		BaseMission.UpdateStatusProgress(true);
+		GameObject prefab = BuildNewHandPrefab();
+		GameObject room = new GameObject("Room");
+
+		Assert.True(UiNewHand.CheckNewHand(room, prefab));
+		Assert.Equal("NewHand_01", UiNewHand.NowScriptName);
+		Assert.Equal("[FFFFFF]歡迎來到甜點屋，小明！\n我是店長紅狐。[-]", Said());
+		GameObject next = UiNewHand.talkFrame.gameObject.getChildGameObject("BtnContinue");
+		Assert.False(next.activeSelf);
+
+		Frames(10);
+		Assert.True(next.activeSelf);
+		UICamera.Click(next);
+		Assert.Equal("[FFFFFF]客人想吃的甜點，都寫在[FE769E]任務[-]裡喔。[-]", Said());
+		Frames(10);
+		UICamera.Click(next);
+
+		Assert.False(UiNewHand.talkFrame.gameObject.activeSelf);
+		Assert.True(UiNewHand.arrow.gameObject.activeSelf);
+		GameObject target = UiNewHand.arrow.gameObject.getChildGameObject("MissionIcon");
+		Assert.True(target.activeSelf);
+		Assert.Equal(UiMissionIcons.uiMissionIcons.transform.localPosition, target.transform.localPosition);
+		Assert.Same(UiNewHand.uiNewHand.gameObject, room.transform.GetChild(0).gameObject);
+
+		// tapping it opens the mission window on the first open mission, and the guide is over
+		UiMission window = MissionTests.BuildMissionWindow();
+		UICamera.Click(target);
+		Frames(1);
+		Assert.Equal("成為見習甜點師", window.gameObject.GetComponent<UILabel>("LabelMissionSubject").text);
+		Assert.Null(UiNewHand.uiNewHand);
+		Assert.Equal(0, room.transform.childCount);
+	}
+
+	// the first guide not yet done is played, one at a time; when all are done none is
+	[Fact]
+	public void GuidesArePlayedInOrderOnceEachAndEndOnTheirLastCommand()
+	{
+		GameFixture.StartOffline();
+		GameObject prefab = BuildNewHandPrefab();
+		GameObject room = new GameObject("Room");
+		Storage.SetStorage("ART", "NewHand_01", 1);
+		Storage.SetStorage("ART", "NewHand_02", 1);
+
+		Assert.True(UiNewHand.CheckNewHand(room, prefab));
+		Assert.True(UiNewHand.CheckNewHand(room, prefab));
+		Assert.Equal(1, room.transform.childCount);
+		Assert.Equal("NewHand_03", UiNewHand.NowScriptName);
+		Frames(10);
+		UICamera.Click(UiNewHand.talkFrame.gameObject.getChildGameObject("BtnContinue"));
+		Frames(3);
+		Assert.NotNull(UiNewHand.uiNewHand);
+		Frames(20);
+		Assert.Null(UiNewHand.uiNewHand);
+		Assert.Null(UiNewHand.NowScriptName);
+		Assert.Equal(0, room.transform.childCount);
+
+		Storage.SetStorage("ART", "NewHand_03", 1);
+		Assert.False(UiNewHand.CheckNewHand(room, prefab));
+		Assert.Equal(0, room.transform.childCount);
+	}
+
+	// the seventh day's gift completes the week: the big gift comes with it
+	[Fact]
+	public void NewhandGiftOfTheLastDayAddsTheWeeksBigGift()
+	{
+		GameFixture.StartOffline();
+		Player.myPlayer.createTime = DateTime.Now.AddDays(-6).AddHours(-1);
+		for (int i = 1; i <= 6; i++) Storage.SetStorage("ART", "NewhandGiftDay" + i, 1);
+		UiNewhandGift gift = BuildNewhandGift();
+		gift.openGui(DateTime.Now - Player.myPlayer.createTime.Value);
+		Frames(10);
+		Assert.Equal(1, Storage.GetStorageCount("ART", "NewhandGiftDay7"));
+		Assert.Equal(1, Storage.GetStorageCount("ART", "NewhandChainGift"));
+		GameObject big = gift.gameObject.getChildGameObject("NewhandBigReward(Clone)");
+		Assert.Equal(AllTag.ParmaterNameGem + " x 50", big.GetComponent<UILabel>("LabelResultInfo").text);
+		GameObject ok = big.getChildGameObject("btnOK");
+		Assert.False(ok.activeSelf);
+
+		Frames(15);
+		Assert.True(ok.activeSelf);
+		UICamera.Click(ok);
+		Frames(1);
+		Assert.Null(gift.gameObject.getChildGameObject("NewhandBigReward(Clone)"));
+	}
+}

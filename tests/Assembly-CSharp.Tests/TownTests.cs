@@ -1,0 +1,400 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+// Job 12: Town (UiTown with MapLoop and HallLoop, UiTownMenu, Global.EnjoyLoadLevel("Town"), BaseTownEvent,
+// UiTop3BlessAndJealousy, TownTop3Talk, UiTownHouseInfo, UiTownInvite, CloudLoop, CloudAppear, TownStar, TownSky,
+// SkyControl, TownButterfly, and a guest RoleSD walking)
+public class TownTests
+{
+	static T Child<T>(GameObject parent, string path) where T : Component
+	{
+		return GameFixture.Child<T>(parent, path);
+	}
+
+	static void Login()
+	{
+		GameFixture.Reset();
+		UiRoom.isPauseEventCheck = false; // a static an open screen of another test may leave set
+		Member.myMember = new Member { uid = 7, lastname = "黑川", firstname = "優" };
+		Player.myPlayer = new Player { uid = 7, playerTitle = "T01", level = 3 };
+	}
+
+	[Fact]
+	public void TownMenuMyHouseButtonGoesBackToMyRoom()
+	{
+		Login();
+		Friend.arryFriends = new ArrayList { new Friend { uid = 22, state = "RECOMMEND" } };
+		UiMainRoom.nowUid = 22;
+		GameObject menu = new GameObject("UiTownMenu");
+		Child<UIPanel>(menu, "UiTopMenu");
+		Child<UIPanel>(menu, "UiBottomMenu");
+		UIButton home = Child<UIButton>(menu, "UiBottomMenu/BtnMyHouse");
+		menu.AddComponent<UiTownMenu>();
+		Host.Step(0.1f);
+		UICamera.Click(home.gameObject);
+		Host.Step(0.1f);
+		Assert.Equal(7, UiMainRoom.nowUid);
+		Assert.Equal("MainRoom", Application.loadedLevelName);
+		Assert.Equal("MainRoom", GameFixture.levels[0]);
+	}
+
+	[Fact]
+	public void EnteringTheTownRefreshesFriendsOnlyWhenThereIsNoRecommendation()
+	{
+		Login();
+		Friend.arryFriends = new ArrayList { new Friend { uid = 22, state = "RECOMMEND" } };
+		Global.EnjoyLoadLevel("Town");
+		Host.Step(0.1f);
+		Assert.Equal("Town", Application.loadedLevelName);
+		Assert.Equal(1, Friend.arryFriends.Count); // no refresh
+
+		Login();
+		Friend.arryFriends = new ArrayList { new Friend { uid = 21, state = "FRIEND" } };
+		Global.EnjoyLoadLevel("Town"); // offline refresh first, then the town
+		Host.Step(0.1f);
+		Assert.Equal("Town", Application.loadedLevelName);
+		Assert.Equal("Town", GameFixture.levels[0]);
+		Assert.Equal(2, Friend.getFriendCntByType("RECOMMEND"));
+		Assert.Null(Friend.getFriendByID(21)); // the friend list is the server's now
+	}
+
+	[Fact]
+	public void TownEventIsTheFirstPriorityOneWhoseRequirementsHold()
+	{
+		Login();
+		BaseTownEvent.arryTownEvents = null;
+		BaseTownEvent.LoadXml("dao/BaseEventsMyRoom");
+		BaseTownEvent.LoadXml("dao/Town/BaseTownEvent");
+		Assert.Equal("MyRoomVisit01", BaseTownEvent.CheckTownEvent("MyRoom", false).id);
+		Storage.AddStorage("EPISODE", "MyRoomVisit01"); // seen already
+		Assert.Null(BaseTownEvent.CheckTownEvent("MyRoom", false));
+		int hour = DateTime.Now.Hour; // TownRole01 only between 6 and 18 o'clock
+		Assert.Equal(hour >= 6 && hour <= 18 ? "TownRole01" : null, BaseTownEvent.CheckTownEvent("House01", false)?.id);
+
+		BaseEvent.EventRequire level5 = new BaseEvent.EventRequire { rule = "等級", requireMin = "5", requireMax = "99" };
+		BaseEvent.EventRequire[] none = new BaseEvent.EventRequire[0];
+		BaseTownEvent.arryTownEvents.Add(new BaseTownEvent { id = "Never", place = "House09", priority = 0, rate = 0, arryRequire = none });
+		BaseTownEvent.arryTownEvents.Add(new BaseTownEvent { id = "Level5", place = "House09", priority = 1, rate = 100, arryRequire = new[] { level5 } });
+		BaseTownEvent.arryTownEvents.Add(new BaseTownEvent { id = "Always", place = "House09", priority = 2, rate = 100, arryRequire = none });
+		Assert.Equal("Never", BaseTownEvent.CheckTownEvent("House09", false).id);
+		Assert.Equal("Always", BaseTownEvent.CheckTownEvent("House09", true).id); // rate 0 never happens by chance; level 3 < 5
+		Player.myPlayer.level = 5;
+		Assert.Equal("Level5", BaseTownEvent.CheckTownEvent("House09", true).id);
+
+		BaseTownEvent.arryInviteEvents = null;
+		BaseTownEvent.LoadInviteXml("dao/Invite/BaseEventsInvite");
+		Assert.Equal("InviteRole02Gift0001", BaseTownEvent.CheckInviteEvent("Role02", "Gift0001").id);
+		Assert.Equal("InviteRole02", BaseTownEvent.CheckInviteEvent("Role02", "Gift0002").id);
+		Assert.Null(BaseTownEvent.CheckInviteEvent("Role09", "Gift0001"));
+		BaseTownEvent.arryTownEvents = null; // the next room or town loads the tables again
+	}
+
+	// the top-three board (UiTop3BlessAndJealousy) of the town's front
+	static UiTop3BlessAndJealousy Top3Board()
+	{
+		GameObject board = new GameObject("UiTop3BlessAndJealousy");
+		Child<UITexture>(board, "Top3BlessAndJealousyBg");
+		foreach (string label in new[] { "LabelBlessedNum", "LabelJealousNum", "LabelPlayerName" })
+			Child<UILabel>(board, "Top3BlessAndJealousyBg/" + label);
+		Child<UITexture>(board, "Top3BlessAndJealousyBg/TopNum");
+		return board.AddComponent<UiTop3BlessAndJealousy>();
+	}
+
+	[Fact]
+	public void Top3BoardShowsTheHousesBestPlayerThenFadesOut()
+	{
+		Login();
+		UiTop3BlessAndJealousy ui = Top3Board();
+		GameObject board = ui.gameObject;
+		UITexture bg = board.GetComponent<UITexture>("Top3BlessAndJealousyBg");
+		UILabel blessed = board.GetComponent<UILabel>("LabelBlessedNum");
+		UILabel jealous = board.GetComponent<UILabel>("LabelJealousNum");
+		UILabel name = board.GetComponent<UILabel>("LabelPlayerName");
+		Host.Step(0.1f);
+		Assert.False(bg.gameObject.activeSelf);
+
+		TownTop3.arryTop3 = new ArrayList { new TownTop3 { uid = 9, serialNum = 1, houseId = "House01",
+			lastname = "白石", firstname = "晴", blessing = 12, jealousness = 3, boardX = 40, boardY = 80 } };
+		ui.OpenGui(TownTop3.GetTop3ByHouse("House01"));
+		Assert.True(bg.gameObject.activeSelf);
+		Assert.Equal("白石晴", name.text);
+		Assert.Equal("12", blessed.text);
+		Assert.Equal("3", jealous.text);
+		Assert.Equal(new Vector3(40, 80, 0), bg.transform.localPosition);
+		for (int i = 0; i < 9; i++) Host.Step(0.1f);
+		Assert.Equal(1f, bg.alpha, 2);
+		for (int i = 0; i < 30; i++) Host.Step(0.1f);
+		Assert.Equal(0f, bg.alpha, 2);
+		Assert.Equal(9, ui.GetNowTop().uid);
+		ui.CloseGui();
+		Assert.False(bg.gameObject.activeSelf);
+		Assert.Null(ui.GetNowTop());
+	}
+
+	[Fact]
+	public void CloudsCrossTheSkyAndNightBringsStars()
+	{
+		Login();
+		CloudLoop loop = new GameObject("CloudLoop").AddComponent<CloudLoop>();
+		loop.prefabCloud = GameFixture.Prefab("Cloud");
+		loop.prefabCloud.AddComponent<SpriteRenderer>();
+		loop.prefabCloud.AddComponent<CloudAppear>();
+		loop.prefabSky = GameFixture.Prefab("Sky");
+		loop.prefabSky.AddComponent<SpriteRenderer>();
+		loop.prefabStar = GameFixture.Prefab("Star");
+		Child<TweenColor>(loop.prefabStar, "TownStarLarge");
+		loop.prefabStar.AddComponent<TownStar>();
+		loop.ChangeWeather("Night");
+		Transform sky = loop.transform.Find("TownSky");
+		Assert.Equal(10, sky.childCount);
+		Assert.Equal(3, loop.transform.childCount); // the sky and two clouds
+		Host.Step(0.1f);
+		Assert.InRange(sky.GetChild(0).localScale.x, 0.5f, 0.9f);
+
+		// the middle cloud reaches the right edge after 30 s: it goes, a new one starts on the left
+		GameObject middle = loop.transform.GetChild(1).gameObject;
+		for (int i = 0; i < 32; i++) Host.Step(1f);
+		Assert.True(middle == null);
+		Assert.Equal(3, loop.transform.childCount);
+		Assert.True(loop.transform.GetChild(2).localPosition.x < -6f);
+
+		loop.ChangeWeather("Sunny");
+		Host.Step(0.1f);
+		Assert.Equal(0, sky.childCount);
+	}
+
+	[Fact]
+	public void HallChangesWeatherByFadingTheOldHallsAndTurnsWithTheMap()
+	{
+		Login();
+		GameObject hallPrefab = GameFixture.Prefab("Hall");
+		hallPrefab.AddComponent<SpriteRenderer>();
+		hallPrefab.AddComponent<TownSky>();
+		HallLoop hall = new GameObject("HallLoop").AddComponent<HallLoop>();
+		hall.prefabHall = hallPrefab;
+		Host.Step(0.1f);
+		Assert.Equal(2, hall.transform.childCount);
+		GameObject oldHall = hall.transform.GetChild(0).gameObject;
+		hall.ChangeWeather("Night");
+		Assert.Equal(4, hall.transform.childCount);
+		for (int i = 0; i < 25; i++) Host.Step(0.1f); // the old halls fade out in 2 s
+		Assert.True(oldHall == null);
+		Assert.Equal(2, hall.transform.childCount);
+
+		hall.TurnDirection("BtnRight", 1.2f);
+		for (int i = 0; i < 15; i++) Host.Step(0.1f);
+		Assert.Equal(-1f, hall.transform.localPosition.x, 3);
+	}
+
+	[Fact]
+	public void HouseInfoShowsTheHousesMasterAndMyLoveOrAnEmptyHouse()
+	{
+		Login();
+		AllTag.RankMassagePlayerName = "#last# #first#";
+		AllTag.TownHouseNotMaster = "空屋";
+		BaseRole.LoadXml("dao/BaseRoles");
+		ArrayList titles = BasePlayerTitle.arryPlayerTitles, stories = BaseStory.arryStories; // the login's tables, put back after
+		BasePlayerTitle.arryPlayerTitles = new ArrayList { new BasePlayerTitle { id = "T01", name = "見習生" } };
+		BaseStory.arryStories = new ArrayList {
+			new BaseStory { id = "Role01", storyName = "看板娘", master = "Role01" }, new BaseStory { id = "Role02", storyName = "甜點師", master = "Role02" } };
+		PlayerStory.arryPlayingStories = new ArrayList { new PlayerStory { storyId = "Role01", level = 4, love = 35 } };
+		GameObject panel = new GameObject("UiTownHouseInfo");
+		Child<UITexture>(panel, "MasterPicture");
+		UILabel story = Child<UILabel>(panel, "LabelStoryName");
+		UILabel master = Child<UILabel>(panel, "LabelMasterName");
+		UILabel love = Child<UILabel>(panel, "LabelLove");
+		UiTownHouseInfo info = panel.AddComponent<UiTownHouseInfo>();
+		try
+		{
+			info.OpenGui("Role01");
+			Assert.Equal("看板娘 Lv.4", story.text);
+			Assert.Equal("白石艾咪", master.text);
+			Assert.Equal("35", love.text);
+			info.OpenGui("Role02");
+			Assert.Equal("甜點師\n(空屋)", story.text);
+			Assert.False(love.gameObject.activeSelf);
+			info.OpenGui("MyHouse");
+			Assert.Equal("黑川 優\n(見習生)", story.text);
+			info.OpenGui("NoSuchHouse");
+			Assert.False(panel.activeSelf);
+		}
+		finally
+		{
+			BasePlayerTitle.arryPlayerTitles = titles;
+			BaseStory.arryStories = stories;
+		}
+	}
+
+	[Fact]
+	public void TownInviteCountsTodaysInvitesLeft()
+	{
+		Login();
+		AllTag.TownDailyInviteTimes = "今日還可邀請#num#次";
+		Storage.AddStorage("INVITE", "DailyInvite", 1);
+		GameObject invite = new GameObject("UiTownInvite");
+		UILabel label = Child<UILabel>(invite, "LabelDailyInvite");
+		Child<UITexture>(invite, "BtnFillInvite/Picture");
+		invite.AddComponent<UiTownInvite>().OpenGui();
+		Assert.Equal("今日還可邀請" + (BaseParameters.townInviteTimes - 1) + "次", label.text);
+		Storage.AddStorage("INVITE", "DailyInvite", BaseParameters.townInviteTimes + 1); // more than allowed: none left
+		invite.GetComponent<UiTownInvite>().OpenGui();
+		Assert.Equal("今日還可邀請0次", label.text);
+		Storage.AddStorage("INVITE", "DailyFillInvite", 1); // one extra round bought today
+		invite.GetComponent<UiTownInvite>().OpenGui();
+		Assert.Equal("今日還可邀請" + (BaseParameters.townInviteTimes - 2) + "次", label.text);
+	}
+
+	[Fact]
+	public void GuestWalksToItsPlaceAsFramesPassThenLeaves()
+	{
+		Login();
+		BaseSdAvatar.arryAvatars = null;
+		BaseSdAvatar.LoadXml("dao/BaseSdAvatar");
+		GameObject moving = new GameObject("03_Moving");
+		RoleSD guest = new GameObject("Role01SD").AddComponent<RoleSD>();
+		bool arrived = false;
+		guest.CreateRoleByAvatar("Role01", moving, new Vector3(4.2f, -7f, 5f), () => arrived = true, new Vector2(1.5f, -6.5f));
+		Host.Step(0.1f);
+		Assert.Equal(RoleSD.ROLE_STATUS.Walk, guest.GetRoleStatus());
+		Assert.False(guest.isDirRight); // walks left
+		float x = guest.transform.localPosition.x;
+		Host.Step(0.1f);
+		Assert.True(guest.transform.localPosition.x < x);
+		for (int i = 0; i < 60 && !arrived; i++) Host.Step(0.1f);
+		Assert.True(arrived);
+		Assert.Equal(new Vector3(1.5f, -6.5f, 5f), guest.transform.localPosition);
+		Assert.Equal(RoleSD.ROLE_STATUS.Idle, guest.GetRoleStatus());
+
+		guest.Walk2Pos(new Vector2(4.5f, -7f), 0.15f, null, true); // the bye walk: gone on arrival
+		for (int i = 0; i < 80 && guest != null; i++) Host.Step(0.1f);
+		Assert.True(guest == null);
+	}
+
+	// the Town scene's objects that UiTown, MapLoop and HallLoop find, with the prefabs they set up
+	static UiTown TownScene()
+	{
+		new GameObject("Town");
+		new GameObject("03_Moving");
+		new GameObject("03_RoomFront");
+		new GameObject("02_House");
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("Role00SD").AddComponent<RoleSD>();
+		MapLoop map = new GameObject("MapLoop").AddComponent<MapLoop>();
+		map.prefabRoad = GameFixture.Prefab("Road");
+		Child<SpriteRenderer>(map.prefabRoad, "Road");
+		Child<SpriteRenderer>(map.prefabRoad, "House");
+		map.prefabHouse00_Windmill = GameFixture.Prefab("Windmill");
+		map.prefabLandLeft_Balloon = GameFixture.Prefab("Balloon");
+		map.prefabTop3Player = GameFixture.Prefab("Top3Player");
+		map.prefabTop3Player.AddComponent<SpriteRenderer>();
+		HallLoop hall = new GameObject("HallLoop").AddComponent<HallLoop>();
+		hall.prefabHall = GameFixture.Prefab("Hall");
+		GameObject ui = new GameObject("UiTown");
+		UiLoading loading = ui.AddComponent<UiLoading>(); // the scene's own loading cover
+		loading.LoadingBackground = GameFixture.Prefab("LoadingBackground");
+		Child<UILabel>(loading.LoadingBackground, "LoadingBlack/LabelLoadingMessage");
+		Child<UITexture>(loading.LoadingBackground, "LoadingBlack");
+		loading.RoleScale = loading.RoleRoate = loading.RoleSquat = GameFixture.Prefab("LoadingRole");
+		Child<UIButton>(ui, "BtnLeft");
+		Child<UIButton>(ui, "BtnRight");
+		ui.AddComponent<UiMouseDetect>();
+		UiTown town = ui.AddComponent<UiTown>();
+		town.prefebRoleSign = GameFixture.Prefab("RoleSign");
+		town.prefebRoleSign.AddComponent<RoleSign>();
+		town.prefabBirds = GameFixture.Prefab("Birds");
+		return town;
+	}
+
+	[Fact]
+	public void TownWalksToTheNextHouseWhenTheArrowIsClicked()
+	{
+		Login();
+		Member.myMember.next5oClock = DateTime.Now.AddDays(1);
+		Storage.AddStorage("ART", "NewHand_05");
+		Storage.AddStorage("ART", "NewHand_06"); // the town's guide was seen
+		UiNewHand.isWaitingForLoading = false;
+		UiTown.fromWhere = "Role01";
+		BaseTownHouse.arryHouses = null; // offline answer: Boundle/Save2DB/Town.json
+		UiTown town = TownScene();
+		GameObject right = town.gameObject.getChildGameObject("BtnRight");
+		for (int i = 0; i < 12; i++) Host.Step(0.1f); // the loading cover lifts after 0.8 s
+		Assert.Equal(5, BaseTownHouse.arryHouses.Count);
+		Assert.Equal("House01", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
+		Assert.Equal(12, TownTop3.GetTop3ByHouse("House01").blessing);
+		Assert.Equal(2, town.transform.childCount); // the arrows; the loading cover is gone
+		Transform houses = GameObject.Find("02_House").transform;
+		Assert.Equal(3, houses.childCount);
+		Assert.True(right.activeSelf);
+
+		BaseTownEvent.arryTownEvents.Clear(); // nobody waits at the next house
+		UICamera.Click(right);
+		Assert.False(right.activeSelf); // walking
+		Assert.Equal("House00", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
+		Assert.Equal(4, houses.childCount);
+		for (int i = 0; i < 20 && !right.activeSelf; i++) Host.Step(0.1f);
+		Assert.True(right.activeSelf); // arrived: the arrows are back
+		Assert.Equal(3, houses.childCount);
+		Assert.Equal(Quaternion.identity, houses.localRotation);
+		Assert.Equal(-1f, HallLoop.hallLoop.transform.localPosition.x, 3);
+		BaseTownEvent.arryTownEvents = null; // emptied above: the next room or town loads it again
+	}
+
+	[Fact]
+	public void Top3PlayerTalksWithTheMasterByTheScriptThenTheBoardComesBack()
+	{
+		Login();
+		UiTop3BlessAndJealousy ui = Top3Board();
+		TownTop3Talk talk = new GameObject("TownTop3Talk").AddComponent<TownTop3Talk>();
+		talk.prefabBubbleTalk = GameFixture.Prefab("BubbleTalk");
+		foreach (string part in new[] { "LeftUp", "RightUp", "MiddleUp", "LeftDown", "RightDown", "MiddleDown", "MiddleLeft", "MiddleRight", "Middle" })
+			Child<UISprite>(talk.prefabBubbleTalk, part);
+		Child<UILabel>(talk.prefabBubbleTalk, "Middle/LabelTalk");
+		Child<UITexture>(talk.prefabBubbleTalk, "TextureContinue");
+		talk.prefabBubbleTalk.AddComponent<BubbleTalk>();
+		Host.Step(0.1f);
+		TownTop3 top3 = new TownTop3 { uid = 9, serialNum = 1, houseId = "House01", talkScript = "Top3Talk01", lastname = "白石", firstname = "晴",
+			hello = "你好呀", townHello = "師傅辛苦了", playerX = 100, playerY = 200, masterX = -100, masterY = 250 };
+		ui.OpenGui(top3);
+		UITexture bg = ui.gameObject.GetComponent<UITexture>("Top3BlessAndJealousyBg");
+		for (int i = 0; i < 35; i++) Host.Step(0.1f); // the board showed and faded out
+		Assert.Equal(0f, bg.alpha, 2);
+		ui.CallTop3Talk(); // level 3: the script's newcomer branch
+		UILabel said = ui.gameObject.GetComponent<UILabel>("LabelTalk");
+		Assert.Equal("[777777]你好呀[-]", said.text);
+		Assert.Equal(new Vector3(100, 200, 0), said.transform.parent.parent.localPosition);
+		for (int i = 0; i < 25; i++) Host.Step(0.1f); // the bubble closes after 2.3 s, the master answers
+		Assert.Equal("[777777]師傅辛苦了[-]", said.text);
+		Assert.Equal(new Vector3(-100, 250, 0), said.transform.parent.parent.localPosition);
+		Assert.Equal(0f, bg.alpha, 2);
+		for (int i = 0; i < 35; i++) Host.Step(0.1f); // the script ends: the board shows again
+		Assert.False(said.transform.parent.parent.gameObject.activeSelf);
+		Assert.Equal(1f, bg.alpha, 2);
+	}
+
+	[Fact]
+	public void SkyStartsWithTheFirstSkyAndButterfliesKeepToTheirBand()
+	{
+		Login();
+		SkyControl sky = new GameObject("SkyControl").AddComponent<SkyControl>();
+		sky.prefabSky = GameFixture.Prefab("Sky");
+		sky.prefabSky.AddComponent<SpriteRenderer>();
+		sky.prefabSky.AddComponent<TownSky>();
+		TownButterfly low = new GameObject("TownButterfly").AddComponent<TownButterfly>();
+		TownButterfly high = new GameObject("TownButterfly").AddComponent<TownButterfly>();
+		high.isUp = true;
+		Host.Step(0.1f);
+		Assert.Equal(1, sky.transform.childCount);
+		Assert.NotNull(sky.transform.GetChild(0).GetComponent<TownSky>());
+		Vector3 start = low.transform.localPosition;
+		for (int i = 0; i < 200; i++) // several flights of 3.5-5.5 s
+		{
+			Host.Step(0.1f);
+			Assert.InRange(low.transform.localPosition.y, -11f, -8.5f);
+			Assert.InRange(high.transform.localPosition.y, -6.5f, -5f);
+			Assert.InRange(low.transform.localPosition.x, -3f, 3f);
+		}
+		Assert.NotEqual(start, low.transform.localPosition);
+	}
+}
