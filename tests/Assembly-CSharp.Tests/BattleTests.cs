@@ -30,9 +30,19 @@ public class BattleTests
 	static GameObject info;
 	static UiBattle BattleScene()
 	{
+		new GameObject("Camera");
 		info = new GameObject("UiBattleInfo");
-		foreach (string path in new[] { "BattleInfo/BattlePlayerInfo", "BattleInfo/BattleOpponentInfo", "BattleInfoButtom" })
-			Child<Transform>(info, path);
+		foreach (string side in new[] { "BattleInfo/BattlePlayerInfo", "BattleInfo/BattleOpponentInfo" })
+		{
+			Child<UITexture>(info, side + "/PlayerDemo");
+			Child<UITexture>(info, side + "/CookieInfo/CookieDemo");
+			Child<UILabel>(info, side + "/CookieInfo/LabelInfo");
+			Stars(Child<UiStar>(info, side + "/CookieInfo/UiStar").gameObject);
+		}
+		Child<UILabel>(info, "BattleInfoButtom/LabelInfo");
+		Child<UILabel>(info, "BtnIllustrate/LabelInfo");
+		Child<UILabel>(info, "BtnBattle/LabelInfo");
+		Child<UIButton>(info, "BtnBattle");
 		Child<UITexture>(info, "TextureVS");
 		Child<UIButton>(info, "BattleInfoTop/BtnClose");
 		Child<UITexture>(info, "BattleInfoTop/BattleTitle");
@@ -42,7 +52,14 @@ public class BattleTests
 		Child<UILabel>(game, "TextureGameInfo/LabelInfo");
 		Child<UITexture>(game, "PlayerBattleDemo");
 		Child<UITexture>(game, "PlayerOpponentDemo");
+		Child<UILabel>(game, "LabelPlayerName");
+		Child<UILabel>(game, "LabelOpponentName");
+		Child<UITexture>(game, "TextureCookie").gameObject.AddComponent<UIButton>();
+		Child<UIPanel>(game, "BlueBar");
 		GameObject result = new GameObject("UiBattleGameResult");
+		Child<UITexture>(result, "ResultIcon");
+		Child<UITexture>(result, "TextureResult");
+		Child<Transform>(result, "TextureResult/RewardShine");
 		Child<UIButton>(result, "BtnContinue");
 		Child<UILabel>(result, "BtnContinue/LabelContinue");
 		Child<UIButton>(result, "BtnBackRoom");
@@ -58,12 +75,7 @@ public class BattleTests
 		Child<UISprite>(row, "PictureMaster");
 		Child<UITexture>(row, "PictureRecipe");
 		Child<UISprite>(row, "MaterialGroup");
-		Child<UiStar>(row, "UiStar");
-		for (int i = 1; i <= 3; i++)
-		{
-			Child<UISprite>(row, "UiStar/TextureStar" + i);
-			Child<UIPanel>(row, "UiStar/TextureStar" + i);
-		}
+		Stars(Child<UiStar>(row, "UiStar").gameObject);
 		GameObject list = GameFixture.Prefab("BattleList");
 		Child<Transform>(list, "Scroll View/Contents");
 		Child<UILabel>(list, "LabelSeparate");
@@ -72,7 +84,70 @@ public class BattleTests
 
 		UiBattle ui = new GameObject("UiBattle").AddComponent<UiBattle>();
 		ui.prefebBattle = list;
+		ui.prefebRewardList = GameFixture.Prefab("RewardList");
+		Child<UILabel>(ui.prefebRewardList, "LabelInfo");
+		Child<UITexture>(ui.prefebRewardList, "TextureDemo");
+		ui.prefebATK = GameFixture.Prefab("BattleATK");
+		ui.prefebATK.AddComponent<UISprite>();
+		ui.prefebATK.AddComponent<BattleATK>();
+		ui.prefabRoleAnim = GameFixture.Prefab("RoleAnimation");
+		ui.prefabRoleAnim.AddComponent<UITexture>();
+		ui.prefabRoleAnim.AddComponent<RoleAnimation>();
 		return ui;
+	}
+
+	static void Stars(GameObject star)
+	{
+		for (int i = 1; i <= 3; i++)
+		{
+			Child<UISprite>(star, "TextureStar" + i);
+			Child<UIPanel>(star, "TextureStar" + i);
+		}
+	}
+
+	[Fact]
+	public void ChallengingAnOpponentAndTappingTheCookieWinsItsMaterials()
+	{
+		GameFixture.Reset();
+		AllTag.LoadXml("dao/AllTag", false);
+		Member.myMember = new Member { uid = 7, lastname = "黑川", firstname = "優" };
+		Player.myPlayer = new Player { uid = 7, storyId = "Role01", arryMasters = new[] { "Role01" } };
+		Storage.AddStorage("ART", "BattleTicket", BaseParameters.battleTicketMax);
+		BaseUserName.LoadXml("dao/BaseUserName");
+		BaseRoleRecipe.LoadXml();
+		BaseMaterial.LoadXml("dao/BaseMaterial");
+		BaseRecipe.LoadXml("Role01", "dao/BaseRecipeRole01");
+		BaseRecipe mine = BaseRecipe.getRecipeByID("A01");
+		mine.setUnlock();
+		BaseActionItem.arryActionItems = null;
+		PlayerBattle.allBattleList = null;
+		UiBattle ui = BattleScene();
+		Host.Step(0.1f);
+		Host.Step(0.1f);
+		Transform contents = ui.gameObject.getChildGameObject("Contents").transform;
+		PlayerBattle opponent = PlayerBattle.getInfoByuid(3); // group 其他, praise 300: two stars
+		UICamera.Click(contents.GetChild(2).gameObject); // a ticket is used: straight to the VS screen
+		Host.Step(0.1f);
+		Assert.True(info.activeSelf);
+		Assert.Equal(0, contents.childCount);
+		Assert.Equal(mine.name, info.GetComponent<UILabel>("BattlePlayerInfo/CookieInfo/LabelInfo").text);
+		Assert.Equal(opponent.recipeName, info.GetComponent<UILabel>("BattleOpponentInfo/CookieInfo/LabelInfo").text);
+		Assert.Equal("麵粉", info.GetComponent<UILabel>("BattleInfoButtom/RewardList(Clone)/LabelInfo").text);
+
+		UICamera.Click(info.getChildGameObject("BtnBattle")); // offline save of the ticket, then the game
+		Assert.False(info.activeSelf);
+		Assert.Equal(BaseParameters.battleTicketMax - 1, Storage.GetStorageCount("ART", "BattleTicket"));
+		GameObject game = GameObject.Find("UiBattleGameScene");
+		Assert.Equal(opponent.firstname, game.GetComponent<UILabel>("LabelOpponentName").text);
+		GameObject cookie = game.getChildGameObject("TextureCookie");
+		for (int i = 0; i < 80 && cookie.activeSelf; i++) UICamera.Click(cookie);
+		Assert.False(cookie.activeSelf); // the bar is full: a big win
+		GameObject result = GameObject.Find("UiBattleGameResult");
+		Assert.True(result.activeSelf);
+		for (int i = 0; i < 25; i++) Host.Step(0.1f); // the result shows, then the rewards are saved
+		Assert.Equal(1, Storage.GetStorageCount("ART", "BattleWin"));
+		Assert.Equal(1, Storage.GetStorageCount("ITEM", "BigWin"));
+		Assert.InRange(Storage.GetStorageCount("MAT", "M001"), 2, 3); // the opponent's one-star material
 	}
 
 	[Fact]
@@ -81,9 +156,7 @@ public class BattleTests
 		GameFixture.Reset();
 		Member.myMember = new Member { uid = 7, lastname = "黑川", firstname = "優" };
 		Player.myPlayer = new Player { uid = 7, storyId = "Role01" };
-		AllTag.RankMassagePlayerName = "#last# #first#";
-		AllTag.BattleButtonChallenge = "挑戰";
-		AllTag.MissionSweetyType4 = "其他類";
+		AllTag.LoadXml("dao/AllTag", false);
 		BaseUserName.LoadXml("dao/BaseUserName");
 		BaseRoleRecipe.LoadXml();
 		PlayerBattle.allBattleList = null;
@@ -95,12 +168,12 @@ public class BattleTests
 		GameObject third = contents.GetChild(2).gameObject;
 		PlayerBattle opponent = PlayerBattle.getInfoByuid(3);
 		Assert.Equal("BtnBattle_3", third.name);
-		Assert.Equal(opponent.lastname + " " + opponent.firstname, third.GetComponent<UILabel>("LabelName").text);
+		Assert.Equal(opponent.lastname + opponent.firstname, third.GetComponent<UILabel>("LabelName").text);
 		Assert.Equal(opponent.recipeName, third.GetComponent<UILabel>("LabelRecipeName").text);
-		Assert.Equal("挑戰", third.GetComponent<UILabel>("LabelBattle").text);
+		Assert.Equal(AllTag.BattleButtonChallenge, third.GetComponent<UILabel>("LabelBattle").text);
 		Assert.Equal("List" + opponent.storyId, third.GetComponent<UISprite>("PictureMaster").spriteName);
 		Assert.Equal("GroupOthers1", third.GetComponent<UISprite>("MaterialGroup").spriteName);
-		Assert.Equal("其他類", third.GetComponent<UILabel>("MaterialGroup/LabelInfo").text);
+		Assert.Equal("其他", third.GetComponent<UILabel>("MaterialGroup/LabelInfo").text);
 		// praise 300: two full stars
 		Assert.Equal("UI_Score", third.GetComponent<UISprite>("TextureStar2").spriteName);
 		Assert.Equal(string.Empty, third.GetComponent<UISprite>("TextureStar3").spriteName);

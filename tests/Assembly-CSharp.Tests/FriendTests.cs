@@ -29,12 +29,7 @@ public class FriendTests
 		GameFixture.Reset();
 		Member.myMember = new Member { uid = 7, lastname = "黑川", firstname = "優" };
 		Player.myPlayer = new Player { uid = 7, playerTitle = "T01" };
-		AllTag.ButtonVisit = "拜訪";
-		AllTag.ButtonCancelInvite = "取消邀請";
-		AllTag.MsgLoginTimeDay = "離上次登入過了%d天";
-		AllTag.MsgLoginTimeHour = "%d小時前";
-		AllTag.MsgLoginTimeMinute = "%d分鐘前";
-		AllTag.MsgLoginTimeOnline = "剛才還在線上!?";
+		AllTag.LoadXml("dao/AllTag", false);
 		BaseDress.LoadXml("dao/BaseDress");
 	}
 
@@ -76,6 +71,49 @@ public class FriendTests
 		Assert.Equal("MainRoom", GameFixture.levels[0]);
 	}
 
+	// all that a pop-up message shows
+	static string Said(GameObject pops)
+	{
+		string text = string.Empty;
+		foreach (UILabel label in pops.GetComponentsInChildren<UILabel>()) text += label.text + "|";
+		return text;
+	}
+
+	[Fact]
+	public void FriendRowButtonInvitesARecommendationAcceptsAnInvitationAndStopsWhenInvitesAreFull()
+	{
+		Login(); // offline: the updates are saved to Boundle/Save2DB/normal.json
+		GameObject pops = new GameObject("UiPopMsg");
+		GameObject pop = pops.AddComponent<UiPopMsg>().prefab = GameFixture.PopMsgPrefab();
+		GameFixture.Child<UITexture>(pop, "BtnShort2"); // its board turns green for the second choice
+		Friend recommended = new Friend { uid = 31, state = "RECOMMEND", lastname = "森田", firstname = "美咲" };
+		Friend pending = new Friend { uid = 32, state = "PENDING", lastname = "高橋", firstname = "翔" };
+		Friend.arryFriends = new ArrayList { recommended, pending };
+		FriendList first = Row(), second = Row();
+		first.OpenGui(recommended);
+		second.OpenGui(pending);
+		Assert.Equal("發送邀請", first.gameObject.GetComponent<UILabel>("LabelVisit").text);
+		Host.Step(0.1f);
+
+		UICamera.Click(first.gameObject.getChildGameObject("BtnVisit"));
+		Assert.Contains("要拜訪森田美咲，還是送出好友邀請？", Said(pops));
+		UICamera.Click(pops.getChildGameObject("BtnShort2"));
+		Assert.Equal("INVITE", recommended.state);
+		UICamera.Click(second.gameObject.getChildGameObject("BtnVisit"));
+		UICamera.Click(pops.getChildGameObject("BtnShort1"));
+		Assert.Equal("FRIEND", pending.state);
+
+		for (int i = 1; i < BaseParameters.maxInvite; i++) Friend.arryFriends.Add(new Friend { uid = 100 + i, state = "INVITE" });
+		Friend late = new Friend { uid = 33, state = "RECOMMEND", lastname = "川口", firstname = "陽菜" };
+		Friend.arryFriends.Add(late);
+		FriendList third = Row();
+		third.OpenGui(late);
+		UICamera.Click(third.gameObject.getChildGameObject("BtnVisit"));
+		UICamera.Click(pops.getChildGameObject("BtnShort2"));
+		Assert.Equal("RECOMMEND", late.state); // no more invites today
+		Assert.Contains("已送出" + BaseParameters.maxInvite + "個邀請", Said(pops));
+	}
+
 	[Fact]
 	public void FriendStatesFollowTheServersUpdateAndLoginTimeIsToldInTheLargestUnit()
 	{
@@ -94,8 +132,8 @@ public class FriendTests
 		Friend.getFriendByID(1).loginTime = DateTime.Now.AddHours(-3).AddMinutes(-5);
 		Friend.getFriendByID(2).loginTime = DateTime.Now.AddMinutes(-12);
 		Friend.getFriendByID(3).loginTime = DateTime.Now.AddSeconds(-10);
-		Assert.Equal("3小時前", Friend.getFriendLoginTimeByID(1));
-		Assert.Equal("12分鐘前", Friend.getFriendLoginTimeByID(2));
+		Assert.Equal("離上次登入過了3小時", Friend.getFriendLoginTimeByID(1));
+		Assert.Equal("離上次登入過了12分鐘", Friend.getFriendLoginTimeByID(2));
 		Assert.Equal("剛才還在線上!?", Friend.getFriendLoginTimeByID(3));
 		Assert.Equal(string.Empty, Friend.getFriendLoginTimeByID(99));
 	}
@@ -279,12 +317,6 @@ public class FriendTests
 	public void FriendScreenLoadsFriendsOfflineAndSwitchesToRecommendations()
 	{
 		Login(); // offline: no recommendation yet, so the screen refreshes from Boundle/Save2DB/FriendInfo.json
-		AllTag.FriendTagFriend = "好友";
-		AllTag.FriendTagRecommend = "推薦";
-		AllTag.FriendTagInvite = "邀請";
-		AllTag.FriendTagPending = "待回覆";
-		AllTag.FriendSubject = "愛的小屋";
-		AllTag.FriendMyID = "我的ID";
 		UiLoading.preMode = "black"; // the scene was entered through the black cover
 		UiFriend ui = FriendScreen();
 		Host.Step(0.1f);

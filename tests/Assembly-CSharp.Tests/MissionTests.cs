@@ -344,8 +344,9 @@ public class MissionTests
 
 		ui.OpenGui();
 		Frames(20);
+		// the nearest to its next level first
 		AchievementItem[] rows = ui.GetComponentsInChildren<AchievementItem>(true);
-		Assert.Equal(3, rows.Length);
+		Assert.Equal(new[] { "烘焙新手", "烤箱達人", "甜點商人" }, Array.ConvertAll(rows, r => Text(r, "LabelTitle")));
 		AchievementItem baker = Array.Find(rows, r => Text(r, "LabelTitle") == "烘焙新手");
 		Assert.Equal("1/1", Text(baker, "LabelProgress"));
 		Assert.True(Shown(baker, "BtnReward"));
@@ -472,5 +473,29 @@ public class MissionTests
 		shown.OpenGui("A01-1", 0);
 		Assert.False(stars.activeSelf);
 		Assert.True(cookie.getChildGameObject("HappyCookie").activeSelf);
+	}
+
+	// a timed mission whose time ran out can only be cleared away: OK hides it and closes the window
+	[Fact]
+	public void RunOutTimedMissionIsClearedAwayFromItsWindow()
+	{
+		GameFixture.StartOffline();
+		BaseMission.arryMembersMissions = null;
+		BaseMission.LoadXml("StartUp", "dao/StartUp/BaseMissions");
+		BaseMission timed = Mission("ST01");
+		timed.StartProgress();
+		timed.countEndTime = DateTime.Now.AddMinutes(-1);
+		BaseMission.UpdateStatusProgress(false);
+		UiMission window = BuildMissionWindow();
+
+		window.OpenGui(timed);
+		GameObject page = window.missionContent.gameObject;
+		GameObject clear = page.getChildGameObject("delete");
+		Assert.Equal(AllTag.ButtonOK, clear.GetComponent<UILabel>("LabelShow").text);
+		Assert.Null(page.getChildGameObject("normal"));
+
+		UICamera.Click(clear);
+		Assert.Equal(BaseMission.MISSION_STATUS.Hiden, timed.status);
+		Assert.False(page.activeSelf);
 	}
 }

@@ -201,7 +201,6 @@ public class NewPlayerTests
 		newHand.prefabArrow = arrow;
 
 		GameObject icons = new GameObject("UiMissionIcons");
-		icons.transform.localPosition = new Vector3(-255, 300, 0);
 		icons.AddComponent<UiMissionIcons>();
 		UiNewHand.uiNewHand = null;
 		UiNewHand.talkFrame = null;
@@ -304,5 +303,25 @@ public class NewPlayerTests
 		UICamera.Click(ok);
 		Frames(1);
 		Assert.Null(gift.gameObject.getChildGameObject("NewhandBigReward(Clone)"));
+	}
+
+	// closing the new player's gift brings up the daily login card when today's login is still to be stamped
+	[Fact]
+	public void ClosingTheNewhandGiftOpensTheLoginCardOfTheDay()
+	{
+		GameFixture.StartOffline();
+		Player.myPlayer.createTime = DateTime.Now.AddHours(-1);
+		Storage.SetStorage("ART", "LOGINREWARD", 1);
+		UiLoginGift login = BuildLoginGift();
+		UiNewhandGift gift = BuildNewhandGift();
+		gift.openGui(DateTime.Now - Player.myPlayer.createTime.Value);
+		Frames(10);
+		Assert.Equal(1, Storage.GetStorageCount("ART", "NewhandGiftDay1"));
+		Assert.Equal(0, login.transform.childCount);
+
+		UICamera.Click(gift.gameObject.getChildGameObject("BtnClose"));
+		Frames(1);
+		Assert.Equal(0, gift.transform.childCount);
+		Assert.Equal(1, login.transform.childCount);
 	}
 }

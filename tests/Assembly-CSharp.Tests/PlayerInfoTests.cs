@@ -162,39 +162,33 @@ public class PlayerInfoTests
 		GameFixture.StartOffline();
 		Assert.Equal("PlayerNormal", GameFixture.levels[0]);
 		Storage.SetStorage("ART", "LOGINREWARD", 1);
-		BaseAnnounce.isPopedAnnounce = true;	// this session's announcement was shown (UiAnnounce is job 21's)
 		// come from the login, not back from the gacha, the ranking or the album
 		UiGacha.isFromGacha = false;
 		UiRank.fromWhere2Rank = null;
 		UiAlbum.playEvent = null;
+		BaseAnnounce.isPopedAnnounce = true;	// this session's announcement was shown (UiAnnounce is job 21's)
 		try
 		{
-			HomeShowsThePlayerOpensTheLoginGiftAndStartGoesIntoTheStorysRoomSteps();
+			UiLoginGift gift = NewPlayerTests.BuildLoginGift();
+			UiPlayerNormal home = BuildPlayerNormal();
+			// the curtain of the level before (UiLoading.preMode) takes its time to lift
+			for (int i = 0; i < 30 && gift.transform.childCount == 0; i++) Host.Step(0.1f);
+			Assert.Equal("林小明", Shown(home, "LabName"));
+			Assert.Equal(BasePlayerTitle.GetPlayerTitleById(Player.myPlayer.playerTitle, true), Shown(home, "LabTitle"));
+			Assert.Equal(Player.myPlayer.actionPoint + "/" + Player.myPlayer.actionPointMax, Shown(home, "LabEnergy"));
+			Assert.Equal(1, gift.transform.childCount);
+			Frames(20);
+			UICamera.Click(gift.gameObject.getChildGameObject("BtnClose"));
+
+			UICamera.Click(home.gameObject.getChildGameObject("BtnStart"));
+			for (int i = 0; i < 30 && !GameFixture.levels.Contains("Room"); i++) Host.Step(0.1f);
+			Assert.Contains("Room", GameFixture.levels);
+			Assert.NotNull(Player.myPlayer.arryMasters);
 		}
 		finally
 		{
 			BaseAnnounce.isPopedAnnounce = false;
 		}
-	}
-
-	static void HomeShowsThePlayerOpensTheLoginGiftAndStartGoesIntoTheStorysRoomSteps()
-	{
-		UiLoginGift gift = NewPlayerTests.BuildLoginGift();
-		UiPlayerNormal home = BuildPlayerNormal();
-		// the curtain of the level before (UiLoading.preMode) takes its time to lift
-		for (int i = 0; i < 30 && gift.transform.childCount == 0; i++) Host.Step(0.1f);
-
-		Assert.Equal("林小明", Shown(home, "LabName"));
-		Assert.Equal(BasePlayerTitle.GetPlayerTitleById(Player.myPlayer.playerTitle, true), Shown(home, "LabTitle"));
-		Assert.Equal(Player.myPlayer.actionPoint + "/" + Player.myPlayer.actionPointMax, Shown(home, "LabEnergy"));
-		Assert.Equal(1, gift.transform.childCount);
-		Frames(20);
-		UICamera.Click(gift.gameObject.getChildGameObject("BtnClose"));
-
-		UICamera.Click(home.gameObject.getChildGameObject("BtnStart"));
-		for (int i = 0; i < 30 && !GameFixture.levels.Contains("Room"); i++) Host.Step(0.1f);
-		Assert.Contains("Room", GameFixture.levels);
-		Assert.NotNull(Player.myPlayer.arryMasters);
 	}
 
 	// the PlayerHome level (choose the main story's master) as the engine loads it

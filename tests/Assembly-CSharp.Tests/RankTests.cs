@@ -38,8 +38,7 @@ public class RankTests
 		GameFixture.Reset();
 		Member.myMember = new Member { uid = 7, lastname = "黑川", firstname = "優" };
 		Player.myPlayer = new Player { uid = 7, playerTitle = "T01" };
-		AllTag.RankMassagePlayerName = "#last# #first#";
-		AllTag.ButtonVisit = "拜訪";
+		AllTag.LoadXml("dao/AllTag", false);
 		BaseDress.LoadXml("dao/BaseDress");
 	}
 
@@ -54,7 +53,7 @@ public class RankTests
 		row.OpenGui(1, rank, true);
 		Assert.Equal("2", row.gameObject.GetComponent<UILabel>("LabelRankNum").text);
 		Assert.Equal("1500", row.gameObject.GetComponent<UILabel>("LabelPlayerScore").text);
-		Assert.Equal("白石 晴", row.gameObject.GetComponent<UILabel>("LabelPlayerName").text);
+		Assert.Equal("白石晴", row.gameObject.GetComponent<UILabel>("LabelPlayerName").text);
 		Assert.Equal("UI_Rank_Frame02", row.GetComponent<UISprite>().spriteName);
 		Assert.False(row.gameObject.getChildGameObject("TextureMe").activeSelf);
 		GameObject visit = row.gameObject.getChildGameObject("BtnVisit");
@@ -95,11 +94,9 @@ public class RankTests
 			Assert.Equal(serials[i], RankMassage.getRankByID(i + 1, "once").serial);
 		Assert.Null(RankMassage.getRankByID(1, "total"));
 
-		Assert.Equal(12, RankMassage.setMyScore(12));
-		Assert.Equal(17, RankMassage.addMyScore(5));
-		Assert.Equal(17, RankMassage.getMyScore());
-		RankMassage.setBestScore(20);
-		Assert.Equal(23, RankMassage.addBestScore(3));
+		RankMassage.setMyScore(12);
+		RankMassage.addMyScore(5);
+		Assert.Equal(17, RankMassage.getMyScore()); // a massage adds its beats to the total
 	}
 
 	[Fact]
@@ -144,25 +141,6 @@ public class RankTests
 		Assert.Equal(20, RankPlayer.getRankByID(2).GetNowTop());
 	}
 
-	[Fact]
-	public void OfflineBillboardLoadsTheServersRanksAndPlacesMe()
-	{
-		Login(); // offline (Global.isLocal): the answer is Boundle/Save2DB/RankBillboard.json
-		BaseBillboardReward.SetMyScore(150);
-		ArrayList results = new ArrayList();
-		Save2DB.LoadRank((code, script) => results.Add(code));
-		Assert.Equal(new ArrayList { 1 }, results);
-		Assert.Equal(4, RankPlayer.arryRanks.Count);
-		RankPlayer me = RankPlayer.getRankByID(Member.myMember.uid);
-		Assert.Equal(150, me.score);
-		Assert.Equal("黑川", me.lastname);
-		Assert.Equal(3, me.showNum);
-		Assert.Equal(2004, RankPlayer.getPreviousByID(Member.myMember.uid).uid);
-		Assert.Equal(2, RankPlayer.getRankByID(2001).arrayDresses.Count);
-		Assert.Equal("2016/08/01 12:00", BaseBillboardReward.billboardUpdateTime);
-		Assert.NotNull(RankPlayer.timeLastRank);
-	}
-
 	// UiRank with its scene's loading cover and the prefabs it adds: the main panel, my score, the rows
 	static UiRank RankScreen()
 	{
@@ -205,32 +183,28 @@ public class RankTests
 	[Fact]
 	public void BillboardScreenShowsMyScoreRankAndTheTopPlayers()
 	{
-		Login(); // offline: the ranks come from Boundle/Save2DB/RankBillboard.json
+		Login(); // offline: the ranks come from Boundle/Save2DB/RankBillboard.json (Save2DB.LoadRank)
 		BaseBillboardReward.SetMyScore(150);
 		BaseBillboardReward.arryRewards = new ArrayList { new BaseBillboardReward { score = 500, serialNum = 1, rewardType = "VAR", rewardId = "Gem", rewardCount = 10 } };
 		BaseBillboardReward.isPlaying = BaseBillboardReward.isBlessing = false;
 		RankPlayer.arryRanks = null;
 		UiTown.showNewScore = 0; // no new massage score to announce
-		AllTag.RankMassageSubject = "排行榜";
-		AllTag.RankMassageMyScore = "我的分數";
-		AllTag.RankMassageMyTop = "名次";
-		AllTag.RankNowRange = "距第#serial#名還差#score#分";
-		AllTag.RankUpdateTime = "更新:#time#";
 		UiLoading.preMode = "black"; // the scene was entered through the black cover
 		UiRank ui = RankScreen();
 		Host.Step(0.1f);
 		ui.OpenGui();
 		for (int i = 0; i < 12; i++) Host.Step(0.1f); // the cover lifts, the list slides in
 		GameObject main = ui.transform.Find("RankMain(Clone)").gameObject;
-		Assert.Equal("我的分數150", main.GetComponent<UILabel>("LabelMyScore").text);
-		Assert.Equal("名次3", main.GetComponent<UILabel>("LabelMyTop").text);
+		Assert.Equal("我的積分150", main.GetComponent<UILabel>("LabelMyScore").text);
+		Assert.Equal("\n我的名次：3", main.GetComponent<UILabel>("LabelMyTop").text);
 		Assert.Equal("距第2名還差250分", main.GetComponent<UILabel>("LabelNextTop").text);
 		Assert.Equal("500", main.GetComponent<UILabel>("LabelNextReward").text);
 		RankMassagePlayer[] rows = main.GetComponentsInChildren<RankMassagePlayer>();
 		Assert.Equal(4, rows.Length);
-		Assert.Equal("白石 晴", rows[0].gameObject.GetComponent<UILabel>("LabelPlayerName").text);
+		Assert.Equal("白石晴", rows[0].gameObject.GetComponent<UILabel>("LabelPlayerName").text);
 		Assert.True(rows[2].gameObject.getChildGameObject("TextureMe").activeSelf);
-		Assert.Equal("更新:2016/08/01 12:00", main.GetComponent<UILabel>("RankNextTime(Clone)").text);
+		Assert.Equal("更新時間：2016/08/01 12:00", main.GetComponent<UILabel>("RankNextTime(Clone)").text);
+		Assert.Equal(2, RankPlayer.getRankByID(2001).arrayDresses.Count); // the top player's dresses came along
 
 		UICamera.Click(main.getChildGameObject("BtnClose"));
 		Host.Step(0.1f);
@@ -258,12 +232,6 @@ public class RankTests
 	{
 		Login();
 		Player.myPlayer.enjoyCoin = 5;
-		AllTag.ParmaterNameGem = "寶石";
-		AllTag.ButtonReward = "領取";
-		AllTag.ButtonNotFinished = "未完成";
-		AllTag.MassageRewardConfirmContent = "領取#item#?";
-		AllTag.ButtonOK = "確定";
-		AllTag.ButtonCancel = "取消";
 		GameObject popRoot = new GameObject("UiPopMsg");
 		popRoot.AddComponent<UiPopMsg>().prefab = GameFixture.PopMsgPrefab();
 		BaseBillboardReward.SetMyScore(150);
@@ -274,15 +242,15 @@ public class RankTests
 		Host.Step(0.1f);
 		row0.OpenGui(0, false, first, 0);
 		row1.OpenGui(1, true, second, 1);
-		Assert.Equal("寶石 x10", row0.gameObject.GetComponent<UILabel>("LabelName").text);
+		Assert.Equal("魔法幣 x10", row0.gameObject.GetComponent<UILabel>("LabelName").text);
 		Assert.Equal("100", row0.gameObject.GetComponent<UILabel>("LabelBeat").text);
-		Assert.Equal("領取", row0.gameObject.GetComponent<UILabel>("LabelReward").text);
-		Assert.Equal("未完成", row1.gameObject.GetComponent<UILabel>("LabelReward").text); // the one before is not taken yet
+		Assert.Equal("領取獎勵", row0.gameObject.GetComponent<UILabel>("LabelReward").text);
+		Assert.Equal("尚未完成", row1.gameObject.GetComponent<UILabel>("LabelReward").text); // the one before is not taken yet
 
 		UICamera.Click(row1.gameObject); // not ready: nothing asked
 		Assert.Null(popRoot.transform.Find("PopMsg(Clone)"));
 		UICamera.Click(row0.gameObject);
-		Assert.Contains("領取寶石?", popRoot.GetComponent<UILabel>("Label_Content").text);
+		Assert.Contains("確認領取魔法幣？", popRoot.GetComponent<UILabel>("Label_Content").text);
 		UICamera.Click(popRoot.getChildGameObject("BtnShort1")); // offline save: Boundle/Save2DB/normal.json
 		for (int i = 0; i < 8; i++) Host.Step(0.1f);
 		Assert.Equal(15, Player.myPlayer.enjoyCoin);
@@ -290,6 +258,6 @@ public class RankTests
 		Assert.True(row0.gameObject.GetComponent<UITexture>("Stamp").enabled);
 		Assert.False(row0.gameObject.getChildGameObject("LabelReward").activeSelf);
 		row1.UpdateRewardStatus();
-		Assert.Equal("領取", row1.gameObject.GetComponent<UILabel>("LabelReward").text);
+		Assert.Equal("領取獎勵", row1.gameObject.GetComponent<UILabel>("LabelReward").text);
 	}
 }

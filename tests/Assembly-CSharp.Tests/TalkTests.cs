@@ -1,7 +1,8 @@
 // Job 11, story talk: UiTalk plays a story script (dao/Town/TownRole01.xml) through its TalkFrame and
 // TalkSelection prefabs; Switch and Selection choose the label the story goes on with; TalkLogs keeps what was
 // said. A room event (dao/Role01/Story/Role01_E001.xml) plays in the Talk scene (TalkScene, TalkBackground,
-// TalkPlaceName, TalkLight) and goes back to the room; BubbleTalk shows a line over a role; UiGotoStory jumps to a story.
+// TalkPlaceName, TalkLight) and goes back to the room; a story hands out gifts (dao/Invite/InviteRole01.xml);
+// BubbleTalk shows a line over a role; UiGotoStory jumps to a story.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -24,11 +25,16 @@ public class TalkTests
 	static UiTalk BuildTalkScene()
 	{
 		Host.Reset();
+		Member.myMember = null;
+		Player.myPlayer = new Player();
+		return BuildTalkObjects();
+	}
+
+	static UiTalk BuildTalkObjects()
+	{
 		Global.isTalkAuto = false;
 		Global.isTalkTurbo = false;
 		BaseEvent.PlayingEventId = null;
-		Member.myMember = null;
-		Player.myPlayer = new Player();
 		Child(null, "Main Camera");
 		GameObject roleBig = Child(null, "RoleBig");
 		Child(roleBig, "Live2D_Canvas").AddComponent<LAppModelProxy>();
@@ -204,46 +210,41 @@ public class TalkTests
 		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Talk") BuildTalkLevel(); };
 		try
 		{
-			RoomEventStorySteps();
+			PlayerInfoTests.AddLoading(Child(null, "Room UI"));
+			UiTalk.CallStory(true, "Role01/Story/Role01_E001", null, "Role01", "Role01_E001");
+			for (int i = 0; i < 30 && !GameFixture.levels.Contains("Talk"); i++) Host.Step(0.1f);
+			Assert.Contains("Talk", GameFixture.levels);
+
+			Frames(25);
+			UiTalk talk = UiTalk.uiTalk;
+			Assert.True(GameObject.Find("TalkBackground(Clone)").getChildGameObject("Background1").activeSelf);
+			UILabel place = talk.gameObject.GetComponent<UILabel>("LabelPlaceName");
+			Assert.Equal("甜點屋", place.text);
+			Frames(30);
+			Assert.True(place == null);
+			Assert.Equal("[FFFFFF]開幕的第一天早上……[-]", talk.gameObject.GetComponent<UILabel>("LabelCaption").text);
+
+			UICamera.Click(Continue(talk));
+			Frames(30);
+			Assert.Equal("早安，小明！今天也一起加油吧。", Said(talk));
+			Assert.Equal("艾咪", talk.GetComponentInChildren<TalkFrame>().gameObject.GetComponent<UILabel>("LabelName").text);
+			Assert.DoesNotContain("Room", GameFixture.levels);
+
+			// the screen fades to black before the way back
+			UICamera.Click(Continue(talk));
+			Frames(2);
+			TalkLight light = talk.GetComponentInChildren<TalkLight>();
+			int shutters = 0;
+			for (int i = 0; i < light.transform.childCount; i++) if (light.transform.GetChild(i).name == "shutter") shutters++;
+			Assert.Equal(ScreenScale.screenWidth / 50 + 2, shutters);
+			Assert.DoesNotContain("Room", GameFixture.levels);
+			for (int i = 0; i < 30 && !GameFixture.levels.Contains("Room"); i++) Host.Step(0.1f);
+			Assert.True(GameFixture.levels.IndexOf("Room") > GameFixture.levels.IndexOf("Talk"));
 		}
 		finally
 		{
 			Host.levelBuilder = name => GameFixture.levels.Add(name);
 		}
-	}
-
-	static void RoomEventStorySteps()
-	{
-		PlayerInfoTests.AddLoading(Child(null, "Room UI"));
-		UiTalk.CallStory(true, "Role01/Story/Role01_E001", null, "Role01", "Role01_E001");
-		for (int i = 0; i < 30 && !GameFixture.levels.Contains("Talk"); i++) Host.Step(0.1f);
-		Assert.Contains("Talk", GameFixture.levels);
-
-		Frames(25);
-		UiTalk talk = UiTalk.uiTalk;
-		Assert.True(GameObject.Find("TalkBackground(Clone)").getChildGameObject("Background1").activeSelf);
-		UILabel place = talk.gameObject.GetComponent<UILabel>("LabelPlaceName");
-		Assert.Equal("甜點屋", place.text);
-		Frames(30);
-		Assert.True(place == null);
-		Assert.Equal("[FFFFFF]開幕的第一天早上……[-]", talk.gameObject.GetComponent<UILabel>("LabelCaption").text);
-
-		UICamera.Click(Continue(talk));
-		Frames(30);
-		Assert.Equal("早安，小明！今天也一起加油吧。", Said(talk));
-		Assert.Equal("艾咪", talk.GetComponentInChildren<TalkFrame>().gameObject.GetComponent<UILabel>("LabelName").text);
-		Assert.DoesNotContain("Room", GameFixture.levels);
-
-		// the screen fades to black before the way back
-		UICamera.Click(Continue(talk));
-		Frames(2);
-		TalkLight light = talk.GetComponentInChildren<TalkLight>();
-		int shutters = 0;
-		for (int i = 0; i < light.transform.childCount; i++) if (light.transform.GetChild(i).name == "shutter") shutters++;
-		Assert.Equal(ScreenScale.screenWidth / 50 + 2, shutters);
-		Assert.DoesNotContain("Room", GameFixture.levels);
-		for (int i = 0; i < 30 && !GameFixture.levels.Contains("Room"); i++) Host.Step(0.1f);
-		Assert.True(GameFixture.levels.IndexOf("Room") > GameFixture.levels.IndexOf("Talk"));
 	}
 
 	// a role's line in a bubble over its SD in the room: it shows, then closes itself and goes on
@@ -311,12 +312,19 @@ public class TalkTests
 		Assert.NotEqual("歡迎光臨，名！", Said(talk));
 
 		UICamera.Click(talk.gameObject.getChildGameObject("BtnSkip"));
-		Assert.Equal("歡迎光臨，名！", Said(talk));
-		Assert.True(Global.isTalkAuto && Global.isTalkTurbo);
-		Assert.Equal(Color.yellow, talk.gameObject.GetComponent<UILabel>("LabelSkip").color);
-		Assert.Empty(Selections(talk));
-		Frames(5);
-		Assert.Equal(2, Selections(talk).Count);
+		try
+		{
+			Assert.Equal("歡迎光臨，名！", Said(talk));
+			Assert.True(Global.isTalkAuto && Global.isTalkTurbo);
+			Assert.Equal(Color.yellow, talk.gameObject.GetComponent<UILabel>("LabelSkip").color);
+			Assert.Empty(Selections(talk));
+			Frames(5);
+			Assert.Equal(2, Selections(talk).Count);
+		}
+		finally
+		{
+			Global.isTalkAuto = Global.isTalkTurbo = false;	// the player's choice, kept for the session
+		}
 	}
 
 	// the story jump panel (UiGotoStory): the story typed in plays in place, then the room is loaded; the name is kept
@@ -347,5 +355,28 @@ public class TalkTests
 		UICamera.Click(Continue(talk));
 		Frames(1);
 		Assert.Equal("Room", GameFixture.levels[0]);
+	}
+
+	// a story's gifts: an item handed over with a message (up to the storage's cap), an achievement counted
+	[Fact]
+	public void StoryGiftsAreStoredUpToTheCapAndCountForAchievements()
+	{
+		GameFixture.StartOffline();
+		UiTalk talk = BuildTalkObjects();
+		UiPopMsg pop = new GameObject("UiPopMsg").AddComponent<UiPopMsg>();
+		pop.prefabBuyAsk = GameFixture.BuyAskPrefab();
+		Storage.SetStorage("MAT", "M002", BaseParameters.GetMaxStorageMaterial() - 1);
+		UiTalk.CallStory(false, "Invite/InviteRole01", null, "Town", "InviteRole01");
+		Frames(30);
+		UICamera.Click(Continue(talk));
+		Frames(1);
+		Assert.Equal(BaseParameters.GetMaxStorageMaterial(), Storage.GetStorageCount("MAT", "M002"));
+		Assert.Equal(AllTag.SerialNumSuccessSubject, pop.gameObject.GetComponent<UILabel>("LabelSubject").text);
+		Assert.Equal(0, BaseAchieve.getBaseAchieveById("Ach1041").progress);
+
+		UICamera.Click(pop.gameObject.getChildGameObject("Background/BtnLong"));
+		Frames(20);
+		Assert.Equal(1, BaseAchieve.getBaseAchieveById("Ach1041").progress);
+		Assert.Equal("下次見！", Said(talk));
 	}
 }

@@ -16,7 +16,7 @@ public class TownTests
 	static void Login()
 	{
 		GameFixture.Reset();
-		UiRoom.isPauseEventCheck = false; // a static an open screen of another test may leave set
+		AllTag.LoadXml("dao/AllTag", false);
 		Member.myMember = new Member { uid = 7, lastname = "黑川", firstname = "優" };
 		Player.myPlayer = new Player { uid = 7, playerTitle = "T01", level = 3 };
 	}
@@ -192,10 +192,7 @@ public class TownTests
 	public void HouseInfoShowsTheHousesMasterAndMyLoveOrAnEmptyHouse()
 	{
 		Login();
-		AllTag.RankMassagePlayerName = "#last# #first#";
-		AllTag.TownHouseNotMaster = "空屋";
 		BaseRole.LoadXml("dao/BaseRoles");
-		ArrayList titles = BasePlayerTitle.arryPlayerTitles, stories = BaseStory.arryStories; // the login's tables, put back after
 		BasePlayerTitle.arryPlayerTitles = new ArrayList { new BasePlayerTitle { id = "T01", name = "見習生" } };
 		BaseStory.arryStories = new ArrayList {
 			new BaseStory { id = "Role01", storyName = "看板娘", master = "Role01" }, new BaseStory { id = "Role02", storyName = "甜點師", master = "Role02" } };
@@ -206,44 +203,35 @@ public class TownTests
 		UILabel master = Child<UILabel>(panel, "LabelMasterName");
 		UILabel love = Child<UILabel>(panel, "LabelLove");
 		UiTownHouseInfo info = panel.AddComponent<UiTownHouseInfo>();
-		try
-		{
-			info.OpenGui("Role01");
-			Assert.Equal("看板娘 Lv.4", story.text);
-			Assert.Equal("白石艾咪", master.text);
-			Assert.Equal("35", love.text);
-			info.OpenGui("Role02");
-			Assert.Equal("甜點師\n(空屋)", story.text);
-			Assert.False(love.gameObject.activeSelf);
-			info.OpenGui("MyHouse");
-			Assert.Equal("黑川 優\n(見習生)", story.text);
-			info.OpenGui("NoSuchHouse");
-			Assert.False(panel.activeSelf);
-		}
-		finally
-		{
-			BasePlayerTitle.arryPlayerTitles = titles;
-			BaseStory.arryStories = stories;
-		}
+		info.OpenGui("Role01");
+		Assert.Equal("看板娘 Lv.4", story.text);
+		Assert.Equal("白石艾咪", master.text);
+		Assert.Equal("35", love.text);
+		info.OpenGui("Role02");
+		Assert.Equal("甜點師\n(方格中為空，與其他人一同交流放置吧)", story.text);
+		Assert.False(love.gameObject.activeSelf);
+		info.OpenGui("MyHouse");
+		Assert.Equal("黑川優\n(見習生)", story.text);
+		info.OpenGui("NoSuchHouse");
+		Assert.False(panel.activeSelf);
 	}
 
 	[Fact]
 	public void TownInviteCountsTodaysInvitesLeft()
 	{
 		Login();
-		AllTag.TownDailyInviteTimes = "今日還可邀請#num#次";
 		Storage.AddStorage("INVITE", "DailyInvite", 1);
 		GameObject invite = new GameObject("UiTownInvite");
 		UILabel label = Child<UILabel>(invite, "LabelDailyInvite");
 		Child<UITexture>(invite, "BtnFillInvite/Picture");
 		invite.AddComponent<UiTownInvite>().OpenGui();
-		Assert.Equal("今日還可邀請" + (BaseParameters.townInviteTimes - 1) + "次", label.text);
+		Assert.Equal("今日邀請次數：" + (BaseParameters.townInviteTimes - 1), label.text);
 		Storage.AddStorage("INVITE", "DailyInvite", BaseParameters.townInviteTimes + 1); // more than allowed: none left
 		invite.GetComponent<UiTownInvite>().OpenGui();
-		Assert.Equal("今日還可邀請0次", label.text);
+		Assert.Equal("今日邀請次數：0", label.text);
 		Storage.AddStorage("INVITE", "DailyFillInvite", 1); // one extra round bought today
 		invite.GetComponent<UiTownInvite>().OpenGui();
-		Assert.Equal("今日還可邀請" + (BaseParameters.townInviteTimes - 2) + "次", label.text);
+		Assert.Equal("今日邀請次數：" + (BaseParameters.townInviteTimes - 2), label.text);
 	}
 
 	[Fact]
@@ -308,24 +296,27 @@ public class TownTests
 	}
 
 	[Fact]
-	public void TownWalksToTheNextHouseWhenTheArrowIsClicked()
+	public void TownEnteredFromTheGameWalksToTheNextHouseWhenTheArrowIsClicked()
 	{
-		Login();
-		Member.myMember.next5oClock = DateTime.Now.AddDays(1);
+		GameFixture.StartOffline(); // Role01 is the player's story
 		Storage.AddStorage("ART", "NewHand_05");
 		Storage.AddStorage("ART", "NewHand_06"); // the town's guide was seen
 		UiNewHand.isWaitingForLoading = false;
 		UiTown.fromWhere = "Role01";
 		BaseTownHouse.arryHouses = null; // offline answer: Boundle/Save2DB/Town.json
-		UiTown town = TownScene();
-		GameObject right = town.gameObject.getChildGameObject("BtnRight");
-		for (int i = 0; i < 12; i++) Host.Step(0.1f); // the loading cover lifts after 0.8 s
+		BaseTownEvent.arryTownEvents = null;
+		UiTown town = null;
+		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Town") town = TownScene(); };
+		Global.GotoTown();
+		for (int i = 0; i < 14; i++) Host.Step(0.1f); // the town loads, its loading cover lifts after 0.8 s
+		Assert.Equal("Town", Application.loadedLevelName);
 		Assert.Equal(5, BaseTownHouse.arryHouses.Count);
 		Assert.Equal("House01", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
 		Assert.Equal(12, TownTop3.GetTop3ByHouse("House01").blessing);
 		Assert.Equal(2, town.transform.childCount); // the arrows; the loading cover is gone
 		Transform houses = GameObject.Find("02_House").transform;
 		Assert.Equal(3, houses.childCount);
+		GameObject right = town.gameObject.getChildGameObject("BtnRight");
 		Assert.True(right.activeSelf);
 
 		BaseTownEvent.arryTownEvents.Clear(); // nobody waits at the next house
