@@ -151,6 +151,7 @@ public class BakingTests
 		UiBakeRoom.recipeNow = BaseRecipe.getRecipeByID("A01");
 		UiBakeRoom.nowBakeIndex = 0;
 		Player.myPlayer.actionPoint = 20;
+		Player.myPlayer.updateActionTime = DateTime.Now; // the next AP back (by the clock) is minutes away
 		Player.myPlayer.actionPointMax = 30;
 
 		UICamera.Click(btn.gameObject);
@@ -237,6 +238,7 @@ public class BakingTests
 		a01.praise = 90; // 10 short of a star
 		Storage.AddStorage("ITEM", "AddToBake", 1);
 		Player.myPlayer.actionPoint = 20;
+		Player.myPlayer.updateActionTime = DateTime.Now; // the next AP back (by the clock) is minutes away
 		UiRecipeList list = RecipeTests.BuildRecipeList();
 		UiBakeRoom bake = BuildBakeRoom();
 		Host.Step(0.1f);
@@ -348,6 +350,20 @@ public class BakingTests
 		Assert.True(OvenScene.Shows("textureArrow", OvenScene.locked));
 		Assert.Null(GameObject.Find("RoomOven_02").transform.Find("OvenLevelUp(Clone)")); // the effect played and went
 		Assert.False(UiRoom.isPauseEventCheck);
+	}
+
+	[Fact]
+	public void ClickingABakingOvenOffersTheTurboItemAndTakesNoCookie()
+	{
+		OvenScene.Start(1, "A01", DateTime.Now.AddMinutes(10).ToString("yyyyMMddHHmmss"), 0, 10);
+		GameObject pop = OvenScene.PopMsg();
+
+		OvenScene.ClickOven();
+		OvenScene.Steps(20);
+
+		Assert.Equal(AllTag.ItemMsgUseSubject, pop.GetComponent<UILabel>("Background/LabelSubject").text);
+		Assert.Equal(0, Storage.GetStorageCount("COOKIE", "A01_0"));
+		Assert.Equal("Baking", Oven.getOvenByIndex(0).getOvenState());
 	}
 
 	[Fact]

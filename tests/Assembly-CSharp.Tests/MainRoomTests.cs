@@ -87,7 +87,7 @@ public class MainRoomTests
 
 		Transform front = main.transform.Find("RoomFront");
 		Assert.True(front.Find("Front_Cookie").gameObject.activeSelf);
-		Assert.Equal("3", front.Find("Front_Cookie/CookieRestBg/LabelCookieRest").GetComponent<UILabel>().text);
+		Assert.Equal("2", front.Find("Front_Cookie/CookieRestBg/LabelCookieRest").GetComponent<UILabel>().text); // as the (offline) server counts them
 		Assert.False(front.Find("Front_Arrow").gameObject.activeSelf);
 		Assert.False(UiRoom.isPauseEventCheck); // the master walked in: the room is free to touch
 

@@ -345,6 +345,7 @@ public class RecipeTests
 		BaseRecipe.getRecipeByID("A01").isUnlock = true;
 		BaseRecipe.getRecipeByID("A02").isUnlock = true;
 		Player.myPlayer.actionPoint = 20;
+		Player.myPlayer.updateActionTime = System.DateTime.Now; // the next AP back (by the clock) is minutes away
 		UiRecipeList list = BuildRecipeList();
 		Host.Step(0.1f);
 		UiBakeRoom.nowBakeIndex = 0;

@@ -3459,6 +3459,11 @@ public class Save2DB
 		if(Member.myMember!=null)
 		{
 			Save2DB save2DB = new Save2DB(null);
+			if(Global.isLocal)
+			{
+				save2DB.CompletedGetRetCookie(Resources.Load<TextAsset>("Boundle/Save2DB/CookieRest.json").ToString());
+				return;
+			}
 			
 			WWWForm wwwForm=new WWWForm();
 			wwwForm.AddField ("version", BaseParameters.VERSION_DATE);

@@ -420,6 +420,7 @@ public class UiOven : MonoBehaviour
             switch (clickedOven.getOvenState())
             {
                 case "ActionEvent":
+                case "Normal":
                     objRole = GameObject.Find("Role00SD");
                     if (objRole)
                     {
@@ -436,7 +437,7 @@ public class UiOven : MonoBehaviour
                         UiRoom.posMainRole = posBake;
                     }
                     break;
-                case "Normal":
+                case "Baking":
                     EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_UI_Screen_pop");
                     BaseArticle inputBakeArticle = BaseArticle.GetBaseArticleById("OvenTurbo");
 
@@ -454,15 +455,6 @@ public class UiOven : MonoBehaviour
                     else
                     {
                         Debug.LogWarning("BaseArticle缺少OvenTurbo物品資料");
-                    }
-                    break;
-                case "Baking":
-                    objRole = GameObject.Find("Role00SD");
-                    if (objRole)
-                    {
-                        UiRoom.isPauseEventCheck = true;
-                        objRole.GetComponent<RoleSD>().Walk2Pos(posBake, 0.5f, Complete2Reap);
-                        UiRoom.posMainRole = posBake;
                     }
                     break;
                 case "Reap":
