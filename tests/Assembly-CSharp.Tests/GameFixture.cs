@@ -28,6 +28,15 @@ public static class GameFixture
 		UiLoading.isLoading = false;
 		UiLoading.preMode = string.Empty;
 		UiRoom.isPauseEventCheck = false;
+		UiRoom.fromWhere = UiMainRoom.fromWhere = UiRoom.FromWhere.FromOutside;
+		UiTown.fromWhere = null;
+		UiTown.showNewScore = 0;
+		UiStore.fromWhere = "Inital";
+		UiRank.fromWhere2Rank = null;
+		UiGacha.isFromGacha = false;
+		UiAlbum.playEvent = null;
+		BaseAnnounce.isPopedAnnounce = false;
+		Global.isTalkAuto = Global.isTalkTurbo = false;
 		BaseSdMotion.arryMtions = null;
 		BaseSdAvatar.arryAvatars = null;
 		BaseStory.arryStories = null;
