@@ -22,7 +22,11 @@ static class Program
 
 		GameObject root = new GameObject("UI Root");
 		root.AddComponent<UiMain>();
-		root.AddComponent<UiLoading>();
+		// the loading curtain's prefab (a Unity asset): a blank texture named as UiLoading looks it up
+		GameObject curtain = new GameObject("LoadingBackground");
+		new GameObject("LoadingBlack").AddComponent<UITexture>().transform.parent = curtain.transform;
+		curtain.SetActive(false);
+		root.AddComponent<UiLoading>().LoadingBackground = curtain;
 
 		for (int frame = 0; frame < 100 && entered == null; frame++)
 			Host.Step(1f / 30f);

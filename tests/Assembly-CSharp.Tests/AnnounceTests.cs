@@ -14,7 +14,7 @@ public class AnnounceTests
 		return go;
 	}
 
-	static GameObject Find(GameObject root, string name)
+	internal static GameObject Find(GameObject root, string name)
 	{
 		return EnjoyGameObject.getChildGameObject(root, name);
 	}
@@ -42,7 +42,7 @@ public class AnnounceTests
 	}
 
 	// the list screen and the detail screen, each with the objects their handlers look up
-	static GameObject[] Screens(GameObject holder)
+	internal static GameObject[] Screens(GameObject holder)
 	{
 		Type L = typeof(UILabel), T = typeof(UITexture), B = typeof(UIButton);
 		UiAnnounce list = Node(null, "UiAnnounce", typeof(UiAnnounce)).GetComponent<UiAnnounce>();

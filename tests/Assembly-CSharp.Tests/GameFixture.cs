@@ -36,6 +36,7 @@ public static class GameFixture
 		UiGacha.isFromGacha = false;
 		UiAlbum.playEvent = null;
 		BaseAnnounce.isPopedAnnounce = false;
+		BaseAnnounce.arryAnnounce = null;
 		Global.isTalkAuto = Global.isTalkTurbo = false;
 		BaseSdMotion.arryMtions = null;
 		BaseSdAvatar.arryAvatars = null;

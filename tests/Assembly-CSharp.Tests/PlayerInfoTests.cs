@@ -132,7 +132,7 @@ public class PlayerInfoTests
 	}
 
 	// the PlayerNormal level's root as the engine loads it after the login
-	static UiPlayerNormal BuildPlayerNormal()
+	internal static UiPlayerNormal BuildPlayerNormal()
 	{
 		GameObject root = new GameObject("UiPlayerNormal");
 		GameFixture.Child<UIPanel>(root, "scrollPage/Panel");

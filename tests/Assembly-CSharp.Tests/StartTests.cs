@@ -9,10 +9,8 @@ public class StartTests
 {
 	static void Steps(int n) { for (int i = 0; i < n; i++) Host.Step(0.1f); }
 
-	// a device without a member: the Main scene whose Activities answer said "not a member" (isMember 0;
-	// the offline answer is a member's, so UiMain's own Start is kept from running: the data is loaded,
-	// the answer's isMember 0 set, and UiMain's handler called as Save2DB hands the answer on);
-	// returns the WelcomeMember that UiMain opened
+	// a device without a member (no NewUserName in PlayerPrefs) started offline: the Main scene's UiMain
+	// loads the data, the answer says "not a member", and UiMain opens the WelcomeMember that it returns
 	static GameObject StartNewDevice()
 	{
 		GameFixture.Reset();
@@ -22,15 +20,10 @@ public class StartTests
 		w.prefabRecruit = RecruitPrefab();
 		GameFixture.Child<UIButton>(welcome, "BtnCreate");
 		GameFixture.Child<UIButton>(welcome, "BtnRecruit");
-		UiMain main = GameFixture.BuildMain().GetComponent<UiMain>();
-		main.prefabWelcome = welcome;
-		main.enabled = false;
-		Steps(1);
+		GameFixture.BuildMain().GetComponent<UiMain>().prefabWelcome = welcome;
 		MemberCreate.objCreate = MemberRecruit.objRecruit = null;
-		AllTag.LoadXml("dao/AllTag", false);
-		Save2DB.LoadActivities(null);
-		BaseUserName.isMember = false;
-		UiMain.uiMain.CompletedActivities(1, "SUCCESS");
+		Steps(2);
+		Assert.False(BaseUserName.isMember);
 		return GameFixture.mainRoot.transform.Find("WelcomeMember(Clone)").gameObject;
 	}
 
@@ -90,6 +83,13 @@ public class StartTests
 		Assert.Equal(10, Storage.GetStorageCount("MAT", "M001"));
 		Assert.Equal("1001_device-0001", PlayerPrefs.GetString("NewUserName"));
 		Assert.False(GameFixture.mainRoot);
+
+		// the home screen's level: its Starts all run before the curtain lifts and the news pops
+		PlayerInfoTests.BuildPlayerNormal();
+		GameObject[] news = AnnounceTests.Screens(GameFixture.Prefab("News"));
+		Steps(30);
+		Assert.Equal("開幕公告", AnnounceTests.Find(news[1], "LabelSubject").GetComponent<UILabel>().text);
+		Assert.Equal("N011,", PlayerPrefs.GetString("adLogs"));
 	}
 
 	[Fact]
@@ -99,7 +99,7 @@ public class StartTests
 		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Main") GameFixture.BuildMain(); };
 		Host.Step(0.1f);
 		UiMain.ConfirmRelogin(1);
-		Steps(5);
+		Steps(20);
 		Assert.Equal(new[] { "PlayerNormal", "RoleSD", "Main", "PlayerNormal", "RoleSD" }, GameFixture.levels.ToArray());
 		Assert.Equal(1001, Member.myMember.uid);
 		Assert.Equal(10, Storage.GetStorageCount("MAT", "M001"));
@@ -118,10 +118,11 @@ public class StartTests
 		Assert.Equal(AllTag.MainCreateRoleSubject, EnjoyGameObject.GetComponent<UILabel>(MemberCreate.objCreate, "LabelSubject").text);
 
 		Click(MemberCreate.objCreate, "BtnEnter");
-		Steps(2);
+		Steps(20);
+		// the new member carries the name shown, and its device keeps the member name
 		Assert.Equal("PlayerNormal", GameFixture.levels[0]);
-		Assert.Equal(1001, Player.myPlayer.uid);
-		Assert.Equal("1001_device-0001", PlayerPrefs.GetString("NewUserName"));
+		Assert.Equal(family.text, Member.myMember.lastname);
+		Assert.Equal("1001_" + SystemInfo.deviceUniqueIdentifier, PlayerPrefs.GetString("NewUserName"));
 	}
 
 	[Fact]
@@ -147,12 +148,12 @@ public class StartTests
 			Assert.Equal(c[2], PopContent(GameFixture.mainRoot));
 		}
 		Assert.Empty(GameFixture.levels);
-		family.text = "歐陽林";
-		first.text = "Abcdefgh";
+		family.text = "陳";
+		first.text = "Mia";
 		UICamera.Click(enter);
-		Steps(2);
+		Steps(20);
 		Assert.Equal("PlayerNormal", GameFixture.levels[0]);
-		Assert.Equal("歐陽林", BaseUserName.familyName);
+		Assert.Equal("陳Mia", Member.myMember.lastname + Member.myMember.firstname);
 	}
 
 	[Fact]
@@ -175,6 +176,11 @@ public class StartTests
 		EnjoyGameObject.GetComponent<UILabel>(input, "LabelRecruit").text = code.Substring(0, 6) + last;
 		Click(input, "BtnEnter");
 		Assert.Equal(AllTag.MainRecruitFailContent, PopContent(GameFixture.mainRoot));
+		// a well-formed code of a member that the offline answer does not hold is refused by the login
+		EnjoyGameObject.GetComponent<UILabel>(input, "LabelRecruit").text = RecruitCode.Encode(2001);
+		Click(input, "BtnEnter");
+		Steps(20);
+		Assert.Empty(GameFixture.levels);
 		Assert.Null(Member.myMember);
 
 		EnjoyGameObject.GetComponent<UILabel>(input, "LabelRecruit").text = code;

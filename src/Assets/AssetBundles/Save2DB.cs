@@ -134,7 +134,8 @@ public class Save2DB
 		if(Global.isLocal)
 		{
 			Save2DB save2DB = new Save2DB(back);
-			TextAsset result = Resources.Load<TextAsset>("Boundle/Save2DB/Activities.json");
+			JSONObject result = new JSONObject(Resources.Load<TextAsset>("Boundle/Save2DB/Activities.json").ToString());
+			if(Member.newUserName.Length == 0) { result.RemoveField("isMember"); result.AddField("isMember", 0); }
 			save2DB.CompletedActivities(result.ToString());
 		}
 		else
@@ -682,7 +683,13 @@ public class Save2DB
 		if(Global.isLocal)
 		{
 			Save2DB save2DB = new Save2DB(back);
-			TextAsset result = Resources.Load<TextAsset>("Boundle/Save2DB/Member.json");
+			JSONObject result = new JSONObject(Resources.Load<TextAsset>("Boundle/Save2DB/Member.json").ToString());
+			if(act=="recruit" && orgUid != EnjoyJson.GetFieldInt(result, "uid")) result = new JSONObject("{\"resultCode\": -1, \"resultScript\": \"MEMBERNULL\"}");
+			if(act=="create") {
+				result.RemoveField("userName"); result.AddField("userName", username);
+				result.RemoveField("lastname"); result.AddField("lastname", familyName);
+				result.RemoveField("firstname"); result.AddField("firstname", firstName);
+			}
 			save2DB.CompletedLogin(result.ToString());
 		}
 		else

@@ -51,7 +51,7 @@ public class UiMain : MonoBehaviour
 	}
 
 	public static void CompletedMember(int resultCode, string resultScript) {
-		if(resultCode == 1) Global.GotoPlayHome();
+		if(resultCode == 1) UiLoading.Beginning("alpha", Global.GotoPlayHome);
 	}
 
 	//換日或錯誤時, 回到Main重新開始
