@@ -333,6 +333,14 @@ public class FriendTests
 		Assert.Equal(2, Names(ui).Length);
 		Assert.Contains("森田 美咲", Names(ui));
 		Assert.StartsWith("我的ID : ", main.GetComponent<UILabel>("LabelMyID").text);
+		// searching the code of a member that the offline data doesn't hold finds nobody
+		UiPopMsg pop = new GameObject("UiPopMsg").AddComponent<UiPopMsg>();
+		pop.prefab = GameFixture.PopMsgPrefab();
+		Host.Step(0.1f);
+		main.GetComponent<UILabel>("LabelSearchInfo").text = RecruitCode.Encode(2009);
+		UICamera.Click(main.getChildGameObject("BtnFriendVisit"));
+		Assert.Equal("[5F4725]" + AllTag.FriendMsgNotFind + "[-]", pop.gameObject.GetComponent<UILabel>("Label_Content").text);
+		Assert.Null(Friend.getFriendByID(0));
 
 		UICamera.Click(main.getChildGameObject("BtnClose"));
 		Host.Step(0.1f);

@@ -81,13 +81,13 @@ public class MainRoomTests
 	{
 		GameFixture.StartOffline();
 		Player.myPlayer.shareCookie = "A01_1";
-		Player.myPlayer.shareCookieRest = 3;
+		Player.myPlayer.shareCookieRest = 5;
 		Storage.AddStorage("EPISODE", "MyRoomEnter01", 1); // the first-visit story was seen
 		UiMainRoom main = EnterHome(Player.myPlayer.uid);
 
 		Transform front = main.transform.Find("RoomFront");
 		Assert.True(front.Find("Front_Cookie").gameObject.activeSelf);
-		Assert.Equal("2", front.Find("Front_Cookie/CookieRestBg/LabelCookieRest").GetComponent<UILabel>().text); // as the (offline) server counts them
+		Assert.Equal("5", front.Find("Front_Cookie/CookieRestBg/LabelCookieRest").GetComponent<UILabel>().text); // the (offline) server's count is the player's own
 		Assert.False(front.Find("Front_Arrow").gameObject.activeSelf);
 		Assert.False(UiRoom.isPauseEventCheck); // the master walked in: the room is free to touch
 

@@ -372,6 +372,7 @@ public class RoomTests
 		GoToMassage();
 		RankMassage.setMyScore(100);
 		RankMassage.setBestScore(10);
+		BaseBillboardReward.SetMyScore(150);
 		BaseGameTouch.gameSeconds = 0; // a game that is over as soon as it starts
 		UiTown.willOpenUi = null;
 		try
@@ -388,6 +389,7 @@ public class RoomTests
 			Assert.Equal(112, RankMassage.getMyScore());
 			Assert.Equal(12, RankMassage.getBestScore());
 			Assert.Equal(12, UiTown.showNewScore);
+			Assert.Equal(162, BaseBillboardReward.GetMyScore()); // the billboard counts the massage's score too
 			Assert.Equal("Billboard", UiTown.willOpenUi);
 			UICamera.Click(GameObject.Find("BtnContunue"));
 			Assert.False(over.activeSelf);

@@ -1759,8 +1759,8 @@ public class Save2DB
         if (Global.isLocal)
         {
             Save2DB save2DB = new Save2DB(null);
-            TextAsset result = Resources.Load<TextAsset>("Boundle/Save2DB/normal.json");
-            save2DB.CompletedCheckFrined(result.ToString());
+            TextAsset result = Resources.Load<TextAsset>("Boundle/Save2DB/VisitFriend"+friendId+".json");
+            save2DB.CompletedCheckFrined(result != null ? result.ToString() : "{\"resultCode\": 1, \"resultScript\": \"MEMBERNULL\"}");
         }
         else
         {
@@ -3468,7 +3468,9 @@ public class Save2DB
 			Save2DB save2DB = new Save2DB(null);
 			if(Global.isLocal)
 			{
-				save2DB.CompletedGetRetCookie(Resources.Load<TextAsset>("Boundle/Save2DB/CookieRest.json").ToString());
+				JSONObject result = new JSONObject(Resources.Load<TextAsset>("Boundle/Save2DB/normal.json").ToString());
+				result.AddField("shareCookieRest", Player.myPlayer.shareCookieRest);
+				save2DB.CompletedGetRetCookie(result.ToString());
 				return;
 			}
 			
@@ -3684,6 +3686,7 @@ public class Save2DB
 	{
 		if(Global.isLocal)
 		{
+			BaseBillboardReward.AddMyScore(score);
 			Save2DB save2DB = new Save2DB(callback);
 			TextAsset result = Resources.Load<TextAsset>("Boundle/Save2DB/RankMassage.json");
 			save2DB.CompletedRankMassage(result.ToString());
