@@ -361,7 +361,7 @@ public class BakingTests
 		OvenScene.ClickOven();
 		OvenScene.Steps(20);
 
-		Assert.Equal(AllTag.ItemMsgUseSubject, pop.GetComponent<UILabel>("Background/LabelSubject").text);
+		Assert.Equal(AllTag.ItemMsgUseSubject.Replace("#name#", BaseArticle.GetBaseArticleById("OvenTurbo").name), pop.GetComponent<UILabel>("Background/LabelSubject").text);
 		Assert.Equal(0, Storage.GetStorageCount("COOKIE", "A01_0"));
 		Assert.Equal("Baking", Oven.getOvenByIndex(0).getOvenState());
 	}

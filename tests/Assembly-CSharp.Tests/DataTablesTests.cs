@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class DataTablesTests
@@ -9,5 +13,36 @@ public class DataTablesTests
 		BaseRole role = BaseRole.GetRoleById("Role02");
 		Assert.Equal("黑川", role.familyname);
 		Assert.Null(BaseRole.GetRoleById("Nobody"));
+	}
+
+	// each AllTag text that the code fills with AllTag.X.Replace("#…#", …)(.Replace("#…#", …)…) carries those placeholders
+	[Fact]
+	public void EveryAllTagTextCarriesThePlaceholdersItsCodeReplaces()
+	{
+		AllTag.LoadXml("dao/AllTag", false);
+		Regex use = new Regex(@"AllTag\.(\w+)(\s*\.Replace\(\s*""(?<p>#\w+#)""(?>[^()]|\((?<d>)|\)(?<-d>))*(?(d)(?!))\))+");
+		List<string> missing = new List<string>();
+		foreach (string file in Directory.GetFiles(Path.Combine(Resources.rootPath, "..", ".."), "*.cs", SearchOption.AllDirectories))
+			foreach (Match m in use.Matches(File.ReadAllText(file)))
+				foreach (Capture p in m.Groups["p"].Captures)
+					if (!((string)typeof(AllTag).GetField(m.Groups[1].Value).GetValue(null)).Contains(p.Value))
+						missing.Add(m.Groups[1].Value + " " + p.Value + " " + Path.GetFileName(file));
+		Assert.Empty(missing);
+	}
+
+	// the store's buy question, on an item as the offline login lists it, is the whole sentence naming it
+	[Fact]
+	public void TheStoresBuyQuestionNamesTheItem()
+	{
+		T3Ui.Start(coin: 100, gem: 50);
+		UiPopMsg pop = T3Ui.PopMsg();
+		GameObject prefab = T3Ui.Prefab("StoreItem", typeof(StoreItem), typeof(UIButton), typeof(UITexture));
+		foreach (string path in new[] { "LabelName", "LabelDescript", "LabelStorage", "PriceType/LabelPrice", "BtnBuy/LabelBuy" }) GameFixture.Child<UILabel>(prefab, path);
+		foreach (string path in new[] { "Picture", "PriceType", "BtnBuy" }) GameFixture.Child<UITexture>(prefab, path);
+		StoreItem item = NGUITools.AddChild(new GameObject("UiStore"), prefab).GetComponent<StoreItem>();
+		T3Ui.Steps(1);
+		item.OpenGui(0, BaseStoreItem.getItemByTypeTypeId("ART", "ChangeMaster", 1), null, null, null);
+		UICamera.Click(item.gameObject);
+		Assert.Equal("[5F4725]請問您是否要購買換主線券？[-]", T3Ui.Text(T3Ui.Shown(pop), "LabelDescript"));
 	}
 }

@@ -119,7 +119,7 @@ public class NewPlayerTests
 
 		gift.openGui(DateTime.Now - Player.myPlayer.createTime.Value);
 		GameObject main = gift.transform.GetChild(0).gameObject;
-		Assert.Equal(AllTag.MsgNewhandTitle + "x1000", main.GetComponent<UILabel>("LabelTitle").text);
+		Assert.Equal(AllTag.MsgNewhandTitle.Replace("#name#", AllTag.ParmaterNameCoin) + "x1000", main.GetComponent<UILabel>("LabelTitle").text);
 		GameObject[] days = new GameObject[7];
 		for (int i = 0; i < 7; i++) days[i] = main.getChildGameObject("NewhandGiftDay" + (i + 1));
 		Assert.Equal("x1000", days[2].GetComponent<UILabel>("LabelCount").text);

@@ -174,7 +174,7 @@ public class RoomTests
 		Assert.False(Find(menu, "BtnFriendAdd").activeSelf);
 
 		UICamera.Click(Find(menu, "BtnFriendRemove"));
-		Assert.Equal("[5F4725]" + AllTag.FriendMsgCancel + "[-]", PopText("Texture_IconType"));
+		Assert.Equal("[5F4725]" + AllTag.FriendMsgCancel.Replace("#name#", "LinAmy") + "[-]", PopText("Texture_IconType"));
 		UICamera.Click(Find(UiPopMsg.uiPopMsg.gameObject, "PopMsg(Clone)/BtnShort1"));
 		Assert.Equal("REMOVE", Friend.getFriendByID(501).state);
 		Assert.True(Find(menu, "BtnFriendAdd").activeSelf);
