@@ -322,15 +322,6 @@ public class BakingTests
 	public void TheNextOvenIsBoughtWithCoinsAndThenReadyToBake()
 	{
 		OvenScene.Start(1, string.Empty, "00000000000000", 0, 0);
-		BaseStoreItem item = new BaseStoreItem(); // the store's oven, as the login lists it
-		item.type = "OVEN";
-		item.id = "2";
-		item.pageName = "烤箱";
-		item.name = "烤箱";
-		item.currency = "Coin";
-		item.price = 300;
-		item.picture = "Item/Oven1";
-		BaseStoreItem.arryStoreItems = new ArrayList { item };
 		OvenScene.locked.RefreshOvenPicture();
 		Assert.Equal(0f, OvenScene.locked.transform.Find("textureArrow").GetComponent<UITexture>().alpha); // locked: no arrow to bake
 		Assert.True(GameObject.Find("RoomOven_02").transform.Find("OvenLock").gameObject.activeSelf);

@@ -154,17 +154,15 @@ public class DressAndDecoTests
 	public void MoreDressStorageIsBoughtWithGemsOnlyWhenThePlayerHasThem()
 	{
 		GameObject root = EnterHome();
-		BaseStoreItem.arryStoreItems = new ArrayList { new BaseStoreItem { type = "ART", id = "StorageDress", quantity = 5, name = "衣櫃擴充",
-			currency = "Gem", price = 30, picture = "Ui/Store/StorageDress" } };
-		Player.myPlayer.enjoyCoin = 20;
+		Player.myPlayer.enjoyCoin = 10; // the store's 5 more places cost 20 gems
 		OpenDress(root);
 		UICamera.Click(Find(root, "BtnAddStorage"));
 		UICamera.Click(Find(Find(root, "PopBuyAsk(Clone)"), "BtnShort1"));
 		Assert.Equal("[5F4725]" + AllTag.ItemMsgNoGemContent + "[-]", PopText(root));
-		Assert.Equal(20, Player.myPlayer.enjoyCoin);
+		Assert.Equal(10, Player.myPlayer.enjoyCoin);
 		Assert.Equal("衣物收納：0/50", Text(root, "LabelStorage"));
 
-		Player.myPlayer.enjoyCoin = 50;
+		Player.myPlayer.enjoyCoin = 40;
 		UICamera.Click(Find(root, "BtnAddStorage"));
 		UICamera.Click(Find(Find(root, "PopBuyAsk(Clone)"), "BtnShort1"));
 		Assert.Equal(20, Player.myPlayer.enjoyCoin);

@@ -103,7 +103,6 @@ public class GachaTests
 		BaseGacha.arryGachas = new ArrayList { new BaseGacha { gachaId = "G1", replaceMode = 1, ticketId = "GachaTicket", descript = "Spring gacha" } };
 		BaseGachaItem.arryGachaItems = new ArrayList {
 			new BaseGachaItem { gachaId = "G1", itemType = "MAT", itemId = "M001", itemCount = 3, gachaRate = 100, serialNum = -1, isShow = true } };
-		BaseStoreItem.arryStoreItems = new ArrayList { new BaseStoreItem { type = "ART", id = "GachaTicket", quantity = 1, currency = "Gem", price = 10 } };
 		try
 		{
 			UiGacha ui = BuildGacha();
@@ -111,7 +110,7 @@ public class GachaTests
 			ui.OpenGacha("G1");
 			T3Ui.Steps(6);
 			GameObject shown = ui.transform.GetChild(0).gameObject;
-			Assert.Equal("10", T3Ui.Text(shown, "LabelCost"));
+			Assert.Equal("10", T3Ui.Text(shown, "LabelCost")); // the ticket's price in the store
 			Assert.Equal("轉蛋券 持有件數 0", T3Ui.Text(shown, "LabelTicket"));
 			Assert.Equal("[4E4E4E]Spring gacha[-]", T3Ui.Text(shown, "LabelDescript"));
 			Assert.Equal("3", T3Ui.Text(shown.getChildGameObject("RewardItem_0"), "LabelCount"));

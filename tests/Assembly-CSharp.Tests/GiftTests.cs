@@ -98,29 +98,19 @@ public class GiftTests
 	[Fact]
 	public void AcceptingAGiftAddsItAndTheBoxShowsWhatIsLeft()
 	{
-		T3Ui.Start(coin: 100);
-		MessageGift.arryMessages = new ArrayList {
-			new MessageGift { id = 1, type = "system", message = "Welcome", itemType = "VAR", itemId = "Coin", amount = 300, endTime = new DateTime(2099, 1, 1) },
-			new MessageGift { id = 2, type = "system", message = "Cookies", itemType = "ART", itemId = "HelpTicket", amount = 2, endTime = new DateTime(2026, 12, 31) } };
+		T3Ui.Start(gem: 50); // the offline member's gift box holds the welcome gift: 10 gems
 		UiGift ui = BuildGiftBox();
 		ui.openGui();
 		T3Ui.Steps(8);
 		GameObject page = ui.transform.GetChild(0).gameObject;
-		Assert.Equal("2", T3Ui.Text(page, "GiftInfo(Clone)/LabelInfo"));
+		Assert.Equal("1", T3Ui.Text(page, "GiftInfo(Clone)/LabelInfo"));
 		GameObject first = page.getChildGameObject("GiftList(Clone)");
-		Assert.Equal("[8E806F]Welcome", T3Ui.Text(first, "LabelDescript"));
+		Assert.Equal("[8E806F]歡迎禮物", T3Ui.Text(first, "LabelDescript"));
 
 		UICamera.Click(first.getChildGameObject("BtnAccept"));
 		T3Ui.Steps(1);
-		Assert.Equal(400, Player.myPlayer.gameCoin);
-		Assert.Single(MessageGift.arryMessages);
-		Assert.Equal("1", T3Ui.Text(page, "GiftInfo(Clone)/LabelInfo"));
-		GameObject left = page.getChildGameObject("GiftList(Clone)");
-		Assert.Equal(AllTag.GiftMsgExpire.Replace("#time#", "2026/12/31"), T3Ui.Text(left, "LabelNote"));
-
-		UICamera.Click(left.getChildGameObject("BtnAccept"));
-		T3Ui.Steps(1);
-		Assert.Equal(2, Storage.GetStorageCount("ART", "HelpTicket"));
+		Assert.Equal(60, Player.myPlayer.enjoyCoin);
+		Assert.Empty(MessageGift.arryMessages);
 		Assert.Equal(AllTag.GiftMsgEmpty, T3Ui.Text(page, "LabelTip"));
 		Assert.Null(page.getChildGameObject("GiftList(Clone)"));
 	}

@@ -218,6 +218,7 @@ public class NewPlayerTests
 	public void FirstGuideTalksStepByStepThenLeadsToTheMissions()
 	{
 		GameFixture.StartOffline();
+		foreach (string mark in new[] { "NewHand_01", "NewHand_02", "NewHand_03" }) Storage.SetStorage("ART", mark, 0); // a member new to the room
 		BaseMission.arryMembersMissions = null;
 		BaseMission.LoadXml("StartUp", "dao/StartUp/BaseMissions");
 		BaseMission.UpdateStatusProgress(true);
@@ -262,6 +263,7 @@ public class NewPlayerTests
 		GameObject room = new GameObject("Room");
 		Storage.SetStorage("ART", "NewHand_01", 1);
 		Storage.SetStorage("ART", "NewHand_02", 1);
+		Storage.SetStorage("ART", "NewHand_03", 0);
 
 		Assert.True(UiNewHand.CheckNewHand(room, prefab));
 		Assert.True(UiNewHand.CheckNewHand(room, prefab));

@@ -341,11 +341,13 @@ public class RecipeTests
 	[Fact]
 	public void AMissionOpensTheRecipeBookAtItsCookieAndBakingItStartsTheOven()
 	{
-		OvenScene.Start(2, string.Empty, "00000000000000", 0, 0);
+		OvenScene.Start(1, string.Empty, "00000000000000", 0, 0);
 		BaseRecipe.getRecipeByID("A01").isUnlock = true;
 		BaseRecipe.getRecipeByID("A02").isUnlock = true;
 		Player.myPlayer.actionPoint = 20;
+		Player.myPlayer.gameCoin = 600;
 		Player.myPlayer.updateActionTime = System.DateTime.Now; // the next AP back (by the clock) is minutes away
+		GameObject ask = OvenScene.PopMsg();
 		UiRecipeList list = BuildRecipeList();
 		Host.Step(0.1f);
 		UiBakeRoom.nowBakeIndex = 0;
@@ -355,17 +357,25 @@ public class RecipeTests
 		GameObject[] rows = System.Array.ConvertAll(list.GetComponentsInChildren<UIButton>(), b => b.gameObject);
 		GameObject a01 = System.Array.Find(rows, r => r.name == "RecipeList(Clone)" && r.GetComponent<UILabel>("Label_Name").text == "香草奶油餅乾");
 		GameObject a02 = System.Array.Find(rows, r => r.name == "RecipeList(Clone)" && r.GetComponent<UILabel>("Label_Name").text == "草莓果醬餅乾");
-		Assert.Equal("012        -05          " + EnjoySystemInfo.formatValue2TimeString(60, "ms"), a01.GetComponent<UILabel>("LabelBakeInfo").text);
-		Assert.False(a02.transform.Find("Texture_OvenLuck").gameObject.activeSelf); // a level 2 oven bakes it
+		Assert.Equal("010        -00          " + EnjoySystemInfo.formatValue2TimeString(60, "ms"), a01.GetComponent<UILabel>("LabelBakeInfo").text); // free on a level 1 oven
 		Assert.True(a01.transform.Find("PanelBakeMenu").gameObject.activeSelf);
 		Assert.False(a02.transform.Find("PanelBakeMenu").gameObject.activeSelf);
 		Assert.Equal("20/" + Player.myPlayer.actionPointMax, list.gameObject.GetComponent<UILabel>("LabEnergy").text);
 
-		UICamera.Click(a01.transform.Find("PanelBakeMenu/BtnBake").gameObject);
+		// A02 needs a level 2 oven: the store's next oven level is offered and bought, then A02 bakes
+		Assert.True(a02.transform.Find("Texture_OvenLuck").gameObject.activeSelf);
+		UICamera.Click(a02);
+		Assert.Equal(AllTag.OvenMsgLeveUpSubject, ask.GetComponent<UILabel>("LabelSubject").text);
+		UICamera.Click(ask.getChildGameObject("BtnShort1"));
+		MainRoomTests.Steps(5);
+		Assert.Equal(100, Player.myPlayer.gameCoin);
+		Assert.Equal(2, Oven.getOvenByIndex(0).level);
+		UICamera.Click(a02);
+		UICamera.Click(a02.transform.Find("PanelBakeMenu/BtnBake").gameObject);
 		MainRoomTests.Steps(10);
 		Oven oven = Oven.getOvenByIndex(0);
 		Assert.Equal("Baking", oven.getOvenState());
-		Assert.Equal("A01", oven.recipeId);
+		Assert.Equal("A02", oven.recipeId);
 		Assert.Equal(15, Player.myPlayer.actionPoint);
 		Assert.Equal(0, list.transform.childCount); // the book closed
 		Assert.Equal(UiRoom.FromWhere.InTheRoom, UiRoom.fromWhere);
