@@ -122,6 +122,8 @@ public class BattleTests
 		BaseActionItem.arryActionItems = null;
 		PlayerBattle.allBattleList = null;
 		UiBattle ui = BattleScene();
+		GameObject window = new GameObject("UiBattleReward").AddComponent<UiBattleReward>().window = new GameObject("RewardWindow");
+		Child<UIButton>(window, "BtnOK");
 		Host.Step(0.1f);
 		Host.Step(0.1f);
 		Transform contents = ui.gameObject.getChildGameObject("Contents").transform;
@@ -148,6 +150,13 @@ public class BattleTests
 		Assert.Equal(1, Storage.GetStorageCount("ART", "BattleWin"));
 		Assert.Equal(1, Storage.GetStorageCount("ITEM", "BigWin"));
 		Assert.InRange(Storage.GetStorageCount("MAT", "M001"), 2, 3); // the opponent's one-star material
+
+		// the reward window's OK leads back to the list of opponents
+		Assert.True(window.activeSelf);
+		UICamera.Click(window.getChildGameObject("BtnOK"));
+		Host.Step(0.1f);
+		Assert.False(window.activeSelf);
+		Assert.Equal(16, ui.gameObject.getChildGameObject("Contents").transform.childCount);
 	}
 
 	[Fact]

@@ -84,6 +84,19 @@ public class MenusTests
 		UICamera.Click(Shown(ui, "PopMsg(Clone)/BtnClose"));
 		Assert.Equal(new[] { 1, 3 }, answers);
 		Assert.Null(Shown(ui, "PopMsg(Clone)"));
+
+		// no buttons: its own Black, or its three seconds, close it answering 0 (an earlier one's time closes no later one)
+		GameFixture.Child<UIButton>(ui.prefab, "Black");
+		ui.popUiMsg("D", "tapped", null, null, sel => answers.Add(sel));
+		UICamera.Click(Shown(ui, "PopMsg(Clone)/Black"));
+		Frames(10);
+		ui.popUiMsg("E", "waits", null, null, sel => answers.Add(sel));
+		Frames(25);
+		Assert.Equal(new[] { 1, 3, 0 }, answers);
+		Frames(6);
+		Assert.Equal(new[] { 1, 3, 0, 0 }, answers);
+		Assert.Null(Shown(ui, "PopMsg(Clone)"));
+		UiRoom.isPauseEventCheck = false;
 	}
 
 	static int CountChildren(GameObject go, string name)

@@ -344,8 +344,10 @@ public class RoomTests
 
 		// the story's last command shows how to play; its button starts the game
 		Assert.Equal("Teach_Role01", GameObject.Find("TouchTeach(Clone)").GetComponent<UITexture>().mainTexture.name);
+		Storage.AddStorage("ART", "MassageTicket", -2); // no ticket left: the store's ticket is paid in gems
+		int gems = Player.myPlayer.enjoyCoin;
 		Click("BtnStart");
-		Assert.Equal(1, Storage.GetStorageCount("ART", "MassageTicket"));
+		Assert.Equal(gems - BaseStoreItem.getItemByTypeTypeId("ART", "MassageTicket", 1).price, Player.myPlayer.enjoyCoin);
 		LAppModel model = GameObject.Find("LiveRole_Role01").GetComponent<LAppModelProxy>().GetModel();
 		Assert.Equal("Normal", model.expression);
 		Assert.Equal(1.2f, model.faceSize, 3); // phase 1's size

@@ -39,6 +39,9 @@ public class SettingsTests
 	static UiSetting OpenSetting(GameObject root)
 	{
 		UiSetting setting = root.AddComponent<UiSetting>();
+		setting.prefabAD = GameFixture.Prefab("AdBanner");
+		setting.prefabAD.AddComponent<UITexture>();
+		setting.prefabAD.AddComponent<AdBanner>();
 		GameObject main = setting.prefabMain = GameFixture.Prefab("SettingMain");
 		foreach (string n in new[] { "LabelItemName", "LabelItemTitle", "LabelItemHello", "LabelItemTown", "LabelItemTown2", "LabelItemFriend" })
 			C<UILabel>(main, n);
@@ -222,31 +225,34 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void SerialNumberIsCheckedThenSentAndTheServersAnswerRewardsOrRefuses()
+	public void SerialNumberOpensFromItsBannerIsCheckedThenAnsweredOfflineOrByTheServer()
 	{
 		GameObject root = StartWithUiRoot();
+		C<UIButton>(root.GetComponent<UiPopMsg>().prefab, "Black");
 		UiMemberSerialNum serial = root.AddComponent<UiMemberSerialNum>();
 		GameObject prefab = serial.prefabSerialNum = GameFixture.Prefab("SerialNum");
 		foreach (string n in new[] { "LabelSubject", "LabelSerialSubject", "LabelTip" }) C<UILabel>(prefab, "FrameBack/" + n);
 		foreach (string n in new[] { "BtnClose", "BtnClear", "BtnEnter" }) C<UIButton>(prefab, "FrameBack/" + n);
 		C<UIInput>(prefab, "FrameBack/LabelSerialNum");
 		C<UILabel>(prefab, "FrameBack/LabelSerialNum");
-		Host.Step(0.1f);
-		UiMemberSerialNum.uiSerialNum.OpenGui(new[] { "SerialNum", "Act01", "ART", "GachaTicket", "1" });
+		UICamera.Click(Find(OpenSetting(root).gameObject, "AdBanner(Clone)")); // the settings' serial-number banner
 		GameObject dialog = Find(root, "SerialNum(Clone)");
+		Assert.Equal("序號兌換", Text(dialog, "LabelSubject"));
 		UILabel input = Find(dialog, "LabelSerialNum").GetComponent<UILabel>();
 
 		input.text = "AB-12";
-		UICamera.Click(Find(dialog, "BtnEnter"));
-		Assert.Equal("[5F4725]序號不正確[-]", PopText(root));
 		UICamera.Click(Find(dialog, "BtnClear"));
 		Assert.Equal("", input.text);
+		// empty: refused by a message without buttons that closes itself
+		UICamera.Click(Find(dialog, "BtnEnter"));
+		Assert.Equal("[5F4725]序號不正確[-]", PopText(root));
+		for (int i = 0; i < 31; i++) Host.Step(0.1f);
+		Assert.Null(Find(root, "PopMsg(Clone)"));
 
-		using (T6Server server = new T6Server("{\"resultCode\":1001,\"resultScript\":\"used\"}",
-			"{\"resultCode\":1,\"resultScript\":\"OK\",\"messages\":[{\"id\":9,\"type\":\"user\",\"message\":\"SN\",\"itemType\":\"ART\",\"itemId\":\"GachaTicket\",\"amount\":1,\"expireTime\":\"\"}]}"))
+		using (T6Server server = new T6Server("{\"resultCode\":1001,\"resultScript\":\"used\"}"))
 		try
 		{
-			Global.isLocal = false; // ConfirmSerialNum always asks the server
+			Global.isLocal = false;
 			BaseParameters.pathData = server.Url;
 			input.text = "AB12";
 			UICamera.Click(Find(dialog, "BtnEnter"));
@@ -255,17 +261,19 @@ public class SettingsTests
 			Assert.Equal("AB12", server.Form["serialNum"]);
 			Assert.Equal("Act01", server.Form["actName"]);
 			Assert.Contains("GachaTicket", server.Form["rewards"]);
-			Assert.NotNull(Find(root, "SerialNum(Clone)"));
+			Assert.Equal("[5F4725]序號不正確[-]", PopText(root));
 			Assert.Equal(0, Storage.GetStorageCount("ART", "SN_Act01"));
-
-			UICamera.Click(Find(dialog, "BtnEnter"));
-			Answered();
 		}
 		finally { Global.isLocal = true; }
+
+		// offline: the shipped answer accepts it and its gift waits in the gift box
+		UICamera.Click(Find(dialog, "BtnEnter"));
 		Assert.Equal(1, Storage.GetStorageCount("ART", "SN_Act01"));
 		Assert.Null(Find(root, "SerialNum(Clone)"));
 		Assert.Equal("[5F4725]獎勵已送到禮物箱[-]", PopText(root));
-		Assert.Contains(MessageGift.arryMessages.ToArray(), m => ((MessageGift)m).id == 9);
+		Assert.Contains(MessageGift.arryMessages.ToArray(), m => ((MessageGift)m).itemId == "GachaTicket");
+		Host.Step(0.5f);
+		Assert.False(UiLoading.isLoading); // the curtain lifted
 	}
 }
 

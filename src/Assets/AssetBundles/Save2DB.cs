@@ -3788,7 +3788,13 @@ public class Save2DB
 	/// </summary>
 	public static void ConfirmSerialNum(string serialNum, string actName, JSONObject jsonObj, OnCompleted callback)
 	{
-		if(Member.myMember!=null)
+		if(Global.isLocal)
+		{
+			Save2DB save2DB = new Save2DB(callback);
+			TextAsset result = Resources.Load<TextAsset>("Boundle/Save2DB/SerialNum.json");
+			save2DB.CompletedSerialNum(result.ToString());
+		}
+		else if(Member.myMember!=null)
 		{
 			Save2DB save2DB = new Save2DB(callback);
 			WWWForm wwwForm=new WWWForm();

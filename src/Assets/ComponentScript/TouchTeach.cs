@@ -8,6 +8,7 @@ public class TouchTeach : MonoBehaviour {
 
 	public void OpenGui(string roleId)
 	{
+		Input.multiTouchEnabled = false; // 按摩開始時 (StartTouchMode) 才打開多點觸控
 		UITexture picture = GetComponent<UITexture>();
 		if (picture != null)
 		{
@@ -20,6 +21,14 @@ public class TouchTeach : MonoBehaviour {
 		}
 	}
 
+	void Update()
+	{
+		if (Input.multiTouchEnabled) // 按摩開始了才關閉教學 (沒有按摩券時留著)
+		{
+			NGUITools.Destroy(gameObject);
+		}
+	}
+
 	void ClickStart()
 	{
 		EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_UI_Generic_button", 1);
@@ -27,6 +36,5 @@ public class TouchTeach : MonoBehaviour {
 		{
 			UiTouchLive2d.uiTouchLive2d.ReadyTouchMode();
 		}
-		NGUITools.Destroy(gameObject);
 	}
 }

@@ -271,6 +271,24 @@ public class UiPopMsg : MonoBehaviour {
 			objBuyAsk = null;
 		}
 	}
+	IEnumerator CloseMsg(float sec, GameObject msg) {
+		yield return new WaitForSeconds(sec);
+		if (msg == objPopMsg) {
+			ClickMsgContinue();
+		}
+	}
+	private void ClickMsgContinue() {
+		if (objPopMsg != null) {
+			EnjoyEscape.eventRemove();
+			NGUITools.Destroy(objPopMsg);
+			objPopMsg = null;
+			if (backMsgAsk != null) {
+				backMsgAsk.Invoke(0);
+			} else {
+				UiRoom.isPauseEventCheck = false;
+			}
+		}
+	}
 	/// <summary>
 	/// 付費與返回按鈕
 	/// </summary>
@@ -380,9 +398,9 @@ public class UiPopMsg : MonoBehaviour {
 				NGUITools.Destroy(btnShort2.gameObject);
 			}
  
-			UIButton btnContinue = EnjoyGameObject.GetComponent<UIButton>(objBuyAsk, "Black");
-			EventDelegate.Add(btnContinue.onClick, ClickContinue, true);
-			StartCoroutine(CloseGui(3.0f));
+			UIButton btnContinue = EnjoyGameObject.GetComponent<UIButton>(objPopMsg, "Black");
+			EventDelegate.Add(btnContinue.onClick, ClickMsgContinue, true);
+			StartCoroutine(CloseMsg(3.0f, objPopMsg));
 		} else if ((btn1 != null) && (btn2 != null)) {
 			if (btnLong != null) {
 				NGUITools.Destroy(btnLong.gameObject);

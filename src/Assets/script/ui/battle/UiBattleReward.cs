@@ -83,6 +83,10 @@ public class UiBattleReward : MonoBehaviour {
 		EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_UI_Back_button");
 		ClearItems();
 		window.SetActive(false);
+		if (UiBattle.uiBattle != null)
+		{
+			UiBattle.uiBattle.continuToBattleList();
+		}
 	}
 
 	private void ClearItems()
