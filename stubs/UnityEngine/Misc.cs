@@ -30,7 +30,8 @@ namespace UnityEngine
 
 		public static string loadedLevelName { get; internal set; } = "";
 
-		// a temp folder for the game's own files
+		// a temp folder for the game's own files, given first the files of the device that the host plays: the
+		// repo's device/ folder beside src/ (found as Resources is), the downloaded pictures as blank placeholders
 		public static string persistentDataPath
 		{
 			get
@@ -39,6 +40,14 @@ namespace UnityEngine
 				{
 					dataDir = Path.Combine(Path.GetTempPath(), "cookie-cafe-data");
 					Directory.CreateDirectory(dataDir);
+					string device = Resources.rootPath == null ? null : Path.GetFullPath(Path.Combine(Resources.rootPath, "..", "..", "..", "device"));
+					if (device != null && Directory.Exists(device))
+						foreach (string file in Directory.GetFiles(device, "*", SearchOption.AllDirectories))
+						{
+							string copy = Path.Combine(dataDir, Path.GetRelativePath(device, file));
+							Directory.CreateDirectory(Path.GetDirectoryName(copy));
+							File.Copy(file, copy, true);
+						}
 				}
 				return dataDir;
 			}

@@ -114,10 +114,37 @@ public class AlbumTests
 		Assert.Null(Find(root, "AlbumMain(Clone)"));
 	}
 
+	// the theater's prefab that UiTalk holds (prefabTheather), with its picture prefab
+	static GameObject TheaterPrefab()
+	{
+		GameObject prefab = GameFixture.Prefab("Theather");
+		prefab.AddComponent<UIPanel>();
+		Theather theather = prefab.AddComponent<Theather>();
+		theather.prefabPic = GameFixture.Prefab("Pic");
+		theather.prefabPic.AddComponent<UITexture>();
+		theather.prefabPic.AddComponent<TheatherPicture>();
+		C<UITexture>(prefab, "TextureContinue");
+		C<UITexture>(prefab, "TweenCaption");
+		C<UILabel>(prefab, "LabelTheatherTalk");
+		C<UIButton>(prefab, "BtnContinue");
+		return prefab;
+	}
+
+	// the Talk level as the engine loads it: the camera, the UI root with UiTalk and TalkScene
+	static void BuildTalkLevel()
+	{
+		new GameObject("Main Camera");
+		GameObject root = UiRoot();
+		C<UIButton>(root, "BtnContinue");
+		root.AddComponent<UiTalk>().prefabTheather = TheaterPrefab();
+		root.AddComponent<TalkScene>();
+	}
+
 	[Fact]
 	public void AnOpenedEventReplaysInTheTalkSceneAndTheAlbumReopensAtItsList()
 	{
 		GameObject root = StartWithUiRoot();
+		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Talk") BuildTalkLevel(); };
 		OpenAlbum(root);
 		GameObject contents = Find(root, "Contents");
 		UICamera.Click(Find(contents, "AlbumStoryName_0"));
@@ -135,9 +162,16 @@ public class AlbumTests
 		Assert.Equal((int)Album.TYPE.READ, Album.GetAlbumById("StartUp", "StartUp_E001").status);
 		Assert.False(Album.HasNewAlbum());
 
+		// its story (dao/StartUp/Story/StartUp_E001.xml) plays in the theater: her picture and line, then taps end it
+		for (int i = 0; i < 40; i++) Host.Step(0.1f);
+		Assert.NotNull(Find(Theather.uiTheather.gameObject, "Pic_Role01"));
+		Assert.Equal("[FFFFFF][FCD000]艾咪[-]：歡迎光臨，小明！[-]", Text(Theather.uiTheather.gameObject, "LabelTheatherTalk"));
+		UICamera.Click(Find(Theather.uiTheather.gameObject, "BtnContinue"));   // the scroll of the caption
+		UICamera.Click(Find(Theather.uiTheather.gameObject, "BtnContinue"));
+
 		// the talk ends: back to the level it left, whose album opens at the played event's chapter
-		UiAlbum.CompletedTalk();
-		Host.Step(0.1f);
+		for (int i = 0; i < 40 && GameFixture.levels.LastIndexOf("PlayerNormal") < GameFixture.levels.IndexOf("Talk"); i++) Host.Step(0.1f);
+		Assert.Null(Theather.uiTheather);
 		Assert.True(GameFixture.levels.LastIndexOf("PlayerNormal") > GameFixture.levels.IndexOf("Talk"));
 		root = UiRoot();
 		OpenAlbum(root);
@@ -178,18 +212,8 @@ public class AlbumTests
 	public void TheaterShowsItsPicturesAndTalksAndHandsBackAtEachStep()
 	{
 		GameObject root = StartWithUiRoot();
-		GameObject prefab = GameFixture.Prefab("Theather");
-		prefab.AddComponent<UIPanel>();
-		Theather theather = prefab.AddComponent<Theather>();
-		theather.prefabPic = GameFixture.Prefab("Pic");
-		theather.prefabPic.AddComponent<UITexture>();
-		theather.prefabPic.AddComponent<TheatherPicture>();
-		C<UITexture>(prefab, "TextureContinue");
-		C<UITexture>(prefab, "TweenCaption");
-		C<UILabel>(prefab, "LabelTheatherTalk");
-		C<UIButton>(prefab, "BtnContinue");
 		// as UiTalk opens it
-		Theather.uiTheather = NGUITools.AddChild(root, prefab).GetComponent<Theather>();
+		Theather.uiTheather = NGUITools.AddChild(root, TheaterPrefab()).GetComponent<Theather>();
 		Theather.uiTheather.GetComponent<UIPanel>().alpha = 0;
 		Host.Step(0.1f);
 		ArrayList done = new ArrayList();

@@ -115,13 +115,14 @@ public class GiftTests
 		Assert.Null(page.getChildGameObject("GiftList(Clone)"));
 	}
 
-	// a gift lying in the café room: picking it up gives its coins, counts for the pick-up mission, and it goes
+	// a gift lying in the café room (the master's, dao/Role01/BaseAI.xml): picking it up gives its coins, counts
+	// for the pick-up mission, and it goes
 	[Fact]
 	public void GiftInTheRoomGivesItsCoinsAndCountsForThePickUpMission()
 	{
 		T3Ui.Start(coin: 100);
-		ArrayList gifts = BaseAIGift.arryGifts, storyMissions = BaseMission.arryMissions;
-		BaseAIGift.arryGifts = new ArrayList { new BaseAIGift { id = "Gift1", pic = "", scale = 100, sound = "", giftType = "VAR", giftId = "Coin", min = 5, max = 6 } };
+		BaseAI.LoadXml("Role01", "dao/Role01/BaseAI");                 // as the story's data load does
+		ArrayList storyMissions = BaseMission.arryMissions;
 		BaseMission pickUp = new BaseMission { type = "MISSION", id = "M_Pick", pageName = "升級", status = BaseMission.MISSION_STATUS.Normal,
 			arryRequire = new[] { new BaseMission.MissionRequire { rule = "撿東西", requireValue = 1 } } };
 		BaseMission.arryMissions = new ArrayList { pickUp };
@@ -140,6 +141,49 @@ public class GiftTests
 			Assert.Equal(BaseMission.MISSION_STATUS.Success, pickUp.status);
 			Assert.True(gift == null);
 		}
-		finally { BaseAIGift.arryGifts = gifts; BaseMission.arryMissions = storyMissions; }
+		finally { BaseMission.arryMissions = storyMissions; }
+	}
+
+	// the master gift picker (UiMasterGift, as the invite story's ListGifts opens it) on the shipped gifts: their
+	// pictures come from the device's downloaded folder; sending the chosen gift hands it to the story
+	[Fact]
+	public void MasterGiftPickerShowsTheGiftsAndSendsTheChosenOne()
+	{
+		T3Ui.Start();
+		Storage.AddStorage("MASTERGIFT", "G002", 1);
+		UiMasterGift ui = T3Ui.Go(null, "UiMasterGift").AddComponent<UiMasterGift>();
+		ui.prefebGiftTop = T3Ui.Prefab("GiftTop");
+		T3Ui.TitleInfo(ui.prefebGiftTop);
+		GameObject menu = ui.prefebGiftMenu = T3Ui.Prefab("GiftMenu");
+		GameObject sel = T3Ui.Go(menu, "TextureDemoSel");
+		T3Ui.Add<UILabel>(T3Ui.Go(T3Ui.Go(sel, "BtnSent", typeof(UIButton), typeof(UITexture)), "TextureGem", typeof(UITexture)), "LabelCnt");
+		foreach (string label in new[] { "LabelSent", "strgInfo" }) T3Ui.Add<UILabel>(sel, label);
+		T3Ui.Add<UITexture>(sel, "demoPic");
+		T3Ui.Add<UILabel>(T3Ui.Go(sel, "EnjoySubject", typeof(EnjoySubject)), "LabelSubject");
+		foreach (string grid in new[] { "Contents", "ItemContents" }) T3Ui.Go(menu, grid, typeof(UIGrid));
+		T3Ui.Go(menu, "ItemScrollView", typeof(UIScrollView));
+		ui.prefebPageAll = T3Ui.Prefab("Page", typeof(TagPage), typeof(UIButton));
+		T3Ui.Add<UITexture>(ui.prefebPageAll, "Selected");
+		T3Ui.Add<UILabel>(ui.prefebPageAll, "LabelPageName");
+		ui.prefebItems = T3Ui.Prefab("Item", typeof(UIButton));
+		foreach (string tex in new[] { "demoSel", "demoPicture" }) T3Ui.Add<UITexture>(ui.prefebItems, tex);
+		T3Ui.Add<UILabel>(ui.prefebItems, "labelStrg");
+		ui.prefabRoleIcon = T3Ui.Prefab("RoleIcon", typeof(UITexture));
+		T3Ui.Steps(1);
+		BaseGiftItem sent = null;
+		ui.openGui(gift => sent = gift, "Role02");
+		T3Ui.Steps(8);
+
+		GameObject shown = ui.gameObject.getChildGameObject("ItemContents");
+		Assert.Equal(2, shown.transform.childCount);                        // Tag_Food: G001 for all, G002 for the masters
+		// G001's picture: the device's blank placeholder (a demo picture is 100 x 100)
+		Assert.Equal(100, shown.transform.GetChild(0).gameObject.GetComponent<UITexture>("demoPicture").mainTexture.width);
+		UICamera.Click(shown.transform.GetChild(1).gameObject);
+		GameObject demo = ui.gameObject.getChildGameObject("TextureDemoSel");
+		Assert.Equal("紅茶", T3Ui.Text(demo, "LabelSubject"));
+		UICamera.Click(demo.getChildGameObject("BtnSent"));
+		Assert.Equal("G002", sent.id);
+		T3Ui.Steps(1);
+		Assert.Equal(0, ui.transform.childCount);
 	}
 }

@@ -287,7 +287,7 @@ public class RoomTests
 	static void BuildLive2D()
 	{
 		Node(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
-		GameObject ui = UiRoot(false);
+		GameObject ui = UiRoot(true);
 		GameObject talk = Node(ui, "UiTalk");
 		Node(talk, "BtnContinue", typeof(UIButton));
 		talk.AddComponent<UiTalk>();
@@ -329,10 +329,7 @@ public class RoomTests
 			if (name == "TalkLive2D") BuildTalkLive2D();
 		};
 		UiRoom.ReadyTouchMode(); // the massage rank's "go" button, after its loading curtain
-		Frames(2);
-		RoleBig.roleBig.CreateRole(new Hashtable { { "role", "Role01" }, { "model", "Role01/Role01.model.json" } });
-		RoleBig.roleBig.ShowRole(new Hashtable { { "role", "Role01" } }, true); // the massage story shows her
-		UiTouchLive2d.uiTouchLive2d.ShowTouchTeach();
+		Frames(2); // UiTouchLive2d.Start plays dao/Invite/MassageRole01.xml: she shows, then how to play
 	}
 
 	[Fact]
@@ -363,7 +360,7 @@ public class RoomTests
 		Click("BtnBack");
 		Click("PopMsg(Clone)/BtnShort1");
 		Assert.Equal(-1, UiTouchLive2d.getTouchScore());
-		Frames(2);
+		Frames(20); // after the black curtain
 		Assert.Equal("Room", Application.loadedLevelName);
 		Assert.Equal(UiRoom.FromWhere.InTheRoom, UiRoom.fromWhere);
 	}

@@ -183,7 +183,7 @@ public class StorageTests
 		Assert.Equal(0, ui.transform.childCount);
 	}
 
-	// StorageSort orders what the screen shows; the pages filter by subspecies and by star
+	// StorageSort orders what the screen shows; the pages filter by subspecies, by star and by material group
 	[Fact]
 	public void StorageShowsCookiesInSortedOrderAndPagesFilterThem()
 	{
@@ -192,13 +192,14 @@ public class StorageTests
 		Storage.AddStorage("COOKIE", "T01-1_0", 1);
 		Storage.AddStorage("COOKIE", "T01_1", 1);
 		Storage.AddStorage("ART", "AP10", 1);
+		Storage.AddStorage("MAT", "M001", 4);
 		UiStorage ui = BuildStorage();
 		ui.OpenGui();
 		T3Ui.Steps(2);
-		Assert.Equal(new[] { "ART AP10", "COOKIE T01-1_0", "COOKIE T01_1", "COOKIE T01_2" },
+		Assert.Equal(new[] { "ART AP10", "COOKIE T01-1_0", "COOKIE T01_1", "COOKIE T01_2", "MAT M001" },
 			Storage.arryStorages.Cast<Storage>().Select(st => st.itemType + " " + st.itemId).ToArray());
 		Assert.Equal(new[] { "T01-1_0_0", "T01_1_0", "T01_2_0" }, CookiesShown(ui));
-		Assert.Equal(new[] { "PageAll", "PageSub", "PageStar2", "PageStar1" }, Children(Shown(ui, "Contents")));
+		Assert.Equal(new[] { "PageAll", "PageSub", "PageStar2", "PageStar1", "PageMaterial3" }, Children(Shown(ui, "Contents")));
 
 		UICamera.Click(Shown(ui, "PageStar1"));
 		T3Ui.Steps(1);
@@ -206,6 +207,9 @@ public class StorageTests
 		UICamera.Click(Shown(ui, "PageSub"));
 		T3Ui.Steps(1);
 		Assert.Equal(new[] { "T01-1_0_0" }, CookiesShown(ui));
+		UICamera.Click(Shown(ui, "PageMaterial3"));             // 其他
+		T3Ui.Steps(1);
+		Assert.Equal(new[] { "Material_M001" }, CookiesShown(ui));
 	}
 
 	static string[] Children(GameObject go)
@@ -250,51 +254,46 @@ public class StorageTests
 		return ui;
 	}
 
-	// submitting cookies for the ranking: each round scores the chosen cookies (score + the question's
-	// group bonus), the score runs up, and the last round hands the cookies in and reports the total
+	// submitting cookies for the ranking: each round scores the chosen cookies (score + the bonus of the
+	// shipped question: 1 asks for the group 活動, 2 for the element M001), the score runs up, and the last round hands the cookies in and reports the total
 	[Fact]
 	public void SubmitCookiesScoresEachRoundAndHandsThemIn()
 	{
 		T3Ui.Start();
-		if (BaseRecipeSubmit.getRecipeByID("T01") == null) BaseRecipeSubmit.LoadGachaXml();    // T01: 100, T01-1: 150, group bonus 20
-		ArrayList questions = BaseBillboardRequire.arryQuestion;
-		BaseBillboardRequire.arryQuestion = new ArrayList { new BaseBillboardRequire { group = "活動", composition = "", minIndex = 1, maxIndex = 4, descript = "Sweet ones" } };
+		if (BaseRecipeSubmit.getRecipeByID("T01") == null) BaseRecipeSubmit.LoadGachaXml();    // T01: 100, T01-1: 150, group bonus 20, M001 +10
+		BaseBillboardRequire.LoadXml("dao/BaseBillboardRequire");                                // as the story's data load does
 		Storage.AddStorage("COOKIE", "T01_1", 2);
 		Storage.AddStorage("COOKIE", "T01-1_0", 1);
 		UiPopMsg pop = T3Ui.PopMsg();
 		ArrayList answers = new ArrayList();
-		try
-		{
-			UiStorageSubmit ui = BuildSubmit();
-			T3Ui.Steps(1);
-			ui.OpenGui(score => answers.Add(score));
-			T3Ui.Steps(2);
-			GameObject shown = ui.transform.GetChild(0).gameObject;
-			Assert.Equal("Sweet ones", T3Ui.Text(shown, "LabelEventContent"));
+		UiStorageSubmit ui = BuildSubmit();
+		T3Ui.Steps(1);
+		ui.OpenGui(score => answers.Add(score));
+		T3Ui.Steps(2);
+		GameObject shown = ui.transform.GetChild(0).gameObject;
+		Assert.Equal("[493311]想吃活動的甜點", T3Ui.Text(shown, "LabelEventContent"));
 
-			UICamera.Click(shown.getChildGameObject("T01_1_0"));
-			UICamera.Click(shown.getChildGameObject("T01-1_0_0"));
-			Assert.Equal("250", T3Ui.Text(shown, "LabelBaseScoreCount"));
-			Assert.Equal("40", T3Ui.Text(shown, "LabelSubmitBonus"));
-			UICamera.Click(shown.getChildGameObject("BtnNext"));
-			T3Ui.Steps(5);
-			Assert.Equal("290", T3Ui.Text(shown, "LabelScore"));
-			Assert.Null(shown.getChildGameObject("T01_1_0"));
+		UICamera.Click(shown.getChildGameObject("T01_1_0"));
+		UICamera.Click(shown.getChildGameObject("T01-1_0_0"));
+		Assert.Equal("250", T3Ui.Text(shown, "LabelBaseScoreCount"));
+		Assert.Equal("40", T3Ui.Text(shown, "LabelSubmitBonus"));
+		UICamera.Click(shown.getChildGameObject("BtnNext"));
+		T3Ui.Steps(5);
+		Assert.Equal("290", T3Ui.Text(shown, "LabelScore"));
+		Assert.Null(shown.getChildGameObject("T01_1_0"));
 
-			UICamera.Click(shown.getChildGameObject("T01_1_1"));            // the last cookie: the round submits
-			Assert.Equal("100", T3Ui.Text(shown, "LabelBaseScoreCount"));
-			Assert.Equal(AllTag.StorageSubmitBtnSubmit, T3Ui.Text(shown, "LabelNext"));
-			UICamera.Click(shown.getChildGameObject("BtnNext"));
-			T3Ui.ClickOk(pop);
-			T3Ui.Steps(5);
-			Assert.Equal("410", T3Ui.Text(shown, "LabelScore"));
-			T3Ui.Steps(10);
+		UICamera.Click(shown.getChildGameObject("T01_1_1"));            // the last cookie: the round submits
+		Assert.Equal("100", T3Ui.Text(shown, "LabelBaseScoreCount"));
+		Assert.Equal(AllTag.StorageSubmitBtnSubmit, T3Ui.Text(shown, "LabelNext"));
+		UICamera.Click(shown.getChildGameObject("BtnNext"));
+		T3Ui.ClickOk(pop);
+		T3Ui.Steps(5);
+		Assert.Equal("400", T3Ui.Text(shown, "LabelScore"));
+		T3Ui.Steps(10);
 
-			Assert.Equal(new ArrayList { 410 }, answers);
-			Assert.Equal(0, Storage.GetStorageCountByType("COOKIE"));
-			Assert.Equal(0, ui.transform.childCount);
-		}
-		finally { BaseBillboardRequire.arryQuestion = questions; }
+		Assert.Equal(new ArrayList { 400 }, answers);
+		Assert.Equal(0, Storage.GetStorageCountByType("COOKIE"));
+		Assert.Equal(0, ui.transform.childCount);
 	}
 
 	// counts by type, removal at zero, stars, story clearing and the daily invite times
