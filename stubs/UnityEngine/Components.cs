@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity is not here): rendering, audio, physics and camera components; they hold their values and do nothing more.
+// Stand-in for UnityEngine (Unity is not here): rendering, audio and camera components, which hold their values; box colliders that rays find.
 using System;
 using System.Collections.Generic;
 
@@ -26,6 +26,32 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
+
+		// where the ray enters the box's bounds (its corners through its transform), from the ray's origin on
+		internal bool Hit(Ray ray, out float distance)
+		{
+			Vector3 lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), hi = lo * -1f;
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 p = transform.TransformPoint(center + new Vector3(((i & 1) - 0.5f) * size.x, ((i >> 1 & 1) - 0.5f) * size.y, ((i >> 2) - 0.5f) * size.z));
+				lo = new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z));
+				hi = new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z));
+			}
+			float near = 0f, far = float.MaxValue;
+			distance = 0f;
+			if (!Slab(ray.origin.x, ray.direction.x, lo.x, hi.x, ref near, ref far) || !Slab(ray.origin.y, ray.direction.y, lo.y, hi.y, ref near, ref far)
+				|| !Slab(ray.origin.z, ray.direction.z, lo.z, hi.z, ref near, ref far)) return false;
+			distance = near;
+			return true;
+		}
+		static bool Slab(float origin, float direction, float lo, float hi, ref float near, ref float far)
+		{
+			if (direction == 0f) return origin >= lo && origin <= hi;
+			float a = (lo - origin) / direction, b = (hi - origin) / direction;
+			near = Math.Max(near, Math.Min(a, b));
+			far = Math.Min(far, Math.Max(a, b));
+			return near <= far;
+		}
 	}
 
 	public struct Ray
@@ -41,8 +67,24 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// nothing is hit: there is no physics here
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
+		// the nearest active, enabled box collider that the ray meets within maxDistance (the first found of equally near ones)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			float best = maxDistance, d;
+			foreach (GameObject go in Host.AllObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (Component c in go.components)
+				{
+					BoxCollider box = c as BoxCollider;
+					if (box == null || !box.enabled || box.destroyed || !box.Hit(ray, out d) || d > best || d == best && hitInfo.collider != null) continue;
+					best = d;
+					hitInfo.collider = box;
+				}
+			}
+			return hitInfo.collider != null;
+		}
 	}
 
 	public class Camera : Behaviour
@@ -81,7 +123,12 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (position.x - Screen.width / 2f) * k, c.y + (position.y - half) * k, position.z);
 		}
-		public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, transform.position.z), new Vector3(0f, 0f, 1f)); }
+		// orthographic: from the screen point on the camera's plane, straight ahead
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector3 p = ScreenToWorldPoint(position);
+			return new Ray(new Vector3(p.x, p.y, transform.position.z), new Vector3(0f, 0f, 1f));
+		}
 	}
 
 	public class AudioSource : Behaviour

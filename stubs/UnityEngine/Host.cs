@@ -25,8 +25,14 @@ namespace UnityEngine
 		internal static void Unregister(GameObject go) { objects.Remove(go); }
 		internal static GameObject[] AllObjects() { return objects.ToArray(); }
 
+		// the input devices as the player holds them: the mouse button pressed or not at a screen point; the fingers on
+		// the screen (by index; none: all lifted). The next Step reads them as its frame's input.
+		public static void SetMouse(bool pressed, Vector3 position) { Input.pressed = pressed; Input.pointer = position; }
+		public static void SetTouches(params Vector2[] positions) { Input.fingers = (Vector2[])positions.Clone(); }
+
 		public static void Step(float deltaTime)
 		{
+			Input.NextFrame();
 			Time.unscaledDeltaTime = deltaTime;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -85,6 +91,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
 			PlayerPrefs.DeleteAll();
+			Input.Clear();
 			Application.loadedLevelName = "";
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity is not here): Time, Debug, Application, PlayerPrefs (in memory), Screen, Input (no device), SystemInfo, AddComponentMenu.
+// Stand-in for UnityEngine (Unity is not here): Time, Debug, Application, PlayerPrefs (in memory), Screen, Input (the host's devices), SystemInfo, AddComponentMenu.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -93,7 +93,7 @@ namespace UnityEngine
 		}
 	}
 
-	// input devices are not here: no touch, no mouse button
+	// input devices hold what the host gives them (Host.SetMouse, Host.SetTouches); each frame step reads them as that frame's input
 	public enum KeyCode { None = 0, Escape = 27 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
@@ -103,16 +103,62 @@ namespace UnityEngine
 	}
 	public static class Input
 	{
+		internal static bool pressed;
+		internal static Vector3 pointer;
+		internal static Vector2[] fingers = new Vector2[0];
+		static bool held, wasHeld;
+		static Vector2[] lastFingers = new Vector2[0];
+		static Touch[] frameTouches = new Touch[0];
+
 		public static bool multiTouchEnabled = true;
-		public static Vector3 mousePosition;
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static void ResetInputAxes() { }
+		public static Vector3 mousePosition { get; private set; }
+		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
+		public static int touchCount { get { return frameTouches.Length; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index < 0 || index >= frameTouches.Length) throw new ArgumentException("Index out of bounds.");
+			return frameTouches[index];
+		}
+		// the left button only: the game asks for no other
+		public static bool GetMouseButton(int button) { return button == 0 && held; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
+		// buttons read as released for the rest of the frame
+		public static void ResetInputAxes() { held = wasHeld = false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
+
+		// the frame's input: the button's change since the last frame; each finger (by index) began, moved, stayed or
+		// ended (reported for the frame it was lifted); one finger only unless multi-touch is on
+		internal static void NextFrame()
+		{
+			wasHeld = held;
+			held = pressed;
+			mousePosition = pointer;
+			List<Touch> list = new List<Touch>();
+			for (int i = 0; i < Math.Max(fingers.Length, lastFingers.Length); i++)
+			{
+				Touch t = new Touch { position = i < fingers.Length ? fingers[i] : lastFingers[i] };
+				if (i >= fingers.Length) t.phase = TouchPhase.Ended;
+				else if (i >= lastFingers.Length) t.phase = TouchPhase.Began;
+				else
+				{
+					t.deltaPosition = fingers[i] - lastFingers[i];
+					t.phase = t.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+				}
+				if (multiTouchEnabled || list.Count == 0) list.Add(t);
+			}
+			lastFingers = (Vector2[])fingers.Clone();
+			frameTouches = list.ToArray();
+		}
+
+		internal static void Clear()
+		{
+			pressed = held = wasHeld = false;
+			pointer = mousePosition = Vector3.zero;
+			fingers = lastFingers = new Vector2[0];
+			frameTouches = new Touch[0];
+			multiTouchEnabled = true;
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }

@@ -1,5 +1,6 @@
 // The game's own small components as the engine runs them frame by frame: DetectChildren,
-// AutoDestoryWithChild, FloatingDisappear and AutoDestoryTween (prefab components, no code calls them).
+// AutoDestoryWithChild, FloatingDisappear and AutoDestoryTween (prefab components, no code calls them);
+// the server's escapes, which the JSON plug-in keeps and the game undoes.
 using UnityEngine;
 using Xunit;
 
@@ -130,5 +131,16 @@ public class EngineAndNguiTests
 		Assert.True(scale != null);
 		Frames(6);
 		Assert.True(scale == null);
+	}
+
+	[Fact]
+	public void AnAnnouncementShowsTheServersLineBreaksAndSlashesAsSuch()
+	{
+		GameFixture.Reset();
+		BaseAnnounce.arryAnnounce = null;
+		BaseAnnounce.loadData(new JSONObject(@"{""id"":""N9"",""message"":""Open\\nat nine"",""stTime"":""20160801000000"",""detailInfo"":""http:\/\/a.b\/c""}"));
+		BaseAnnounce news = BaseAnnounce.getAnnounceById("N9");
+		Assert.Equal("Open\nat nine", news.message);
+		Assert.Equal("http://a.b/c", news.detailInfo);
 	}
 }

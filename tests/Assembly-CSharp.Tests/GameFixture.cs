@@ -109,6 +109,18 @@ public static class GameFixture
 		return c != null ? c : t.gameObject.AddComponent<T>();
 	}
 
+	// a tap where the main camera shows the world point at: the button pressed for a frame, then released
+	public static void Tap(Vector3 at)
+	{
+		Camera cam = Camera.main;
+		float k = Screen.height / 2f / cam.orthographicSize;
+		Vector3 p = new Vector3(Screen.width / 2f + (at.x - cam.transform.position.x) * k, Screen.height / 2f + (at.y - cam.transform.position.y) * k);
+		Host.SetMouse(true, p);
+		Host.Step(0.1f);
+		Host.SetMouse(false, p);
+		Host.Step(0.1f);
+	}
+
 	// a prefab: kept under an inactive holder (as an asset, its components don't run and Find doesn't see it)
 	static GameObject holder;
 	public static GameObject Prefab(string name)

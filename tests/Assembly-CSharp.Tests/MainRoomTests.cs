@@ -8,7 +8,9 @@ public class MainRoomTests
 	// the MainRoom scene's objects that UiMainRoom looks up, with its prefabs
 	internal static UiMainRoom BuildMainRoom()
 	{
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().orthographicSize = 4.8f; // 960 pixels high, 100 a unit
 		GameObject room = new GameObject("Room");
+		GameFixture.Child<BoxCollider>(room, "Role00SD").tag = "Role";
 		GameFixture.Child<RoleSD>(room, "Role00SD");
 		foreach (string pos in UiMainRoom.arrayDecoPos)
 		{
@@ -134,9 +136,18 @@ public class MainRoomTests
 		Assert.False(bar.gameObject.activeSelf);
 		Assert.Null(HungryProgress.uiHungry);
 
-		// long unfed: the stomach is empty, no time left to tell
+		// long unfed: a tap on oneself shows an empty stomach, no time left to tell; not through a widget over it
 		Player.myPlayer.fullActionTime = DateTime.Now.AddSeconds(-200 * BaseParameters.fullDecreaseTime);
-		main.ShowHungry(0);
+		GameObject ui = new GameObject("UI Camera");
+		ui.AddComponent<Camera>();
+		ui.AddComponent<UICamera>();
+		BoxCollider cover = GameFixture.Child<BoxCollider>(ui, "Cover"); // the whole screen (the UI camera's size is 1)
+		cover.size = new Vector3(2f, 2f, 1f);
+		cover.tag = "NGUI";
+		GameFixture.Tap(GameObject.Find("Role00SD").transform.position);
+		Assert.Null(HungryProgress.uiHungry);
+		cover.gameObject.SetActive(false);
+		GameFixture.Tap(GameObject.Find("Role00SD").transform.position);
 		Assert.Equal("0%", HungryProgress.uiHungry.transform.Find("LabelProgress").GetComponent<UILabel>().text);
 		Assert.Equal(0, Storage.GetStorageCount("ART", "FullActionPoint"));
 		Assert.False(HungryProgress.uiHungry.transform.Find("LabelTip").gameObject.activeSelf);

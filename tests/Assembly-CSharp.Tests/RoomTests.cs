@@ -57,6 +57,7 @@ public class RoomTests
 		Node(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
 		GameObject room = Node(null, "Room");
 		Node(room, "01_Background", typeof(SpriteRenderer));
+		Node(room, "Role00SD", typeof(RoleSD));
 		Node(null, "03_RoomFront");
 		Node(null, "02_Moving");
 		UiRoot(true).AddComponent<UiRoom>();
@@ -145,6 +146,25 @@ public class RoomTests
 		Assert.Equal("Role01_E01", UiTalk.eventId);
 		Frames(30);
 		Assert.Contains("Talk", GameFixture.levels);
+	}
+
+	[Fact]
+	public void ASleepingMasterWakesAtATapAndGivesAnActionPoint()
+	{
+		EnterCafe();
+		UiRoom room = UiRoom.uiRoom;
+		room.prefabRoleAvatar = GameFixture.Prefab("RoleAvatar");
+		room.prefabRoleAvatar.AddComponent<RoleSD>().tag = "Role";
+		room.prefabRoleAvatar.AddComponent<BoxCollider>();
+		room.prefabLoveProgress = GameFixture.Prefab("LoveProgress");
+		room.prefabLoveProgress.AddComponent<LoveProgress>();
+		RoleSD master = room.CreateRoleSD("Role01", null, "Role01Chef").GetComponent<RoleSD>(); // as the café makes its masters
+		master.SetMasterStatus(RoleSD.ROLE_STATUS.Sleep); // as its AI does now and then
+		Player.myPlayer.actionPoint = Player.myPlayer.GetActionPointMax() - 1;
+
+		GameFixture.Tap(master.transform.position);
+		Assert.Equal(RoleSD.ROLE_STATUS.Idle, master.GetMasterStatus());
+		Assert.Equal(Player.myPlayer.GetActionPointMax(), Player.myPlayer.actionPoint);
 	}
 
 	// the top bar shown in a friend's room, with its friendship button
@@ -305,6 +325,10 @@ public class RoomTests
 		game.prefebTeach.AddComponent<UITexture>();
 		game.prefebTeach.AddComponent<TouchTeach>();
 		GameFixture.Child<UIButton>(game.prefebTeach, "BtnStart");
+		game.prefebTouchForces = GameFixture.Prefab("TouchForces");
+		game.prefebTouchForces.AddComponent<TouchForce>();
+		game.prefabHeart = GameFixture.Prefab("Heart");
+		game.arryBeats = new[] { GameFixture.Prefab("Beat1"), GameFixture.Prefab("Beat2") };
 		game.prefabGameOver = GameFixture.Prefab("GameOver");
 		GameFixture.Child<TweenScale>(game.prefabGameOver, "TimesUp").duration = 0.5f;
 		GameFixture.Child<UIButton>(game.prefabGameOver, "BtnContunue");
@@ -352,11 +376,21 @@ public class RoomTests
 		Frames(1);
 		Assert.True(GameObject.Find("TouchTeach(Clone)") == null);
 
+		// a pinch: two fingers put down, drawn together for a second (force 6), then lifted: 1 + 0.2 * 6 * 6 flowers
+		for (int i = 0; i <= 10; i++)
+		{
+			Host.SetTouches(new Vector2(300f, 300f + 10 * i), new Vector2(300f, 700f - 10 * i));
+			Frames(1);
+		}
+		Host.SetTouches();
+		Frames(2);
+		Assert.Equal(8, UiTouchLive2d.getTouchScore());
+
 		// back: the game pauses behind a question; "cancel" plays on, "OK" gives up
 		Click("BtnBack");
 		Assert.Equal("[5F4725]" + AllTag.TouchBackContent + "[-]", PopText("Texture_IconType"));
 		Click("PopMsg(Clone)/BtnShort2");
-		Assert.Equal(0, UiTouchLive2d.getTouchScore());
+		Assert.Equal(8, UiTouchLive2d.getTouchScore());
 		Click("BtnBack");
 		Click("PopMsg(Clone)/BtnShort1");
 		Assert.Equal(-1, UiTouchLive2d.getTouchScore());

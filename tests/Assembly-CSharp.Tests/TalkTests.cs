@@ -68,6 +68,7 @@ public class TalkTests
 		GameObject normal = Child(selection, "TalkNormal");
 		normal.AddComponent<UIButton>();
 		normal.AddComponent<UITexture>();
+		normal.AddComponent<BoxCollider>();
 		Child(selection, "TalkSelect").AddComponent<UITexture>();
 		Child(selection, "LabelSelection").AddComponent<UILabel>();
 		selection.AddComponent<TalkSelection>();
@@ -112,8 +113,11 @@ public class TalkTests
 		Assert.Equal(2, choices.Count);
 		Assert.Equal("來一盤餅乾", choices[0].gameObject.GetComponent<UILabel>("LabelSelection").text);
 
-		// 50 coins: the Switch after the first choice goes to LabelPoor
+		// 50 coins: the Switch after the first choice goes to LabelPoor; the other choice's collider is off, a tap misses it
 		UICamera.Click(choices[0].gameObject.GetComponent<UIButton>("TalkNormal").gameObject);
+		UIButton other = choices[1].gameObject.GetComponent<UIButton>("TalkNormal");
+		UICamera.Click(other.gameObject);
+		Assert.True(other.enabled); // not chosen: a chosen one turns its button off
 		Frames(30);
 		Assert.Empty(Selections(talk));
 		Assert.Equal("錢不夠呢。", Said(talk));

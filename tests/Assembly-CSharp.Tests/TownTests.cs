@@ -260,7 +260,7 @@ public class TownTests
 		Assert.True(guest == null);
 	}
 
-	// the Town scene's objects that UiTown, MapLoop and HallLoop find, with the prefabs they set up
+	// the Town scene's objects that UiTown, MapLoop and HallLoop find, with the prefabs they set up, its pop-up and talk
 	static UiTown TownScene()
 	{
 		new GameObject("Town");
@@ -276,7 +276,8 @@ public class TownTests
 		map.prefabHouse00_Windmill = GameFixture.Prefab("Windmill");
 		map.prefabLandLeft_Balloon = GameFixture.Prefab("Balloon");
 		map.prefabTop3Player = GameFixture.Prefab("Top3Player");
-		map.prefabTop3Player.AddComponent<SpriteRenderer>();
+		map.prefabTop3Player.AddComponent<SpriteRenderer>().tag = "Player";
+		map.prefabTop3Player.AddComponent<BoxCollider>();
 		HallLoop hall = new GameObject("HallLoop").AddComponent<HallLoop>();
 		hall.prefabHall = GameFixture.Prefab("Hall");
 		GameObject ui = new GameObject("UiTown");
@@ -288,6 +289,10 @@ public class TownTests
 		Child<UIButton>(ui, "BtnLeft");
 		Child<UIButton>(ui, "BtnRight");
 		ui.AddComponent<UiMouseDetect>();
+		ui.AddComponent<UiPopMsg>().prefab = GameFixture.PopMsgPrefab();
+		GameObject talk = new GameObject("UiTalk"); // the story's screen, which a tap on someone ends
+		Child<UIButton>(talk, "BtnContinue");
+		talk.AddComponent<UiTalk>();
 		UiTown town = ui.AddComponent<UiTown>();
 		town.prefebRoleSign = GameFixture.Prefab("RoleSign");
 		town.prefebRoleSign.AddComponent<RoleSign>();
@@ -302,7 +307,7 @@ public class TownTests
 		Storage.AddStorage("ART", "NewHand_05");
 		Storage.AddStorage("ART", "NewHand_06"); // the town's guide was seen
 		UiNewHand.isWaitingForLoading = false;
-		UiTown.fromWhere = "Role01";
+		UiTown.fromWhere = "Role03";
 		BaseTownHouse.arryHouses = null; // offline answer: Boundle/Save2DB/Town.json
 		BaseTownEvent.arryTownEvents = null;
 		UiTown town = null;
@@ -311,7 +316,7 @@ public class TownTests
 		for (int i = 0; i < 14; i++) Host.Step(0.1f); // the town loads, its loading cover lifts after 0.8 s
 		Assert.Equal("Town", Application.loadedLevelName);
 		Assert.Equal(5, BaseTownHouse.arryHouses.Count);
-		Assert.Equal("House01", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
+		Assert.Equal("House03", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
 		Assert.Equal(12, TownTop3.GetTop3ByHouse("House01").blessing);
 		Assert.Equal(2, town.transform.childCount); // the arrows; the loading cover is gone
 		Transform houses = GameObject.Find("02_House").transform;
@@ -322,13 +327,18 @@ public class TownTests
 		BaseTownEvent.arryTownEvents.Clear(); // nobody waits at the next house
 		UICamera.Click(right);
 		Assert.False(right.activeSelf); // walking
-		Assert.Equal("House00", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
+		Assert.Equal("House02", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
 		Assert.Equal(4, houses.childCount);
 		for (int i = 0; i < 20 && !right.activeSelf; i++) Host.Step(0.1f);
 		Assert.True(right.activeSelf); // arrived: the arrows are back
 		Assert.Equal(3, houses.childCount);
 		Assert.Equal(Quaternion.identity, houses.localRotation);
 		Assert.Equal(-1f, HallLoop.hallLoop.transform.localPosition.x, 3);
+
+		// House01 came in on the right with its best player: a tap on them, with a blessing ticket, asks bless or envy
+		Storage.AddStorage("ART", "BlessTicket", 1);
+		GameFixture.Tap(GameObject.Find("Top3Player_2001").transform.position);
+		Assert.Equal(AllTag.TownTop3Subject, UiPopMsg.uiPopMsg.gameObject.GetComponent<UILabel>("Label_Title").text);
 		BaseTownEvent.arryTownEvents = null; // emptied above: the next room or town loads it again
 	}
 

@@ -204,29 +204,9 @@ public class JSONObject {
 		}
 	}
 
+	// written as it is held (a parsed string keeps its escapes), as the plug-in did
 	private static void WriteString(StringBuilder sb, string s) {
-		sb.Append('"');
-		if (s != null) {
-			foreach (char c in s) {
-				switch (c) {
-				case '"': sb.Append("\\\""); break;
-				case '\\': sb.Append("\\\\"); break;
-				case '\n': sb.Append("\\n"); break;
-				case '\r': sb.Append("\\r"); break;
-				case '\t': sb.Append("\\t"); break;
-				case '\b': sb.Append("\\b"); break;
-				case '\f': sb.Append("\\f"); break;
-				default:
-					if (c < 0x20) {
-						sb.Append("\\u").Append(((int)c).ToString("x4"));
-					} else {
-						sb.Append(c);
-					}
-					break;
-				}
-			}
-		}
-		sb.Append('"');
+		sb.Append('"').Append(s).Append('"');
 	}
 
 	private void Copy(JSONObject other) {
@@ -340,31 +320,12 @@ public class JSONObject {
 		return number;
 	}
 
+	// a string is kept as written, escapes and all, as the plug-in did: the game undoes \/ and \\n itself
 	private static string ParseString(string s, ref int pos) {
-		StringBuilder sb = new StringBuilder();
-		pos++;
-		while (true) {
-			char c = s[pos++];
-			if (c == '"') {
-				return sb.ToString();
-			}
-			if (c != '\\') {
-				sb.Append(c);
-				continue;
-			}
-			char e = s[pos++];
-			switch (e) {
-			case 'n': sb.Append('\n'); break;
-			case 'r': sb.Append('\r'); break;
-			case 't': sb.Append('\t'); break;
-			case 'b': sb.Append('\b'); break;
-			case 'f': sb.Append('\f'); break;
-			case 'u':
-				sb.Append((char)int.Parse(s.Substring(pos, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
-				pos += 4;
-				break;
-			default: sb.Append(e); break;
-			}
+		int start = ++pos;
+		while (s[pos] != '"') {
+			pos += s[pos] == '\\' ? 2 : 1;
 		}
+		return s.Substring(start, pos++ - start);
 	}
 }
