@@ -18,7 +18,7 @@ public class EnjoySystemInfo
 	{
 		DateTime server;
 		if (tryParse(sysTime, SERVER_FORMAT, out server)) {
-			serverOffset = TimeSpan.FromSeconds(Math.Round((server - DateTime.Now).TotalSeconds));
+			serverOffset = server - DateTime.Now;
 		} else {
 			serverOffset = TimeSpan.Zero;
 		}
