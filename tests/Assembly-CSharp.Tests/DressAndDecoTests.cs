@@ -12,18 +12,6 @@ public class DressAndDecoTests
 
 	static string Text(GameObject root, string name) { return Find(root, name).GetComponent<UILabel>().text; }
 
-	// the demo pictures the game downloads (EnjoyAsset's DemoZip folder), as small encrypted PNGs
-	static void DemoPictures(params string[] names)
-	{
-		byte[] png = new byte[24];
-		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 100, 0, 0, 0, 100 }.CopyTo(png, 0);
-		string dir = Application.persistentDataPath + "/" + EnjoyAsset.assetVerstion + "/DemoZip";
-		System.IO.Directory.CreateDirectory(dir);
-		foreach (string name in names)
-			if (!System.IO.File.Exists(dir + "/" + name + ".bytes"))
-				System.IO.File.WriteAllBytes(dir + "/" + name + ".bytes", EnjoyAES.Encryptor(png));
-	}
-
 	static string PopText(GameObject root)
 	{
 		return Text(Find(root, "PopMsg(Clone)"), "Texture_IconType/Label_Content");
@@ -83,7 +71,6 @@ public class DressAndDecoTests
 	{
 		GameObject root = EnterHome();
 		foreach (string id in new[] { "Dress01", "Dress02", "Hair01" }) Storage.AddStorage("DRESS", id);
-		DemoPictures("Dress01_Dither", "Dress02_Dither", "Hair01_Dither");
 		OpenDress(root);
 		GameObject items = Find(root, "ItemContents");
 		Assert.Equal("衣物收納：3/50", Text(root, "LabelStorage"));
@@ -119,7 +106,6 @@ public class DressAndDecoTests
 	{
 		GameObject root = EnterHome();
 		foreach (string id in new[] { "Dress01", "Dress02" }) Storage.AddStorage("DRESS", id);
-		DemoPictures("Dress01_Dither", "Dress02_Dither");
 		Player.myPlayer.arrayDresses = new ArrayList { DressItem.loadDress("Dress", "Dress01") };
 		OpenDress(root);
 		GameObject items = Find(root, "ItemContents");
@@ -272,7 +258,6 @@ public class DressAndDecoTests
 	{
 		GameObject root = EnterHome();
 		foreach (string id in new[] { "Wall01", "Desk01" }) Storage.AddStorage("DECORATION", id);
-		DemoPictures("Wall01_Dither", "Desk01_Dither");
 		GameObject room = GameObject.Find("Room");
 		OpenDeco(root);
 		Assert.False(room.activeSelf);
@@ -304,7 +289,6 @@ public class DressAndDecoTests
 	[Fact]
 	public void ThrowingAPlacedDecorationAwayTakesItOutOfStorageAndTheRoomEvenWhenLeavingUnsaved()
 	{
-		foreach (string id in new[] { "Wall01", "Floor01" }) DemoPictures(id + "_Dither");
 		GameObject root = EnterHome(() =>
 		{
 			foreach (string id in new[] { "Wall01", "Floor01" }) Storage.AddStorage("DECORATION", id);
