@@ -15,18 +15,25 @@ public class DataTablesTests
 		Assert.Null(BaseRole.GetRoleById("Nobody"));
 	}
 
-	// each AllTag text that the code fills with AllTag.X.Replace("#…#", …)(.Replace("#…#", …)…) carries those placeholders
+	// each AllTag text that the code reads is loaded from AllTag.xml, and one that it fills with
+	// AllTag.X.Replace("#…#", …)(.Replace("#…#", …)…) carries those placeholders
 	[Fact]
-	public void EveryAllTagTextCarriesThePlaceholdersItsCodeReplaces()
+	public void EveryAllTagTextIsLoadedAndCarriesThePlaceholdersItsCodeReplaces()
 	{
 		AllTag.LoadXml("dao/AllTag", false);
 		Regex use = new Regex(@"AllTag\.(\w+)(\s*\.Replace\(\s*""(?<p>#\w+#)""(?>[^()]|\((?<d>)|\)(?<-d>))*(?(d)(?!))\))+");
 		List<string> missing = new List<string>();
 		foreach (string file in Directory.GetFiles(Path.Combine(Resources.rootPath, "..", ".."), "*.cs", SearchOption.AllDirectories))
-			foreach (Match m in use.Matches(File.ReadAllText(file)))
+		{
+			string code = File.ReadAllText(file);
+			foreach (Match m in Regex.Matches(code, @"AllTag\.(\w+)"))
+				if (typeof(AllTag).GetField(m.Groups[1].Value) != null && typeof(AllTag).GetField(m.Groups[1].Value).GetValue(null) == null)
+					missing.Add(m.Groups[1].Value + " " + Path.GetFileName(file));
+			foreach (Match m in use.Matches(code))
 				foreach (Capture p in m.Groups["p"].Captures)
 					if (!((string)typeof(AllTag).GetField(m.Groups[1].Value).GetValue(null)).Contains(p.Value))
 						missing.Add(m.Groups[1].Value + " " + p.Value + " " + Path.GetFileName(file));
+		}
 		Assert.Empty(missing);
 	}
 

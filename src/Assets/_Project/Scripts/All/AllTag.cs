@@ -1964,6 +1964,9 @@ using System.Xml;
 					    case "MessageNotYetContent":
 						    MessageNotYetContent = temp1;
 						    break;
+					    case "MessageDelItem":
+						    MessageDelItem = temp1;
+						    break;
 					    case "MessageDelItemInfo":
 						    MessageDelItemInfo = temp1;
 						    break;
