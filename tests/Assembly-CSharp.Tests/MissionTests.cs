@@ -5,6 +5,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -237,6 +239,12 @@ public class MissionTests
 		Assert.Equal(AllTag.ButtonRewarded, Text(item, "LabelReward"));
 		Assert.Equal(3, BaseAchieve.SummaryStarsNum());
 		Assert.Equal(1000, achieve.GetNowProgress());
+
+		// every achievement that the code advances is in the shipped table
+		BaseAchieve.LoadXml("dao/BaseAchieve");
+		foreach (string file in Directory.GetFiles(Path.Combine(Resources.rootPath, "..", ".."), "*.cs", SearchOption.AllDirectories))
+			foreach (Match m in Regex.Matches(File.ReadAllText(file), @"""(Ach\d+)"""))
+				Assert.True(BaseAchieve.getBaseAchieveById(m.Groups[1].Value) != null, m.Value + " " + Path.GetFileName(file));
 	}
 
 	// the room's mission column (UiMissionIcons) with its MissionIcon prefab
