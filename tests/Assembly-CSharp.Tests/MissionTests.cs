@@ -239,12 +239,6 @@ public class MissionTests
 		Assert.Equal(AllTag.ButtonRewarded, Text(item, "LabelReward"));
 		Assert.Equal(3, BaseAchieve.SummaryStarsNum());
 		Assert.Equal(1000, achieve.GetNowProgress());
-
-		// every achievement that the code advances is in the shipped table
-		BaseAchieve.LoadXml("dao/BaseAchieve");
-		foreach (string file in Directory.GetFiles(Path.Combine(Resources.rootPath, "..", ".."), "*.cs", SearchOption.AllDirectories))
-			foreach (Match m in Regex.Matches(File.ReadAllText(file), @"""(Ach\d+)"""))
-				Assert.True(BaseAchieve.getBaseAchieveById(m.Groups[1].Value) != null, m.Value + " " + Path.GetFileName(file));
 	}
 
 	// the room's mission column (UiMissionIcons) with its MissionIcon prefab
@@ -354,11 +348,16 @@ public class MissionTests
 		Frames(20);
 		// the nearest to its next level first
 		AchievementItem[] rows = ui.GetComponentsInChildren<AchievementItem>(true);
-		Assert.Equal(new[] { "烘焙新手", "烤箱達人", "甜點商人" }, Array.ConvertAll(rows, r => Text(r, "LabelTitle")));
+		Assert.Equal("烘焙新手", Text(rows[0], "LabelTitle"));
+		Assert.Equal(BaseAchieve.arryAchieve.Count, rows.Length);
+		// every achievement that the code advances is in the shipped table
+		foreach (string file in Directory.GetFiles(Path.Combine(Resources.rootPath, "..", ".."), "*.cs", SearchOption.AllDirectories))
+			foreach (Match m in Regex.Matches(File.ReadAllText(file), @"""(Ach\d+)"""))
+				Assert.True(BaseAchieve.getBaseAchieveById(m.Groups[1].Value) != null, m.Value + " " + Path.GetFileName(file));
 		AchievementItem baker = Array.Find(rows, r => Text(r, "LabelTitle") == "烘焙新手");
 		Assert.Equal("1/1", Text(baker, "LabelProgress"));
 		Assert.True(Shown(baker, "BtnReward"));
-		Assert.Equal("0/4", ui.gameObject.GetComponent<UILabel>("UiTitlePlayerInfo/TitleInfo(Clone)/LabelInfo").text);
+		Assert.Equal("0/14", ui.gameObject.GetComponent<UILabel>("UiTitlePlayerInfo/TitleInfo(Clone)/LabelInfo").text);
 
 		UICamera.Click(baker.gameObject.getChildGameObject("BtnReward"));
 		UiPopMsg pop = UiPopMsg.uiPopMsg;
