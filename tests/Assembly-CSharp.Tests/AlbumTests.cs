@@ -183,7 +183,14 @@ public class AlbumTests
 	public void ActivePageListsTheGachaEventsOfAMasterAndShowsOnlyTheOwnedOnes()
 	{
 		GameObject root = StartWithUiRoot();
-		Storage.AddStorage("EPISODE", "Gacha_E002");
+		// the member's tenth draw of the shipped gacha: the promised prize not owned yet, a gacha event
+		UiPopMsg pop = T3Ui.PopMsg();
+		UiGacha gacha = GachaTests.BuildGacha();
+		Host.Step(0.1f);
+		gacha.OpenGacha("T01");
+		UICamera.Click(gacha.gameObject.getChildGameObject("BtnGacha"));
+		T3Ui.ClickOk(pop);
+		Assert.Equal(1, Storage.GetStorageCount("EPISODE", "Gacha_E002"));
 		OpenAlbum(root);
 		UICamera.Click(Find(root, "AlbumPage_1"));
 		Assert.True(Find(Find(root, "AlbumPage_1"), "Selected").GetComponent<UITexture>().enabled);

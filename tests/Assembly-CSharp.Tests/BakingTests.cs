@@ -10,11 +10,12 @@ public static class OvenScene
 	public static UiOven locked; // the next oven, not bought yet
 	public static UiMainMenu menu;
 
-	// the offline start, then the story's recipes and the player's ovens as entering the Room loads them
+	// the offline start, then the story's recipes, its answer (the story's storage) and the player's ovens as entering the Room loads them
 	public static void Start(int ovenLevel, string recipeId, string endTime, int extraSkill, int bakeExpCnt)
 	{
 		GameFixture.StartOffline();
 		BaseRecipe.LoadXml("Role01", "dao/BaseRecipeRole01");
+		Save2DB.LoadStory("continue", "Role01", null, 0, 0, null);
 		Oven.arryOvens = null;
 		Oven.loadOven(0, "Oven01", ovenLevel, recipeId, endTime, extraSkill, bakeExpCnt, 0, 0);
 		UiRoom.isPauseEventCheck = false;
@@ -236,7 +237,6 @@ public class BakingTests
 		BaseRecipe a01 = BaseRecipe.getRecipeByID("A01");
 		a01.isUnlock = true;
 		a01.praise = 90; // 10 short of a star
-		Storage.AddStorage("ITEM", "AddToBake", 1);
 		Player.myPlayer.actionPoint = 20;
 		Player.myPlayer.updateActionTime = DateTime.Now; // the next AP back (by the clock) is minutes away
 		UiRecipeList list = RecipeTests.BuildRecipeList();
@@ -290,7 +290,6 @@ public class BakingTests
 		BaseRecipe a01 = BaseRecipe.getRecipeByID("A01");
 		a01.isUnlock = true;
 		a01.praise = 150; // one star
-		Storage.AddStorage("ITEM", "BakeSpecial", 1);
 		UiBakeRoom bake = BuildBakeRoom();
 		Host.Step(0.1f);
 		UiBakeRoom.recipeNow = a01;

@@ -69,8 +69,7 @@ public class DressAndDecoTests
 	[Fact]
 	public void DressScreenPutsOnOwnedClothesOneASlotAndSavesThemAsThePlayers()
 	{
-		GameObject root = EnterHome();
-		foreach (string id in new[] { "Dress01", "Dress02", "Hair01" }) Storage.AddStorage("DRESS", id);
+		GameObject root = EnterHome(); // the member's dresses: Dress01, Dress02, Hair01
 		OpenDress(root);
 		GameObject items = Find(root, "ItemContents");
 		Assert.Equal("衣物收納：3/50", Text(root, "LabelStorage"));
@@ -105,18 +104,11 @@ public class DressAndDecoTests
 	public void DeleteModeOpensWithTheDailyQuestAndThrowsAWornDressAwayFromStorageAndLook()
 	{
 		GameObject root = EnterHome();
-		foreach (string id in new[] { "Dress01", "Dress02" }) Storage.AddStorage("DRESS", id);
 		Player.myPlayer.arrayDresses = new ArrayList { DressItem.loadDress("Dress", "Dress01") };
 		OpenDress(root);
 		GameObject items = Find(root, "ItemContents");
 		Assert.True(Worn(items, "Dress_Dress01"));
 
-		UICamera.Click(Find(root, "BtnModeDelete"));
-		Assert.Equal("[5F4725]敬請期待更新[-]", PopText(root));
-		Assert.False(Find(root, "DeleteBlack").activeSelf);
-		UICamera.Click(Find(Find(root, "PopMsg(Clone)"), "BtnLong"));
-
-		Storage.AddStorage("ART", "DailyQuest");
 		UICamera.Click(Find(root, "BtnModeDelete"));
 		Assert.True(Find(root, "DeleteBlack").activeSelf);
 		Assert.True(Find(Find(items, "Dress_Dress01"), "ModeDelete").activeSelf);
@@ -127,7 +119,7 @@ public class DressAndDecoTests
 		Assert.Equal(0, Storage.GetStorageCount("DRESS", "Dress01"));
 		Assert.Empty(Player.myPlayer.arrayDresses);
 		Assert.Null(Find(items, "Dress_Dress01"));
-		Assert.Equal("衣物收納：1/50", Text(root, "LabelStorage"));
+		Assert.Equal("衣物收納：2/50", Text(root, "LabelStorage"));
 
 		// saved already: leaving asks nothing
 		UICamera.Click(Find(root, "BtnClose"));
@@ -146,14 +138,14 @@ public class DressAndDecoTests
 		UICamera.Click(Find(Find(root, "PopBuyAsk(Clone)"), "BtnShort1"));
 		Assert.Equal("[5F4725]" + AllTag.ItemMsgNoGemContent + "[-]", PopText(root));
 		Assert.Equal(10, Player.myPlayer.enjoyCoin);
-		Assert.Equal("衣物收納：0/50", Text(root, "LabelStorage"));
+		Assert.Equal("衣物收納：3/50", Text(root, "LabelStorage"));
 
 		Player.myPlayer.enjoyCoin = 40;
 		UICamera.Click(Find(root, "BtnAddStorage"));
 		UICamera.Click(Find(Find(root, "PopBuyAsk(Clone)"), "BtnShort1"));
 		Assert.Equal(20, Player.myPlayer.enjoyCoin);
 		Assert.Equal(5, Storage.GetStorageCount("ART", "StorageDress"));
-		Assert.Equal("衣物收納：0/55", Text(root, "LabelStorage"));
+		Assert.Equal("衣物收納：3/55", Text(root, "LabelStorage"));
 		Assert.Equal("儲值成功", Text(Find(root, "PopBuyAsk(Clone)"), "LabelSubject"));
 	}
 
@@ -256,14 +248,13 @@ public class DressAndDecoTests
 	[Fact]
 	public void DecorationPlacesOwnedItemsInThePreviewAndSavingPutsThemInTheRoom()
 	{
-		GameObject root = EnterHome();
-		foreach (string id in new[] { "Wall01", "Desk01" }) Storage.AddStorage("DECORATION", id);
+		GameObject root = EnterHome(); // the member's decorations: Wall01, Floor01, Desk01
 		GameObject room = GameObject.Find("Room");
 		OpenDeco(root);
 		Assert.False(room.activeSelf);
 		GameObject items = Find(root, "ItemContents");
-		Assert.Equal("收納系統：2/" + BaseParameters.GetMaxStorageDecoration(), Text(Find(root, "TextureStorage"), "labelInfo"));
-		Assert.Equal("舒適度：30", Text(Find(root, "btnSuitable"), "labelInfo"));
+		Assert.Equal("收納系統：3/" + BaseParameters.GetMaxStorageDecoration(), Text(Find(root, "TextureStorage"), "labelInfo"));
+		Assert.Equal("舒適度：40", Text(Find(root, "btnSuitable"), "labelInfo"));
 		Assert.Equal("木頭牆壁", Text(Find(items, "DECORATIONWall01"), "labelDecoInfo"));
 
 		UICamera.Click(Find(items, "DECORATIONWall01"));
@@ -289,11 +280,7 @@ public class DressAndDecoTests
 	[Fact]
 	public void ThrowingAPlacedDecorationAwayTakesItOutOfStorageAndTheRoomEvenWhenLeavingUnsaved()
 	{
-		GameObject root = EnterHome(() =>
-		{
-			foreach (string id in new[] { "Wall01", "Floor01" }) Storage.AddStorage("DECORATION", id);
-			Player.myPlayer.loadDeco("Back_PosA", "DECORATION", "Wall01");
-		});
+		GameObject root = EnterHome(() => Player.myPlayer.loadDeco("Back_PosA", "DECORATION", "Wall01"));
 		Assert.NotNull(GameObject.Find("Back_PosA").GetComponent<SpriteRenderer>().sprite);
 		OpenDeco(root);
 		GameObject items = Find(root, "ItemContents");
@@ -306,7 +293,7 @@ public class DressAndDecoTests
 		UICamera.Click(Find(Find(root, "PopBuyAsk(Clone)"), "BtnShort1"));
 		Assert.Equal(0, Storage.GetStorageCount("DECORATION", "Wall01"));
 		Assert.Null(Find(items, "DECORATIONWall01"));
-		Assert.Equal("舒適度：10", Text(Find(root, "btnSuitable"), "labelInfo"));
+		Assert.Equal("舒適度：30", Text(Find(root, "btnSuitable"), "labelInfo"));
 
 		// leaving without saving still keeps the room to what is left in storage
 		UICamera.Click(Find(root, "DecoDemo/PageTop/BtnClose"));

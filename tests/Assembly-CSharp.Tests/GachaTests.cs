@@ -42,8 +42,8 @@ public class GachaTests
 	}
 
 	// the gacha screen: main prefab (title bar, list and gacha scroll views), the gacha contents with the
-	// ticket/price button, the prize list (GachaReplacement with GachaItem cells) and the draw animation
-	static UiGacha BuildGacha()
+	// ticket/price button, the prize list (GachaReplacement with GachaItem cells), the puzzle and extra prize, and the draw animation
+	internal static UiGacha BuildGacha()
 	{
 		UiGacha ui = new GameObject("UiGacha").AddComponent<UiGacha>();
 		GameObject main = T3Ui.Prefab("GachaMain");
@@ -78,6 +78,16 @@ public class GachaTests
 		T3Ui.Add<UILabel>(cell, "LabelCount");
 		replace.GetComponent<GachaReplacement>().prefabItem = cell;
 		contents.prefabReplacement = replace;
+		GameObject puzzle = T3Ui.Prefab("Puzzle", typeof(GachaPuzzle), typeof(UISprite));
+		T3Ui.Add<UILabel>(puzzle, "LabelPuzzleSubject");
+		T3Ui.Add<UILabel>(T3Ui.Go(puzzle, "BtnFullReward", typeof(UITexture), typeof(UIButton)), "LabelFullReward");
+		T3Ui.Go(puzzle, "PuzzleContent", typeof(UITexture), typeof(UIPanel));
+		T3Ui.Add<UILabel>(puzzle.GetComponent<GachaPuzzle>().prefabCell = T3Ui.Prefab("Piece"), "LabelCellNum");
+		contents.prefabPuzzle = puzzle;
+		GameObject extra = contents.prefabDouble = T3Ui.Prefab("Double", typeof(GachaDouble), typeof(UISprite), typeof(BoxCollider));
+		T3Ui.Add<UITexture>(extra, "Picture");
+		T3Ui.Add<UILabel>(extra, "LabelNormal");
+		T3Ui.Go(extra, "BtnReward", typeof(UIButton));
 		ui.prefabGacha = gacha;
 
 		GameObject anim = T3Ui.Prefab("GachaAnimation", typeof(GachaAnimation));

@@ -43,6 +43,7 @@ public static class GameFixture
 		BaseStory.arryStories = null;
 		BaseMaterial.arryMaterial = null;
 		BaseArticle.arryArticles = null;
+		BaseStoreItem.arryStoreItems = null;
 		BaseBlockInfo.arryInfo = null;
 		BaseDecorationItem.arryInfo = null;
 		BaseDress.arryAllDress = null;

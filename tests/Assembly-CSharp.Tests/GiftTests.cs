@@ -149,8 +149,7 @@ public class GiftTests
 	[Fact]
 	public void MasterGiftPickerShowsTheGiftsAndSendsTheChosenOne()
 	{
-		T3Ui.Start();
-		Storage.AddStorage("MASTERGIFT", "G002", 1);
+		GameFixture.StartOffline(); // the member holds two G002
 		UiMasterGift ui = T3Ui.Go(null, "UiMasterGift").AddComponent<UiMasterGift>();
 		ui.prefebGiftTop = T3Ui.Prefab("GiftTop");
 		T3Ui.TitleInfo(ui.prefebGiftTop);

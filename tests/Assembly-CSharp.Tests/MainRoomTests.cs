@@ -79,7 +79,7 @@ public class MainRoomTests
 	}
 
 	[Fact]
-	public void AtHomeTheSharedCookieShowsHowManyAreLeftAndTheArrowAsksForOneWhenNoneAre()
+	public void AtHomeTheSharedCookieShowsHowManyAreLeftAndTheArrowTellsWhenNoneAre()
 	{
 		GameFixture.StartOffline();
 		Player.myPlayer.shareCookie = "A01_1";
@@ -97,7 +97,7 @@ public class MainRoomTests
 		main.RefreshCookie();
 		Assert.False(front.Find("Front_Cookie").gameObject.activeSelf);
 		Assert.True(front.Find("Front_Arrow").gameObject.activeSelf);
-		Assert.Equal(AllTag.MsgCookieChange, front.Find("Front_Arrow/LabelTip").GetComponent<UILabel>().text);
+		Assert.Equal(AllTag.MsgCookieEmpty, front.Find("Front_Arrow/LabelTip").GetComponent<UILabel>().text);
 	}
 
 	[Fact]

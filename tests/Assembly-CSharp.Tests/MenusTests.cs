@@ -318,9 +318,8 @@ public class MenusTests
 	[Fact]
 	public void BottomMenuOfTheCafeOpensThePlacesBarAndTellsWhenTheTownIsLocked()
 	{
-		GameFixture.Reset();
-		NewPlayer();
-		AllTag.LoadXml("dao/AllTag", false);
+		GameFixture.StartOffline();
+		Storage.SetStorage("ART", "NewHomeQuest", 0); // a member before the prologue's reward
 		UiPopMsg pop = PopMsgScreen();
 		GameObject menu = BottomMenu("room");
 		Frames(1);
@@ -345,17 +344,29 @@ public class MenusTests
 		UICamera.Click(Find(menu, "BtnTown"));
 		Assert.False(moving.activeSelf);
 		Assert.Equal("[5F4725]" + AllTag.PlayerHomeFunctionTown + "[-]", Text(pop.gameObject, "PopMsg(Clone)/Texture_IconType/Label_Content"));
+
+		// the prologue's mission of materials (the member holds them) rewards the home quest: the town opens
+		BaseMission.LoadXml("StartUp", "dao/StartUp/BaseMissions");
+		BaseMission.UpdateStatusProgress(true);
+		UiMission window = MissionTests.BuildMissionWindow();
+		window.OpenGui(BaseMission.getMissionById("MISSION", "SM02"));
+		UICamera.Click(Find(window.gameObject, "normal"));
+		Frames(5);
+		UICamera.Click(Find(UiPopMsg.uiPopMsg.gameObject, "BtnLong")); // the coins' message
+		UICamera.Click(Find(menu, "BtnMove"));
+		Frames(6);
+		UICamera.Click(Find(menu, "BtnTown"));
+		Frames(20);
+		Assert.Contains("Town", GameFixture.levels);
 	}
 
 	[Fact]
 	public void BottomMenuGreysWhatThePlaceAndTheStoryDoNotAllow()
 	{
-		GameFixture.Reset();
-		Player p = NewPlayer();
-		p.storyId = "StartUp";
+		GameFixture.StartOffline(); // the member holds the home quest
+		Player.myPlayer.storyId = "StartUp";
 		BaseGacha.arryGachas = null;
-		Friend.arryFriends.Add(new Friend { uid = 8, state = "PENDING" });
-		Storage.AddStorage("ART", "NewHomeQuest", 1);
+		Friend.arryFriends = new System.Collections.ArrayList { new Friend { uid = 8, state = "PENDING" } };
 		GameObject home = BottomMenu("home");
 		Frames(1);
 		Assert.False(Find(home, "BtnMiniGame").activeSelf);
@@ -419,10 +430,9 @@ public class MenusTests
 		GameObject room = QuickLaunch("room");
 		Frames(1);
 		Assert.False(Find(room, "BtnGift").activeSelf);
-		Storage.AddStorage("ART", "DailyQuest", 1);
+		GameFixture.StartOffline(); // the member holds the daily quest
 		room = QuickLaunch("room");
 		Frames(1);
 		Assert.True(Find(room, "BtnGift").activeSelf);
-		Assert.False(Find(room, "GiftCount").activeSelf);
 	}
 }

@@ -72,7 +72,6 @@ public class RecipeTests
 		recipe.isUnlock = true;
 		recipe.praise = 120;
 		Oven.getOvenByIndex(0).subspecies1Rate = 100;
-		Storage.AddStorage("ITEM", "BakeSpecial", 1);
 		UiRecipeLevelUp up = BuildLevelUp();
 		Assert.Equal(0, BaseRecipe.getSubspeciesCntByID("A01"));
 

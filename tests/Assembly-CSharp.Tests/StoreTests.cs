@@ -40,38 +40,39 @@ public class StoreTests
 		return store;
 	}
 
-	// the store lists the items of its first page; buying one with gems spends them, adds it, and the
+	// the store as the oven opens it for its turbo item (the story's masters): the shipped rows for all masters,
+	// the turbo, action-point and love items; buying one with gems spends them, adds it, and the
 	// title bar and, once the store is closed, the menu bar show the gems left
 	[Fact]
 	public void StoreBuysAnItemWithGemsAndTheBarsShowTheGemsLeft()
 	{
 		T3Ui.Start(coin: 100, gem: 50);
+		Save2DB.LoadStory("continue", "Role01", null, 0, 0, null);
 		UiMainMenu bar = T3Ui.MainMenu();
 		UiPopMsg pop = T3Ui.PopMsg();
-		BaseStoreItem box = Item("Gem", 30);
-		BaseStoreItem.arryStoreItems = new ArrayList { box, Item("Coin", 10) };
-		((BaseStoreItem)BaseStoreItem.arryStoreItems[1]).pageName = "貨幣";
 		UiStore store = BuildStore();
 		T3Ui.Steps(1);
-		store.OpenGui("Inital");
+		store.OpenGui("OvenTurbo", Player.myPlayer.arryMasters);
 		T3Ui.Steps(6);
 		GameObject shown = store.transform.GetChild(0).gameObject;
 		Assert.Equal(AllTag.ItemPageItem, T3Ui.Text(shown, "TextureTop/LabelInfo"));
-		GameObject item = shown.getChildGameObject("StoreItem(Clone)");
-		Assert.Equal("Bigger box", T3Ui.Text(item, "LabelName"));
-		Assert.Equal("30", T3Ui.Text(item, "LabelPrice"));
+		StoreItem[] rows = shown.GetComponentsInChildren<StoreItem>();
+		string[] names = { "烤箱加速券", "體力餅乾", "愛心糖" };
+		for (int i = 0; i < 3; i++) Assert.Equal(names[i], T3Ui.Text(rows[i].gameObject, "LabelName"));
+		GameObject item = rows[0].gameObject;
+		Assert.Equal("5", T3Ui.Text(item, "LabelPrice"));
 
 		UICamera.Click(item);
 		T3Ui.ClickOk(pop);
 		T3Ui.Steps(1);
-		Assert.Equal(20, Player.myPlayer.enjoyCoin);
-		Assert.Equal(5, Storage.GetStorageCount("ART", "StorageCookie"));
+		Assert.Equal(45, Player.myPlayer.enjoyCoin);
+		Assert.Equal(1, Storage.GetStorageCount("ART", "OvenTurbo"));
 		Assert.Equal(AllTag.MessagePurchaseSuccessSubject, T3Ui.Text(T3Ui.Shown(pop), "LabelSubject"));
-		Assert.Equal("20", T3Ui.Text(shown, "UiTitlePlayerInfo/Info(Clone)/LabelInfo"));
+		Assert.Equal("45", T3Ui.Text(shown, "UiTitlePlayerInfo/Info(Clone)/LabelInfo"));
 
 		UICamera.Click(shown.getChildGameObject("BtnClose"));
 		T3Ui.Steps(1);
-		Assert.Equal("20", T3Ui.Text(bar.gameObject, "LabelGem"));
+		Assert.Equal("45", T3Ui.Text(bar.gameObject, "LabelGem"));
 		Assert.Equal(0, store.transform.childCount);
 	}
 
@@ -162,38 +163,42 @@ public class StoreTests
 		return ui;
 	}
 
-	// the use-item ask lists the action-point items; the chosen one is used up and gives its points; cancel uses nothing
+	// an action-point item bought from the store and kept for later; the use-item ask lists it: cancel uses
+	// nothing, the chosen one is used up and gives its points
 	[Fact]
 	public void UseAskUsesTheChosenItemForActionPoints()
 	{
 		T3Ui.Start();
 		Player.myPlayer.actionPointMax = 100;
 		Player.myPlayer.actionPoint = 20;
-		Storage.AddStorage("ART", "AP10", 2);
-		Storage.AddStorage("ART", "AP30", 1);
+		UiPopMsg pop;
+		StoreItem bought = OpenItem(BaseStoreItem.getItemByTypeTypeId("ART", "AP10"), out pop);
+		UICamera.Click(bought.gameObject);
+		T3Ui.ClickOk(pop);
+		T3Ui.Steps(1);
+		UICamera.Click(T3Ui.Shown(pop).getChildGameObject("BtnShort2")); // not now
+		T3Ui.Steps(1);
+		Assert.Equal(1, Storage.GetStorageCount("ART", "AP10"));
 		UiUseMsg ui = BuildUseMsg();
 		T3Ui.Steps(1);
 		ArrayList answers = new ArrayList();
-		ArrayList items = new ArrayList { Storage.GetStorage("ART", "AP10"), Storage.GetStorage("ART", "AP30") };
+		ArrayList items = new ArrayList { Storage.GetStorage("ART", "AP10") };
 		ui.PopUseAsk(AllTag.ItemMsgUse, items, AllTag.ItemButtonUse, AllTag.ButtonCancel, sel => answers.Add(sel));
-		GameObject ask = ui.transform.GetChild(0).gameObject;
-		GameObject row = ask.getChildGameObject("Texture_Info");
-		Assert.Equal("AP30", T3Ui.Text(row.transform.GetChild(1).gameObject, "LabelInfo"));
-
-		UICamera.Click(row.transform.GetChild(1).gameObject);
-		Assert.True(row.transform.GetChild(1).gameObject.GetComponent<UITexture>("Selected").enabled);
-		UICamera.Click(ask.getChildGameObject("BtnShort1"));
-		T3Ui.Steps(1);
-		Assert.Equal(new ArrayList { 1 }, answers);
-		Assert.Equal(0, Storage.GetStorageCount("ART", "AP30"));
-		Assert.Equal(50, Player.myPlayer.actionPoint);
-		Assert.Equal(0, ui.transform.childCount);
-
-		ui.PopUseAsk(AllTag.ItemMsgUse, new ArrayList { Storage.GetStorage("ART", "AP10") }, AllTag.ItemButtonUse, AllTag.ButtonCancel, sel => answers.Add(sel));
 		UICamera.Click(ui.transform.GetChild(0).gameObject.getChildGameObject("BtnShort2"));
 		T3Ui.Steps(1);
-		Assert.Equal(new ArrayList { 1, 2 }, answers);
-		Assert.Equal(2, Storage.GetStorageCount("ART", "AP10"));
-		Assert.Equal(50, Player.myPlayer.actionPoint);
+		Assert.Equal(1, Storage.GetStorageCount("ART", "AP10"));
+
+		ui.PopUseAsk(AllTag.ItemMsgUse, items, AllTag.ItemButtonUse, AllTag.ButtonCancel, sel => answers.Add(sel));
+		GameObject ask = ui.transform.GetChild(0).gameObject;
+		GameObject row = ask.getChildGameObject("Texture_Info").transform.GetChild(0).gameObject;
+		Assert.Equal("AP10", T3Ui.Text(row, "LabelInfo"));
+		UICamera.Click(row);
+		Assert.True(row.GetComponent<UITexture>("Selected").enabled);
+		UICamera.Click(ask.getChildGameObject("BtnShort1"));
+		T3Ui.Steps(1);
+		Assert.Equal(new ArrayList { 2, 1 }, answers);
+		Assert.Equal(0, Storage.GetStorageCount("ART", "AP10"));
+		Assert.Equal(30, Player.myPlayer.actionPoint);
+		Assert.Equal(0, ui.transform.childCount);
 	}
 }
