@@ -161,8 +161,21 @@ public class TalkTests
 		Assert.Null(talk.GetComponentInChildren<TalkLogs>());
 	}
 
+	// UiTalk's TalkFrame prefab
+	internal static GameObject FramePrefab()
+	{
+		GameObject frame = GameFixture.Prefab("TalkFrame");
+		GameFixture.Child<UIPanel>(frame, "Panel");
+		frame.AddComponent<UIPanel>();
+		foreach (string name in new[] { "LabelName", "LabelTalk" }) GameFixture.Child<UILabel>(frame, name);
+		foreach (string name in new[] { "FrameContinue", "FrameBack1", "FrameBack2", "FrameBack3", "RoleHead" })
+			GameFixture.Child<UITexture>(frame, name);
+		frame.AddComponent<TalkFrame>();
+		return frame;
+	}
+
 	// the Talk level as the engine loads it: the camera, UiTalk with all its prefabs, TalkScene and UiLoading
-	static void BuildTalkLevel()
+	internal static void BuildTalkLevel()
 	{
 		Child(null, "Main Camera");
 		if (RoleBig.roleBig == null)
@@ -171,13 +184,6 @@ public class TalkTests
 			Child(roleBig, "Live2D_Canvas").AddComponent<LAppModelProxy>();
 			roleBig.AddComponent<RoleBig>();
 		}
-		GameObject frame = GameFixture.Prefab("TalkFrame");
-		GameFixture.Child<UIPanel>(frame, "Panel");
-		frame.AddComponent<UIPanel>();
-		foreach (string name in new[] { "LabelName", "LabelTalk" }) GameFixture.Child<UILabel>(frame, name);
-		foreach (string name in new[] { "FrameContinue", "FrameBack1", "FrameBack2", "FrameBack3", "RoleHead" })
-			GameFixture.Child<UITexture>(frame, name);
-		frame.AddComponent<TalkFrame>();
 		GameObject background = GameFixture.Prefab("TalkBackground");
 		GameFixture.Child<SpriteRenderer>(background, "Background1/BackgroundAdd1");
 		GameFixture.Child<SpriteRenderer>(background, "Background1");
@@ -200,7 +206,7 @@ public class TalkTests
 		Child(root, "BtnContinue").AddComponent<UIButton>();
 		PlayerInfoTests.AddLoading(root);
 		UiTalk talk = root.AddComponent<UiTalk>();
-		talk.prefabTalkFrame = frame;
+		talk.prefabTalkFrame = FramePrefab();
 		talk.prefabBackground = background;
 		talk.prefabLight = light;
 		talk.prefabPlaceName = place;

@@ -85,9 +85,9 @@ public class TownTests
 
 		BaseTownEvent.arryInviteEvents = null;
 		BaseTownEvent.LoadInviteXml("dao/Invite/BaseEventsInvite");
-		Assert.Equal("InviteRole02Gift0001", BaseTownEvent.CheckInviteEvent("Role02", "Gift0001").id);
+		Assert.Equal("InviteRole02Gift0001", BaseTownEvent.CheckInviteEvent("Role02", "G002").id);
 		Assert.Equal("InviteRole02", BaseTownEvent.CheckInviteEvent("Role02", "Gift0002").id);
-		Assert.Null(BaseTownEvent.CheckInviteEvent("Role09", "Gift0001"));
+		Assert.Null(BaseTownEvent.CheckInviteEvent("Role09", "G002"));
 		BaseTownEvent.arryTownEvents = null; // the next room or town loads the tables again
 	}
 
@@ -289,14 +289,31 @@ public class TownTests
 		Child<UIButton>(ui, "BtnLeft");
 		Child<UIButton>(ui, "BtnRight");
 		ui.AddComponent<UiMouseDetect>();
-		ui.AddComponent<UiPopMsg>().prefab = GameFixture.PopMsgPrefab();
+		UiPopMsg pop = ui.AddComponent<UiPopMsg>();
+		pop.prefab = GameFixture.PopMsgPrefab();
+		pop.prefabBuyAsk = GameFixture.BuyAskPrefab();
 		GameObject talk = new GameObject("UiTalk"); // the story's screen, which a tap on someone ends
 		Child<UIButton>(talk, "BtnContinue");
-		talk.AddComponent<UiTalk>();
+		talk.AddComponent<UiTalk>().prefabTalkFrame = TalkTests.FramePrefab();
 		UiTown town = ui.AddComponent<UiTown>();
 		town.prefebRoleSign = GameFixture.Prefab("RoleSign");
 		town.prefebRoleSign.AddComponent<RoleSign>();
 		town.prefabBirds = GameFixture.Prefab("Birds");
+		town.prefabRole01 = GameFixture.Prefab("Role"); // a master a town event brings
+		town.prefabRole01.AddComponent<BoxCollider>().tag = "Role";
+		town.prefabRole01.AddComponent<RoleSD>();
+		town.prefebRoleMood = GameFixture.Prefab("RoleMood");
+		Child<UILabel>(town.prefebRoleMood, "LabelMood");
+		town.prefebRoleMood.AddComponent<MasterMood>();
+		town.prefebRewardJump = GameFixture.Prefab("RewardJump"); // what an invitation gave, over the player
+		foreach (Type t in new[] { typeof(UITexture), typeof(TweenPosition), typeof(TweenColor), typeof(RewardJump) }) town.prefebRewardJump.AddComponent(t);
+		Child<UILabel>(town.prefebRewardJump, "LabelCnt");
+		town.prefabRoleIncrease = GameFixture.Prefab("RoleIncrease");
+		Child<TweenAlpha>(town.prefabRoleIncrease, "Background");
+		Child<UITexture>(town.prefabRoleIncrease, "Background");
+		Child<UITexture>(town.prefabRoleIncrease, "Background/Picture");
+		Child<UILabel>(town.prefabRoleIncrease, "Background/LabelMessage");
+		town.prefabRoleIncrease.AddComponent<RoleIncreaseEffect>();
 		return town;
 	}
 
@@ -397,5 +414,153 @@ public class TownTests
 			Assert.InRange(low.transform.localPosition.x, -3f, 3f);
 		}
 		Assert.NotEqual(start, low.transform.localPosition);
+	}
+
+	// the Talk level of an invitation: the story's screen and the gift picker (UiMasterGift) that its ListGifts opens
+	static void InviteTalkLevel()
+	{
+		TalkTests.BuildTalkLevel();
+		UiPopMsg pop = GameObject.Find("UiTalk").AddComponent<UiPopMsg>();
+		pop.prefab = GameFixture.PopMsgPrefab();
+		pop.prefabBuyAsk = GameFixture.BuyAskPrefab();
+		UiMasterGift ui = new GameObject("UiMasterGift").AddComponent<UiMasterGift>();
+		ui.prefebGiftTop = GameFixture.Prefab("GiftTop");
+		Child<UIButton>(ui.prefebGiftTop, "BtnClose");
+		T3Ui.TitleInfo(ui.prefebGiftTop);
+		GameObject menu = ui.prefebGiftMenu = GameFixture.Prefab("GiftMenu");
+		Child<UILabel>(menu, "TextureDemoSel/BtnSent/TextureGem/LabelCnt");
+		Child<UITexture>(menu, "TextureDemoSel/BtnSent/TextureGem");
+		Child<UITexture>(menu, "TextureDemoSel/BtnSent");
+		Child<UIButton>(menu, "TextureDemoSel/BtnSent");
+		foreach (string label in new[] { "LabelSent", "strgInfo", "EnjoySubject/LabelSubject" }) Child<UILabel>(menu, "TextureDemoSel/" + label);
+		Child<EnjoySubject>(menu, "TextureDemoSel/EnjoySubject");
+		Child<UITexture>(menu, "TextureDemoSel/demoPic");
+		Child<UIGrid>(menu, "Contents");
+		Child<UIGrid>(menu, "ItemContents");
+		Child<UIScrollView>(menu, "ItemScrollView");
+		ui.prefebPageAll = GameFixture.Prefab("Page");
+		Child<UITexture>(ui.prefebPageAll, "Selected");
+		Child<UILabel>(ui.prefebPageAll, "LabelPageName");
+		ui.prefebPageAll.AddComponent<UIButton>();
+		ui.prefebPageAll.AddComponent<TagPage>();
+		ui.prefebItems = GameFixture.Prefab("Item");
+		foreach (string tex in new[] { "demoSel", "demoPicture" }) Child<UITexture>(ui.prefebItems, tex);
+		Child<UILabel>(ui.prefebItems, "labelStrg");
+		ui.prefebItems.AddComponent<UIButton>();
+	}
+
+	static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++) Host.Step(0.1f);
+	}
+
+	// to the next house by an arrow: the walk, then a second more
+	static void Walk(UiTown town, string arrow)
+	{
+		GameObject button = town.gameObject.getChildGameObject(arrow);
+		UICamera.Click(button);
+		for (int i = 0; i < 40 && !button.activeSelf; i++) Host.Step(0.1f);
+		Frames(10);
+	}
+
+	// away from House01 and back until TownRole01 (one time in two) brings the master
+	static void Meet(UiTown town, string master)
+	{
+		for (int i = 0; i < 30 && GameObject.Find(master) == null; i++)
+		{
+			Walk(town, "BtnRight");
+			Walk(town, "BtnLeft");
+		}
+	}
+
+	// a tap on a master the town's event brought; a sad one (its town AI, now and then) is cheered up by a first tap
+	static void Tap(string master)
+	{
+		RoleSD role = GameObject.Find(master).GetComponent<RoleSD>();
+		if (role.GetMasterStatus() == RoleSD.ROLE_STATUS.Sorrow) GameFixture.Tap(role.transform.position);
+		GameFixture.Tap(role.transform.position);
+	}
+
+	static string Said()
+	{
+		return UiTalk.uiTalk.GetComponentInChildren<TalkFrame>().gameObject.GetComponent<UILabel>("LabelTalk").text;
+	}
+
+	static void Continue(int frames)
+	{
+		UICamera.Click(UiTalk.uiTalk.gameObject.getChildGameObject("BtnContinue"));
+		Frames(frames);
+	}
+
+	[Fact]
+	public void AMasterMetInTheTownIsInvitedWithAGiftUntilNoInvitesAreLeftToday()
+	{
+		GameFixture.StartOffline();
+		Storage.AddStorage("ART", "NewHand_05");
+		Storage.AddStorage("ART", "NewHand_06"); // the town's guide was seen
+		UiNewHand.isWaitingForLoading = false;
+		UiTown.fromWhere = "Role01"; // from the café, at House01
+		BaseTownHouse.arryHouses = null;
+		BaseTownEvent.arryTownEvents = null;
+		UiTown town = null;
+		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Town") town = TownScene(); else if (name == "Talk") InviteTalkLevel(); };
+		// TownRole01 brings Role01 from 6 to 18 o'clock by the device's clock (DateTime.Now, the local zone's): noon in the zone set here
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		int east = 12 - DateTime.UtcNow.Hour;
+		Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (east > 0 ? "-" : "+") + Math.Abs(east));
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			Global.GotoTown();
+			Frames(14);
+			// the contest master stands at House02: a tap asks to play the massage contest
+			Walk(town, "BtnLeft");
+			Tap("Role02SD");
+			Assert.Equal(AllTag.PopMessageSubject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "Label_Title"));
+			UICamera.Click(UiPopMsg.uiPopMsg.gameObject.getChildGameObject("BtnShort2")); // not now
+			Walk(town, "BtnRight");
+
+			int gem = Player.myPlayer.enjoyCoin;
+			for (int n = 1; n <= BaseParameters.townInviteTimes; n++)
+			{
+				Meet(town, "Role01SD");
+				int ap = Player.myPlayer.actionPoint;
+				Tap("Role01SD");
+				Assert.Equal(AllTag.MeetingMasterSubject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "LabelSubject"));
+				T3Ui.ClickOk(UiPopMsg.uiPopMsg);
+				Assert.Equal(ap - BaseParameters.townInviteAp, Player.myPlayer.actionPoint);
+				Frames(40); // the Talk level: the invite story's start
+				Assert.Equal("咦，要招待我嗎？小明，謝謝你！", Said());
+				Continue(10); // its ListGifts: the gift picker, the first page's gifts
+				GameObject gifts = UiMasterGift.uiMasterGift.gameObject.getChildGameObject("ItemContents");
+				UICamera.Click(gifts.transform.GetChild(1).gameObject); // 紅茶 (G002), the member's two, then bought with gems
+				UICamera.Click(UiMasterGift.uiMasterGift.gameObject.getChildGameObject("BtnSent"));
+				if (n == 3) T3Ui.ClickOk(UiPopMsg.uiPopMsg);
+				Assert.Equal(n, Storage.GetStorageCount("INVITE", "DailyInvite"));
+				Assert.Equal(60, Storage.GetStorageCount("MOOD", "Role01")); // InviteRole01's rewards
+				Assert.Equal(5 * n, Storage.GetStorageCount("ART", "GiftExp"));
+				Frames(30); // its story
+				Assert.Equal("謝謝你的招待，小明！", Said());
+				Continue(10);
+				T3Ui.ClickOk(UiPopMsg.uiPopMsg); // its gift
+				Frames(30);
+				Continue(40);
+				Assert.Equal("Town", Application.loadedLevelName);
+			}
+			Assert.Equal(0, Storage.GetStorageCount("MASTERGIFT", "G002"));
+			Assert.Equal(gem - BaseParameters.giftUnlockValue, Player.myPlayer.enjoyCoin);
+
+			// none left today: a tap on her says so and spends nothing
+			Meet(town, "Role01SD");
+			int left = Player.myPlayer.actionPoint;
+			Tap("Role01SD");
+			Assert.Equal(AllTag.MeetingInviteFullSubject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "Label_Title"));
+			Assert.Equal(left, Player.myPlayer.actionPoint);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", zone);
+			TimeZoneInfo.ClearCachedData();
+		}
 	}
 }
