@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 12: Town (UiTown with MapLoop and HallLoop, UiTownMenu, Global.EnjoyLoadLevel("Town"), BaseTownEvent,
+// Job 12: Town (UiTown with MapLoop and HallLoop, its guide and invitations, UiTownMenu, Global.EnjoyLoadLevel("Town"), BaseTownEvent,
 // UiTop3BlessAndJealousy, TownTop3Talk, UiTownHouseInfo, UiTownInvite, CloudLoop, CloudAppear, TownStar, TownSky,
 // SkyControl, TownButterfly, and a guest RoleSD walking)
 public class TownTests
@@ -269,6 +269,7 @@ public class TownTests
 		new GameObject("02_House");
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		new GameObject("Role00SD").AddComponent<RoleSD>();
+		Child<LAppModelProxy>(new GameObject("RoleBig"), "Live2D_Canvas").transform.parent.gameObject.AddComponent<RoleBig>(); // who talks in a town event's story
 		MapLoop map = new GameObject("MapLoop").AddComponent<MapLoop>();
 		map.prefabRoad = GameFixture.Prefab("Road");
 		Child<SpriteRenderer>(map.prefabRoad, "Road");
@@ -291,11 +292,13 @@ public class TownTests
 		ui.AddComponent<UiMouseDetect>();
 		UiPopMsg pop = ui.AddComponent<UiPopMsg>();
 		pop.prefab = GameFixture.PopMsgPrefab();
+		Child<UITexture>(pop.prefab, "BtnShort2"); // turns green to envy
 		pop.prefabBuyAsk = GameFixture.BuyAskPrefab();
 		GameObject talk = new GameObject("UiTalk"); // the story's screen, which a tap on someone ends
 		Child<UIButton>(talk, "BtnContinue");
 		talk.AddComponent<UiTalk>().prefabTalkFrame = TalkTests.FramePrefab();
 		UiTown town = ui.AddComponent<UiTown>();
+		town.prefabNewHand = GuidePrefab();
 		town.prefebRoleSign = GameFixture.Prefab("RoleSign");
 		town.prefebRoleSign.AddComponent<RoleSign>();
 		town.prefabBirds = GameFixture.Prefab("Birds");
@@ -315,48 +318,6 @@ public class TownTests
 		Child<UILabel>(town.prefabRoleIncrease, "Background/LabelMessage");
 		town.prefabRoleIncrease.AddComponent<RoleIncreaseEffect>();
 		return town;
-	}
-
-	[Fact]
-	public void TownEnteredFromTheGameWalksToTheNextHouseWhenTheArrowIsClicked()
-	{
-		GameFixture.StartOffline(); // Role01 is the player's story
-		Storage.AddStorage("ART", "NewHand_05");
-		Storage.AddStorage("ART", "NewHand_06"); // the town's guide was seen
-		UiNewHand.isWaitingForLoading = false;
-		UiTown.fromWhere = "Role03";
-		BaseTownHouse.arryHouses = null; // offline answer: Boundle/Save2DB/Town.json
-		BaseTownEvent.arryTownEvents = null;
-		UiTown town = null;
-		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Town") town = TownScene(); };
-		Global.GotoTown();
-		for (int i = 0; i < 14; i++) Host.Step(0.1f); // the town loads, its loading cover lifts after 0.8 s
-		Assert.Equal("Town", Application.loadedLevelName);
-		Assert.Equal(5, BaseTownHouse.arryHouses.Count);
-		Assert.Equal("House03", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
-		Assert.Equal(12, TownTop3.GetTop3ByHouse("House01").blessing);
-		Assert.Equal(2, town.transform.childCount); // the arrows; the loading cover is gone
-		Transform houses = GameObject.Find("02_House").transform;
-		Assert.Equal(3, houses.childCount);
-		GameObject right = town.gameObject.getChildGameObject("BtnRight");
-		Assert.True(right.activeSelf);
-
-		BaseTownEvent.arryTownEvents.Clear(); // nobody waits at the next house
-		UICamera.Click(right);
-		Assert.False(right.activeSelf); // walking
-		Assert.Equal("House02", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
-		Assert.Equal(4, houses.childCount);
-		for (int i = 0; i < 20 && !right.activeSelf; i++) Host.Step(0.1f);
-		Assert.True(right.activeSelf); // arrived: the arrows are back
-		Assert.Equal(3, houses.childCount);
-		Assert.Equal(Quaternion.identity, houses.localRotation);
-		Assert.Equal(-1f, HallLoop.hallLoop.transform.localPosition.x, 3);
-
-		// House01 came in on the right with its best player: a tap on them, with a blessing ticket, asks bless or envy
-		Storage.AddStorage("ART", "BlessTicket", 1);
-		GameFixture.Tap(GameObject.Find("Top3Player_2001").transform.position);
-		Assert.Equal(AllTag.TownTop3Subject, UiPopMsg.uiPopMsg.gameObject.GetComponent<UILabel>("Label_Title").text);
-		BaseTownEvent.arryTownEvents = null; // emptied above: the next room or town loads it again
 	}
 
 	[Fact]
@@ -420,6 +381,7 @@ public class TownTests
 	static void InviteTalkLevel()
 	{
 		TalkTests.BuildTalkLevel();
+		GameObject.Find("UiTalk").GetComponent<UiTalk>().prefabNewHand = GuidePrefab();
 		UiPopMsg pop = GameObject.Find("UiTalk").AddComponent<UiPopMsg>();
 		pop.prefab = GameFixture.PopMsgPrefab();
 		pop.prefabBuyAsk = GameFixture.BuyAskPrefab();
@@ -492,51 +454,139 @@ public class TownTests
 		Frames(frames);
 	}
 
-	[Fact]
-	public void AMasterMetInTheTownIsInvitedWithAGiftUntilNoInvitesAreLeftToday()
+	// the guide's prefab (UiNewHand) with its talk and arrow, in the town and in the Talk level of its invitation
+	static GameObject GuidePrefab()
 	{
-		GameFixture.StartOffline();
-		Storage.AddStorage("ART", "NewHand_05");
-		Storage.AddStorage("ART", "NewHand_06"); // the town's guide was seen
-		UiNewHand.isWaitingForLoading = false;
-		UiTown.fromWhere = "Role01"; // from the café, at House01
-		BaseTownHouse.arryHouses = null;
-		BaseTownEvent.arryTownEvents = null;
-		UiTown town = null;
-		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Town") town = TownScene(); else if (name == "Talk") InviteTalkLevel(); };
-		// TownRole01 brings Role01 from 6 to 18 o'clock by the device's clock (DateTime.Now, the local zone's): noon in the zone set here
+		GameObject talk = GameFixture.Prefab("NewHandTalk");
+		Child<UITexture>(talk, "MasterPicture");
+		Child<UILabel>(talk, "LabelTalk");
+		Child<UIButton>(talk, "BtnContinue");
+		Child<UITexture>(talk, "AlphaContinue");
+		talk.AddComponent<NewHandTalk>();
+		GameObject arrow = GameFixture.Prefab("NewHandArrow");
+		Child<UIButton>(arrow, "TargetIcon");
+		Child<BoxCollider>(arrow, "TargetIcon");
+		Child<UITexture>(arrow, "TargetIcon");
+		Child<UITexture>(arrow, "Direction");
+		arrow.AddComponent<NewHandArrow>().prefabTownSwip = GameFixture.Prefab("TownSwip");
+		UiNewHand guide = GameFixture.Prefab("UiNewHand").AddComponent<UiNewHand>();
+		guide.prefabTalk = talk;
+		guide.prefabArrow = arrow;
+		return guide.gameObject;
+	}
+
+	// the guide's line, once it can be gone on from
+	static string Guide()
+	{
+		Frames(10);
+		return UiNewHand.talkFrame.gameObject.GetComponent<UILabel>("LabelTalk").text;
+	}
+
+	static void GuideOn()
+	{
+		UICamera.Click(UiNewHand.talkFrame.gameObject.getChildGameObject("BtnContinue"));
+	}
+
+	[Fact]
+	public void TownGuideLeadsThroughAnInvitationThenTheArrowsLeadToMastersToInviteUntilNoneAreLeftToday()
+	{
+		// TownRole01 brings Role01 from 6 to 18 o'clock by the device's clock (DateTime.Now, in the device's time zone): the device
+		// is in a zone where it is noon now
 		string zone = Environment.GetEnvironmentVariable("TZ");
 		int east = 12 - DateTime.UtcNow.Hour;
 		Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (east > 0 ? "-" : "+") + Math.Abs(east));
 		TimeZoneInfo.ClearCachedData();
 		try
 		{
+			GameFixture.StartOffline(); // the shipped member: Role01 is the player's story, the town's guide not seen yet
+			UiNewHand.isWaitingForLoading = false;
+			UiTown.fromWhere = "Role01"; // from the café, at House01
+			BaseTownHouse.arryHouses = null; // offline answer: Boundle/Save2DB/Town.json
+			BaseTownEvent.arryTownEvents = null;
+			UiTown town = null;
+			Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Town") town = TownScene(); else if (name == "Talk") InviteTalkLevel(); };
 			Global.GotoTown();
-			Frames(14);
-			// the contest master stands at House02: a tap asks to play the massage contest
+			Frames(14); // the town loads, its loading cover lifts after 0.8 s
+			Assert.Equal("Town", Application.loadedLevelName);
+			Assert.Equal(5, BaseTownHouse.arryHouses.Count);
+			Assert.Equal("House01", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
+			Assert.Equal(12, TownTop3.GetTop3ByHouse("House01").blessing);
+
+			// the guide: its lines, a walk to the next house, where the contest master stands
+			Assert.Equal("[FFFFFF]這裡是小鎮，小明！\n師傅們都住在這條街上喔。[-]", Guide());
+			GuideOn();
+			Guide();
+			GuideOn();
 			Walk(town, "BtnLeft");
+			Assert.Equal("House02", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
+			Assert.NotNull(GameObject.Find("Role02SD"));
+			Guide();
+			GuideOn();
+			UICamera.Click(UiNewHand.arrow.gameObject.getChildGameObject("TownClickRole")); // the question, paid with the guide's InviteTicket
+			Assert.Equal(AllTag.MeetingMasterSubject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "LabelSubject"));
+			Assert.Equal(1, Storage.GetStorageCount("ART", "InviteTicket"));
+			Guide();
+			GuideOn();
+			int ap = Player.myPlayer.actionPoint;
+			UICamera.Click(UiNewHand.arrow.gameObject.getChildGameObject("InviteRole"));
+			Frames(40); // the Talk level: Role02's invite story, its gift picker and the guide again
+			Assert.Equal(0, Storage.GetStorageCount("ART", "InviteTicket"));
+			Assert.Equal(ap, Player.myPlayer.actionPoint);
+			Assert.Equal("……找我有事？", Said());
+			Continue(1);
+			Assert.True(UiMasterGift.uiMasterGift.IsShow());
+			Guide();
+			GuideOn();
+			UICamera.Click(UiNewHand.arrow.gameObject.getChildGameObject("TownTreatGift"));
+			Guide();
+			GuideOn();
+			UICamera.Click(UiNewHand.arrow.gameObject.getChildGameObject("TownConfirmGiift")); // the free gift Gift0000
+			Assert.Equal(1, Storage.GetStorageCount("ART", "NewHand_05"));
+			Assert.Equal(1, Storage.GetStorageCount("INVITE", "DailyInvite"));
+			Assert.Equal(60, Storage.GetStorageCount("MOOD", "Role02"));
+			Assert.Equal(2, Storage.GetStorageCount("MASTERGIFT", "G002"));
+			Frames(30);
+			Assert.Equal("……謝謝你的邀請。", Said());
+			Continue(40);
+
+			// back in the town: the guide's last part
+			Assert.Equal("Town", Application.loadedLevelName);
+			Assert.Equal("NewHand_06", UiNewHand.NowScriptName);
+			Guide();
+			GuideOn();
+			Guide();
+			GuideOn();
+			Guide();
+			GuideOn();
+			Frames(20);
+			Assert.Equal(1, Storage.GetStorageCount("ART", "NewHand_06"));
+			Assert.Null(UiNewHand.uiNewHand);
+
+			// the contest master walks in again: a tap asks to play the massage contest
+			Frames(40);
 			Tap("Role02SD");
 			Assert.Equal(AllTag.PopMessageSubject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "Label_Title"));
 			UICamera.Click(UiPopMsg.uiPopMsg.gameObject.getChildGameObject("BtnShort2")); // not now
 			Walk(town, "BtnRight");
+			Assert.Equal("House01", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
 
-			int gem = Player.myPlayer.enjoyCoin;
-			for (int n = 1; n <= BaseParameters.townInviteTimes; n++)
+			// Role01, whom TownRole01 brings to House01, is invited with the member's two 紅茶 (G002), paid with action points
+			for (int n = 2; n <= BaseParameters.townInviteTimes; n++)
 			{
 				Meet(town, "Role01SD");
-				int ap = Player.myPlayer.actionPoint;
+				ap = Player.myPlayer.actionPoint;
 				Tap("Role01SD");
 				Assert.Equal(AllTag.MeetingMasterSubject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "LabelSubject"));
 				T3Ui.ClickOk(UiPopMsg.uiPopMsg);
 				Assert.Equal(ap - BaseParameters.townInviteAp, Player.myPlayer.actionPoint);
 				Frames(40); // the Talk level: the invite story's start
 				Assert.Equal("咦，要招待我嗎？小明，謝謝你！", Said());
-				Continue(10); // its ListGifts: the gift picker, the first page's gifts
+				Continue(10); // its ListGifts: the gift picker on the first page's gifts
 				GameObject gifts = UiMasterGift.uiMasterGift.gameObject.getChildGameObject("ItemContents");
-				UICamera.Click(gifts.transform.GetChild(1).gameObject); // 紅茶 (G002), the member's two, then bought with gems
+				UICamera.Click(gifts.transform.GetChild(2).gameObject); // 紅茶 (G002), after the shared cookie and G001
 				UICamera.Click(UiMasterGift.uiMasterGift.gameObject.getChildGameObject("BtnSent"));
-				if (n == 3) T3Ui.ClickOk(UiPopMsg.uiPopMsg);
 				Assert.Equal(n, Storage.GetStorageCount("INVITE", "DailyInvite"));
+				Assert.Equal(3 - n, Storage.GetStorageCount("MASTERGIFT", "G002"));
 				Assert.Equal(60, Storage.GetStorageCount("MOOD", "Role01")); // InviteRole01's rewards
 				Assert.Equal(5 * n, Storage.GetStorageCount("ART", "GiftExp"));
 				Frames(30); // its story
@@ -547,15 +597,21 @@ public class TownTests
 				Continue(40);
 				Assert.Equal("Town", Application.loadedLevelName);
 			}
-			Assert.Equal(0, Storage.GetStorageCount("MASTERGIFT", "G002"));
-			Assert.Equal(gem - BaseParameters.giftUnlockValue, Player.myPlayer.enjoyCoin);
 
 			// none left today: a tap on her says so and spends nothing
 			Meet(town, "Role01SD");
-			int left = Player.myPlayer.actionPoint;
+			ap = Player.myPlayer.actionPoint;
 			Tap("Role01SD");
 			Assert.Equal(AllTag.MeetingInviteFullSubject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "Label_Title"));
-			Assert.Equal(left, Player.myPlayer.actionPoint);
+			Assert.Equal(ap, Player.myPlayer.actionPoint);
+			T3Ui.ClickOk(UiPopMsg.uiPopMsg);
+
+			// House01's best player, when House01 comes in on the left: a tap on them, with the member's blessing ticket, asks bless or envy
+			Walk(town, "BtnRight");
+			Walk(town, "BtnRight");
+			Walk(town, "BtnLeft");
+			GameFixture.Tap(GameObject.Find("Top3Player_2001").transform.position);
+			Assert.Equal(AllTag.TownTop3Subject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "Label_Title"));
 		}
 		finally
 		{
