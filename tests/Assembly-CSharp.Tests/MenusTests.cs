@@ -318,8 +318,10 @@ public class MenusTests
 	[Fact]
 	public void BottomMenuOfTheCafeOpensThePlacesBarAndTellsWhenTheTownIsLocked()
 	{
-		GameFixture.StartOffline();
-		Storage.SetStorage("ART", "NewHomeQuest", 0); // a member before the prologue's reward
+		// a new member, before the prologue's reward
+		StartTests.Click(StartTests.StartNewDevice(), "BtnCreate");
+		StartTests.Click(MemberCreate.objCreate, "BtnEnter");
+		Frames(20);
 		UiPopMsg pop = PopMsgScreen();
 		GameObject menu = BottomMenu("room");
 		Frames(1);

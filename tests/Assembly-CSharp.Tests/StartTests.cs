@@ -11,7 +11,7 @@ public class StartTests
 
 	// a device without a member (no NewUserName in PlayerPrefs) started offline: the Main scene's UiMain
 	// loads the data, the answer says "not a member", and UiMain opens the WelcomeMember that it returns
-	static GameObject StartNewDevice()
+	internal static GameObject StartNewDevice()
 	{
 		GameFixture.Reset();
 		GameObject welcome = GameFixture.Prefab("WelcomeMember");
@@ -27,7 +27,7 @@ public class StartTests
 		return GameFixture.mainRoot.transform.Find("WelcomeMember(Clone)").gameObject;
 	}
 
-	static void Click(GameObject parent, string button)
+	internal static void Click(GameObject parent, string button)
 	{
 		UICamera.Click(EnjoyGameObject.getChildGameObject(parent, button));
 	}

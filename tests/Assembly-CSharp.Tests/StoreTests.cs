@@ -182,7 +182,7 @@ public class StoreTests
 		UiUseMsg ui = BuildUseMsg();
 		T3Ui.Steps(1);
 		ArrayList answers = new ArrayList();
-		ArrayList items = new ArrayList { Storage.GetStorage("ART", "AP10") };
+		ArrayList items = Storage.GetArtByType("AP"); // the action-point items, as the café and the town list them
 		ui.PopUseAsk(AllTag.ItemMsgUse, items, AllTag.ItemButtonUse, AllTag.ButtonCancel, sel => answers.Add(sel));
 		UICamera.Click(ui.transform.GetChild(0).gameObject.getChildGameObject("BtnShort2"));
 		T3Ui.Steps(1);

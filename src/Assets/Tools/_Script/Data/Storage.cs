@@ -75,7 +75,7 @@ public class Storage
 		return arryResult;
 	}
 
-	//指定道具類型(BaseArticle.type)的道具庫存
+	//指定種類的道具庫存: 道具id以種類開頭 (AP10, Love5, MOOD..., 如UiUseMsg所用)
 	public static ArrayList GetArtByType(string artType)
 	{
 		ArrayList arryResult = new ArrayList();
@@ -84,12 +84,8 @@ public class Storage
 			for (int i = 0; i < arryStorages.Count; i++)
 			{
 				Storage st = (Storage)arryStorages[i];
-				if (st.itemType == "ART" && st.itemCount > 0)
-				{
-					BaseArticle art = BaseArticle.GetBaseArticleById(st.itemId);
-					if (art != null && art.type == artType)
-						arryResult.Add(st);
-				}
+				if (st.itemType == "ART" && st.itemCount > 0 && st.itemId.IndexOf(artType) == 0)
+					arryResult.Add(st);
 			}
 		}
 		return arryResult;
