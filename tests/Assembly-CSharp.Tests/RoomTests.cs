@@ -51,7 +51,7 @@ public class RoomTests
 		return ui;
 	}
 
-	// the Room scene's roots that UiRoom looks up
+	// the Room scene's roots that UiRoom looks up, its talk (for the masters' bubbles) and the prefabs of its masters
 	static void BuildRoom()
 	{
 		Node(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
@@ -60,20 +60,36 @@ public class RoomTests
 		Node(room, "Role00SD", typeof(RoleSD));
 		Node(null, "03_RoomFront");
 		Node(null, "02_Moving");
-		UiRoot(true).AddComponent<UiRoom>();
+		GameObject ui = UiRoot(true);
+		ui.AddComponent<UiRoomRoleEvent>();
+		GameObject talk = Node(null, "UiTalk");
+		Node(talk, "BtnContinue", typeof(UIButton));
+		GameObject bubble = GameFixture.Prefab("BubbleTalk");
+		foreach (string n in new[] { "LeftUp", "RightUp", "MiddleUp", "LeftDown", "RightDown", "MiddleDown", "MiddleLeft", "MiddleRight", "Middle" }) GameFixture.Child<UISprite>(bubble, n);
+		GameFixture.Child<UILabel>(bubble, "Middle/LabelTalk");
+		GameFixture.Child<UITexture>(bubble, "TextureContinue");
+		talk.AddComponent<UiTalk>().prefabBubbleTalk = bubble;
+		bubble.AddComponent<BubbleTalk>();
+		UiRoom uiRoom = ui.AddComponent<UiRoom>();
+		uiRoom.prefabRoleAvatar = GameFixture.Prefab("RoleAvatar");
+		uiRoom.prefabRoleAvatar.AddComponent<RoleSD>().tag = "Role";
+		uiRoom.prefabRoleAvatar.AddComponent<BoxCollider>();
+		uiRoom.prefabLoveProgress = GameFixture.Prefab("LoveProgress");
+		uiRoom.prefabLoveProgress.AddComponent<LoveProgress>();
+		uiRoom.prefebRoleSign = GameFixture.Prefab("RoleSign");
+		uiRoom.prefebRoleSign.AddComponent<RoleSign>().prefebEat = GameFixture.Prefab("Exclamation");
 	}
 
 	// a player who has played the guide, logged in offline, walking into the café
 	static void EnterCafe()
 	{
 		GameFixture.StartOffline();
-		foreach (string step in new[] { "NewHand_01", "NewHand_02", "NewHand_03" }) Storage.AddStorage("ART", step, 1);
 		UiNewHand.uiNewHand = null;
 		UiNewHand.isWaitingForLoading = false;
 		UiRoomRoleEvent.roleEvent = null;
 		UiRoom.fromWhere = UiRoom.FromWhere.FromOutside;
 		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Room") BuildRoom(); };
-		Application.LoadLevel("Room");
+		Global.LoadStory("continue", Player.myPlayer.storyId, string.Empty, 0, 0, "Room"); // the story's "continue"
 		Frames(20);
 	}
 
@@ -86,14 +102,7 @@ public class RoomTests
 		Assert.False(UiLoading.isLoading);
 		Assert.False(UiRoom.isStopControl());
 
-		// the door, before the home quest: a message instead of the town
-		UiRoom.uiRoom.SendMessage("ClickDoor");
-		Assert.Equal("[5F4725]" + AllTag.PlayerHomeFunctionTown + "[-]", PopText("Texture_IconType"));
-		Frames(5);
-		Assert.DoesNotContain("Town", GameFixture.levels);
-
-		UICamera.Click(Find(UiPopMsg.uiPopMsg.gameObject, "PopMsg(Clone)/BtnLong"));
-		Storage.AddStorage("ART", "NewHomeQuest", 1);
+		// the door: the shipped member holds the home quest
 		UiRoom.uiRoom.SendMessage("ClickDoor");
 		Assert.True(UiLoading.isLoading);
 		Frames(30);
@@ -120,45 +129,66 @@ public class RoomTests
 		Assert.Equal(1, UiPopMsg.uiPopMsg.transform.childCount);
 	}
 
+	// the story master as the café made it, kept awake and still (its AI lets it walk and sleep now and then)
+	static RoleSD StoryMaster()
+	{
+		RoleSD master = UiRoom.GetRoleSD("Role01");
+		master.SetMasterStatus(RoleSD.ROLE_STATUS.Idle);
+		master.StopWalk();
+		return master;
+	}
+
+	// a tap on the story master: the player walks to it
+	static void TapStoryMaster()
+	{
+		GameFixture.Tap(StoryMaster().transform.position);
+		RoleSD player = GameObject.Find("Role00SD").GetComponent<RoleSD>();
+		for (int i = 0; i < 30 && player.GetRoleStatus() == RoleSD.ROLE_STATUS.Walk; i++) Frames(1);
+	}
+
 	[Fact]
-	public void MasterEventCostsActionPointsAndGoesToItsStoryOrAsksForPoints()
+	public void TheStoryMastersSignedEventCostsActionPointsAndPlaysItsStoryOrAsksForPoints()
 	{
 		EnterCafe();
-		BaseEvent e = new BaseEvent { id = "Role01_E01", storyId = "Role01", time = "回家", eventVer = 2 };
-		BaseEvent.arryEvents = new ArrayList { e };
+		Assert.Equal("Role01_E001", StoryMaster().GetSignEvent().id); // dao/Role01/BaseEvents.xml, time "Role01"
+		Assert.NotNull(GameObject.Find("Exclamation(Clone)"));
 
 		Player.myPlayer.actionPoint = 0;
-		Player.myPlayer.actionPointMax = 0;
-		UiRoom.isPauseEventCheck = true;
-		UiRoomRoleEvent.HappenMasterEvent("Role01_E01");
-		Assert.Equal("[5F4725]" + AllTag.MasterMsgNoApContent + "[-]", PopText("Texture_IconType"));
+		TapStoryMaster();
+		Assert.Equal("[5F4725]" + AllTag.ItemMsgNoApContent + "[-]", PopText("Texture_IconType"));
 		UICamera.Click(Find(UiPopMsg.uiPopMsg.gameObject, "PopMsg(Clone)/BtnShort2"));
-		Assert.False(UiRoom.isPauseEventCheck);
-		Assert.Null(UiRoomRoleEvent.roleEvent);
+		Assert.Equal(0, Player.myPlayer.actionPoint);
+		Assert.False(UiRoom.isStopControl());
 
 		Player.myPlayer.actionPoint = BaseParameters.actionPointStory + 2;
-		Player.myPlayer.actionPointMax = 30;
-		UiRoomRoleEvent.HappenMasterEvent("Role01_E01");
+		TapStoryMaster();
 		Assert.Equal(2, Player.myPlayer.actionPoint);
-		Assert.Same(e, UiRoomRoleEvent.roleEvent);
-		Assert.Equal("Role01_E01", BaseEvent.PlayingEventId);
-		Assert.Equal(UiRoom.FromWhere.FromTalk, UiRoom.fromWhere);
-		Assert.Equal("Role01_E01", UiTalk.eventId);
-		Frames(30);
+		Frames(20);
 		Assert.Contains("Talk", GameFixture.levels);
+		Assert.Equal("Role01_E001", UiTalk.eventId);
+		Assert.NotNull(Resources.Load("dao/Role01/Story/Role01_E001"));
+	}
+
+	[Fact]
+	public void AfterItsEventTheMasterTalksInTheCafeWhichKeepsTakingTouches()
+	{
+		EnterCafe();
+		TapStoryMaster(); // its event
+		Frames(20);
+		Global.EnjoyLoadLevel("Room"); // the talk over, back in the café (as UiTalk goes back)
+		Frames(20);
+		Assert.False(UiRoom.GetRoleSD("Role01").HasSignEvent());
+
+		TapStoryMaster();
+		Assert.Equal("[777777]今天的烤箱也很有精神呢！[-]", GameObject.Find("LabelTalk").GetComponent<UILabel>().text); // dao/SD/Role01_C001.xml
+		Assert.False(UiRoom.isStopControl());
 	}
 
 	[Fact]
 	public void ASleepingMasterWakesAtATapAndGivesAnActionPoint()
 	{
 		EnterCafe();
-		UiRoom room = UiRoom.uiRoom;
-		room.prefabRoleAvatar = GameFixture.Prefab("RoleAvatar");
-		room.prefabRoleAvatar.AddComponent<RoleSD>().tag = "Role";
-		room.prefabRoleAvatar.AddComponent<BoxCollider>();
-		room.prefabLoveProgress = GameFixture.Prefab("LoveProgress");
-		room.prefabLoveProgress.AddComponent<LoveProgress>();
-		RoleSD master = room.CreateRoleSD("Role01", null, "Role01Chef").GetComponent<RoleSD>(); // as the café makes its masters
+		RoleSD master = StoryMaster();
 		master.SetMasterStatus(RoleSD.ROLE_STATUS.Sleep); // as its AI does now and then
 		Player.myPlayer.actionPoint = Player.myPlayer.GetActionPointMax() - 1;
 

@@ -1049,8 +1049,6 @@ public class UiRoom : MonoBehaviour
 					BaseEvent eventChat = roleClickMaster.GetChatEvent();
 					if (eventChat != null)
 					{
-                        fromWhere = FromWhere.FromTalk;
-                        UiMainRoom.fromWhere = FromWhere.FromTalk;
 						roleClickMaster.ChangeMotion("talk",false,null,true);
 						UiRoom.isPauseEventCheck = true;
 						UiTalk.CallStory(false, "SD/" + eventChat.id, null, Player.myPlayer.storyId, eventChat.id,eventChat.eventVer);
