@@ -425,12 +425,16 @@ public class MissionTests
 		GameFixture.StartOffline();
 		BaseMission.arryMembersMissions = null;
 		BaseMission.LoadXml("StartUp", "dao/StartUp/BaseMissions");
+		BaseItems.LoadXml("StartUp", "dao/StartUp/BaseItems"); // as Global loads the story's data
 		Player.myPlayer.level = 1;
 		Player.myPlayer.exp = 100;
 		Mission("SM01").status = BaseMission.MISSION_STATUS.Rewarded;
 		BaseMission.UpdateStatusProgress(true);
 		int coins = Player.myPlayer.gameCoin;
 		UiMission window = BuildMissionWindow();
+		// an ITEM reward is named by the story's BaseItems
+		window.OpenGui(Mission("SM01"));
+		Assert.Contains("好感度 x5", Array.ConvertAll(window.GetComponentsInChildren<UILabel>(true), l => l.text));
 
 		window.OpenGui(Mission("SL01"));
 		GameObject page = window.missionContent.gameObject;
