@@ -318,13 +318,33 @@ public class MenusTests
 	[Fact]
 	public void BottomMenuOfTheCafeOpensThePlacesBarAndTellsWhenTheTownIsLocked()
 	{
-		// a new member, before the prologue's reward
+		// a new member, in the prologue's café: the room's guide leads to the missions
 		StartTests.Click(StartTests.StartNewDevice(), "BtnCreate");
+		GameObject guide = NewPlayerTests.BuildNewHandPrefab(), menu = null;
+		Host.levelBuilder = name =>
+		{
+			GameFixture.levels.Add(name);
+			if (name != "Room") return;
+			RoomTests.BuildRoom();
+			UiRoom.uiRoom.prefabNewHand = guide;
+			menu = BottomMenu("room");
+			TopBar();
+			Node(null, "UiMissionIcons", typeof(UiMissionIcons));
+		};
 		StartTests.Click(MemberCreate.objCreate, "BtnEnter");
 		Frames(20);
-		UiPopMsg pop = PopMsgScreen();
-		GameObject menu = BottomMenu("room");
-		Frames(1);
+		UiMission window = MissionTests.BuildMissionWindow();
+		Assert.Equal("StartUp", Player.myPlayer.storyId);
+		Assert.Equal("NewHand_01", UiNewHand.NowScriptName);
+		for (int i = 0; i < 2; i++)
+		{
+			Frames(10);
+			UICamera.Click(Find(UiNewHand.talkFrame.gameObject, "BtnContinue"));
+		}
+		UICamera.Click(Find(UiNewHand.arrow.gameObject, "MissionIcon"));
+		Assert.Equal(1, Storage.GetStorageCount("ART", "NewHand_01"));
+		UICamera.Click(Find(window.gameObject, "BtnClose"));
+
 		Assert.Same(menu.GetComponent<UiMenu>(), UiMenu.uiMenu);
 		Assert.Equal(AllTag.MenuIconStore, Text(Find(menu, "BtnStore"), "EnjoyIconFont"));
 		Assert.False(Find(menu, "BtnEvent").activeSelf);
@@ -345,12 +365,10 @@ public class MenusTests
 
 		UICamera.Click(Find(menu, "BtnTown"));
 		Assert.False(moving.activeSelf);
-		Assert.Equal("[5F4725]" + AllTag.PlayerHomeFunctionTown + "[-]", Text(pop.gameObject, "PopMsg(Clone)/Texture_IconType/Label_Content"));
+		Assert.Equal("[5F4725]" + AllTag.PlayerHomeFunctionTown + "[-]", Text(UiPopMsg.uiPopMsg.gameObject, "PopMsg(Clone)/Texture_IconType/Label_Content"));
+		UICamera.Click(Find(UiPopMsg.uiPopMsg.gameObject, "PopMsg(Clone)/BtnLong"));
 
 		// the prologue's mission of materials (the member holds them) rewards the home quest: the town opens
-		BaseMission.LoadXml("StartUp", "dao/StartUp/BaseMissions");
-		BaseMission.UpdateStatusProgress(true);
-		UiMission window = MissionTests.BuildMissionWindow();
 		window.OpenGui(BaseMission.getMissionById("MISSION", "SM02"));
 		UICamera.Click(Find(window.gameObject, "normal"));
 		Frames(5);

@@ -181,7 +181,7 @@ public class NewPlayerTests
 	}
 
 	// the room's UiNewHand prefab with its NewHandTalk and NewHandArrow prefabs, and the mission icons an arrow points at
-	static GameObject BuildNewHandPrefab()
+	internal static GameObject BuildNewHandPrefab()
 	{
 		GameObject talk = GameFixture.Prefab("NewHandTalk");
 		GameFixture.Child<UITexture>(talk, "MasterPicture");

@@ -253,6 +253,46 @@ public class PlayerInfoTests
 		Assert.Null(PlayerStory.GetStory("Role01"));
 	}
 
+	// the prologue's last event ends the story: a new member chooses its first master's story, free, and keeps it
+	[Fact]
+	public void TheProloguesEndingLetsANewMemberChooseItsFirstStoryFree()
+	{
+		StartTests.Click(StartTests.StartNewDevice(), "BtnCreate");
+		StartTests.Click(MemberCreate.objCreate, "BtnEnter");
+		Frames(20);
+		Assert.Equal("StartUp", Player.myPlayer.storyId);
+		int gems = Player.myPlayer.enjoyCoin;
+		UiPlayerHome home = null;
+		Host.levelBuilder = name =>
+		{
+			GameFixture.levels.Add(name);
+			if (name == "Talk") TalkTests.BuildTalkLevel();
+			if (name == "PlayerHome") home = BuildPlayerHome();
+		};
+		AddLoading(new GameObject("Room UI"));
+		UiTalk.CallStory(true, "StartUp/Story/StartUp_E002", null, "StartUp", "StartUp_E002");
+		for (int i = 0; i < 30 && home == null; i++)
+		{
+			Frames(5);
+			GameObject next = UiTalk.uiTalk == null ? null : UiTalk.uiTalk.gameObject.getChildGameObject("BtnContinue");
+			if (next != null) UICamera.Click(next);
+		}
+		Frames(15);
+		UICamera.Click(home.gameObject.getChildGameObject("BtnLeft"));
+		Frames(15);
+		UICamera.Click(home.gameObject.getChildGameObject("BtnStart"));
+		UICamera.Click(UiPopMsg.uiPopMsg.gameObject.getChildGameObject("PopMsg(Clone)/BtnShort1"));
+		Frames(30);
+		Assert.Equal("PlayerNormal", GameFixture.levels[GameFixture.levels.Count - 2]);
+		Assert.Equal("Role02", Player.myPlayer.storyId);
+		Assert.Equal(gems, Player.myPlayer.enjoyCoin);
+
+		Global.GotoPlayHome(); // the next start
+		Frames(5);
+		Assert.Equal("PlayerNormal", GameFixture.levels[GameFixture.levels.Count - 2]);
+		Assert.Equal("Role02", Player.myPlayer.storyId);
+	}
+
 	static List<string> Bar(UiTitlePlayerInfo bar)
 	{
 		List<string> shown = new List<string>();

@@ -52,7 +52,7 @@ public class RoomTests
 	}
 
 	// the Room scene's roots that UiRoom looks up, its talk (for the masters' bubbles) and the prefabs of its masters
-	static void BuildRoom()
+	internal static void BuildRoom()
 	{
 		Node(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
 		GameObject room = Node(null, "Room");

@@ -119,8 +119,10 @@ public class StartTests
 
 		Click(MemberCreate.objCreate, "BtnEnter");
 		Steps(20);
-		// the new member carries the name shown, and its device keeps the member name
-		Assert.Equal("PlayerNormal", GameFixture.levels[0]);
+		// the new member carries the name shown, and its device keeps the member name; it begins with the prologue in the café
+		Assert.Equal("Room", GameFixture.levels[0]);
+		Assert.Equal("StartUp", Player.myPlayer.storyId);
+		Assert.Equal(BaseMission.MISSION_STATUS.Progressing, BaseMission.getMissionById("MISSION", "SL01").status);
 		Assert.Equal(family.text, Member.myMember.lastname);
 		Assert.Equal("1001_" + SystemInfo.deviceUniqueIdentifier, PlayerPrefs.GetString("NewUserName"));
 	}
@@ -152,7 +154,7 @@ public class StartTests
 		first.text = "Mia";
 		UICamera.Click(enter);
 		Steps(20);
-		Assert.Equal("PlayerNormal", GameFixture.levels[0]);
+		Assert.Equal("Room", GameFixture.levels[0]);
 		Assert.Equal("陳Mia", Member.myMember.lastname + Member.myMember.firstname);
 	}
 

@@ -689,7 +689,7 @@ public class Save2DB
 				result.RemoveField("userName"); result.AddField("userName", username);
 				result.RemoveField("lastname"); result.AddField("lastname", familyName);
 				result.RemoveField("firstname"); result.AddField("firstname", firstName);
-				EnjoyJson.GetFieldArray(result, "storages").RemoveAll(st => EnjoyJson.GetFieldString(st, "itemId").StartsWith("NewHand") || EnjoyJson.GetFieldString(st, "itemId").EndsWith("Quest"));
+				EnjoyJson.GetFieldArray(result, "storages").RemoveAll(st => EnjoyJson.GetFieldString(st, "itemId").StartsWith("NewHand") || EnjoyJson.GetFieldString(st, "itemId").EndsWith("Quest") || EnjoyJson.GetFieldString(st, "itemId").StartsWith("StartUp"));
 			}
 			save2DB.CompletedLogin(result.ToString());
 		}

@@ -239,6 +239,10 @@ public class UiMission : MonoBehaviour {
 		arryShowReward = null;
 		showIndex = -1;
 		UiRoom.isPauseEventCheck = false;
+		if (UiRoom.uiRoom != null && UiRoom.fromWhere == UiRoom.FromWhere.FromMission)
+		{
+			UiRoom.fromWhere = UiRoom.FromWhere.InTheRoom;
+		}
 		if (isShowMission)
 		{
 			BaseMission.UpdateStatusProgress();

@@ -226,6 +226,10 @@ public class UiNewHand : MonoBehaviour {
 			}else{
 				UiTown.uiTown.CompletedNewHand(1,"SUCCESS");		//偷吃步
 			}
+		} else if (NowScriptName != null) {
+			RewardObject rewardObject = new RewardObject();
+			rewardObject.PushRewardItem("ART",NowScriptName,1,null,"add",false);
+			Save2DB.SaveRewardObject ("NewHand", false, rewardObject.arryItems, null, false, null);
 		}
 
 		isAllowMoving = false;
