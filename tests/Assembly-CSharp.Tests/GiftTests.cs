@@ -174,7 +174,7 @@ public class GiftTests
 		T3Ui.Steps(8);
 
 		GameObject shown = ui.gameObject.getChildGameObject("ItemContents");
-		Assert.Equal(3, shown.transform.childCount);                        // Tag_Food: the shared cookie (Gift0000) and G001 for all, G002 for the masters
+		Assert.Equal(4, shown.transform.childCount);                        // Tag_Food: the shared cookie (Gift0000), G001 and the guide's Gift0008 for all, G002 for the masters
 		// G001's picture: the device's blank placeholder (a demo picture is 100 x 100)
 		Assert.Equal(100, shown.transform.GetChild(1).gameObject.GetComponent<UITexture>("demoPicture").mainTexture.width);
 		UICamera.Click(shown.transform.GetChild(2).gameObject);

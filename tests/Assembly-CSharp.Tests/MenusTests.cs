@@ -293,7 +293,7 @@ public class MenusTests
 	}
 
 	// the bottom menu of a scene: its buttons, and the moving bar of places
-	static GameObject BottomMenu(string atWhere)
+	internal static GameObject BottomMenu(string atWhere)
 	{
 		GameObject menu = Node(null, "UiMenu");
 		foreach (string b in new[] { "BtnMove", "BtnFriend", "BtnStore", "BtnSetup", "BtnStorage", "BtnEvent", "BtnDeco", "BtnMiniGame", "BtnDress" }) MenuButton(menu, b);

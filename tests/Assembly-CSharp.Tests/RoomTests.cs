@@ -326,7 +326,7 @@ public class RoomTests
 	// ---- job 16: Live2D touch (the massage game)
 
 	// the big Live2D stage of the talk scenes (level TalkLive2D, kept across levels)
-	static void BuildTalkLive2D()
+	internal static void BuildTalkLive2D()
 	{
 		GameObject stage = Node(null, "TalkLive2D");
 		Node(stage, "Live2D_Canvas", typeof(LAppModelProxy));
@@ -334,7 +334,7 @@ public class RoomTests
 	}
 
 	// the Live2D scene: the game's screen, its talk frame, and the story runner it hands back to
-	static void BuildLive2D()
+	internal static void BuildLive2D()
 	{
 		Node(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
 		GameObject ui = UiRoot(true);

@@ -70,6 +70,8 @@ public class TownTests
 		Assert.Equal("MyRoomVisit01", BaseTownEvent.CheckTownEvent("MyRoom", false).id);
 		Storage.AddStorage("EPISODE", "MyRoomVisit01"); // seen already
 		Assert.Null(BaseTownEvent.CheckTownEvent("MyRoom", false));
+		Assert.Equal("TownRole02", BaseTownEvent.CheckTownEvent("House01", false).id); // the town's guide brings the contest master
+		Storage.AddStorage("ART", "NewHand_05");
 		int hour = DateTime.Now.Hour; // TownRole01 only between 6 and 18 o'clock
 		Assert.Equal(hour >= 6 && hour <= 18 ? "TownRole01" : null, BaseTownEvent.CheckTownEvent("House01", false)?.id);
 
@@ -500,17 +502,31 @@ public class TownTests
 		{
 			GameFixture.StartOffline(); // the shipped member: Role01 is the player's story, the town's guide not seen yet
 			UiNewHand.isWaitingForLoading = false;
-			UiTown.fromWhere = "Role01"; // from the café, at House01
 			BaseTownHouse.arryHouses = null; // offline answer: Boundle/Save2DB/Town.json
 			BaseTownEvent.arryTownEvents = null;
 			UiTown town = null;
-			Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Town") town = TownScene(); else if (name == "Talk") InviteTalkLevel(); };
-			Global.GotoTown();
+			Host.levelBuilder = name =>
+			{
+				GameFixture.levels.Add(name);
+				if (name == "Town") town = TownScene();
+				else if (name == "Talk") InviteTalkLevel();
+				else if (name == "Live2D") RoomTests.BuildLive2D();
+				else if (name == "TalkLive2D") RoomTests.BuildTalkLive2D();
+			};
+			// the home screen's town button: the town from the member's own house
+			PlayerInfoTests.BuildPlayerNormal();
+			GameObject menu = MenusTests.BottomMenu("home");
+			Frames(30);
+			UICamera.Click(menu.getChildGameObject("BtnMove"));
+			Frames(6);
+			UICamera.Click(menu.getChildGameObject("BtnTown"));
+			for (int i = 0; i < 40 && town == null; i++) Host.Step(0.1f);
 			Frames(14); // the town loads, its loading cover lifts after 0.8 s
 			Assert.Equal("Town", Application.loadedLevelName);
 			Assert.Equal(5, BaseTownHouse.arryHouses.Count);
-			Assert.Equal("House01", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
+			Assert.Equal("House00", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
 			Assert.Equal(12, TownTop3.GetTop3ByHouse("House01").blessing);
+			Assert.NotNull(GameObject.Find("Top3Player_2001")); // House01's best player, next door
 
 			// the guide: its lines, a walk to the next house, where the contest master stands
 			Assert.Equal("[FFFFFF]這裡是小鎮，小明！\n師傅們都住在這條街上喔。[-]", Guide());
@@ -518,7 +534,7 @@ public class TownTests
 			Guide();
 			GuideOn();
 			Walk(town, "BtnLeft");
-			Assert.Equal("House02", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
+			Assert.Equal("House01", MapLoop.mapLoop.GetStoryIdByHouse().houseId);
 			Assert.NotNull(GameObject.Find("Role02SD"));
 			Guide();
 			GuideOn();
@@ -538,9 +554,10 @@ public class TownTests
 			Guide();
 			GuideOn();
 			UICamera.Click(UiNewHand.arrow.gameObject.getChildGameObject("TownTreatGift"));
+			Assert.Equal("親手做的餅乾", T3Ui.Text(UiMasterGift.uiMasterGift.gameObject, "LabelSubject")); // the guide's Gift0008
 			Guide();
 			GuideOn();
-			UICamera.Click(UiNewHand.arrow.gameObject.getChildGameObject("TownConfirmGiift")); // the free gift Gift0000
+			UICamera.Click(UiNewHand.arrow.gameObject.getChildGameObject("TownConfirmGiift"));
 			Assert.Equal(1, Storage.GetStorageCount("ART", "NewHand_05"));
 			Assert.Equal(1, Storage.GetStorageCount("INVITE", "DailyInvite"));
 			Assert.Equal(60, Storage.GetStorageCount("MOOD", "Role02"));
@@ -562,7 +579,8 @@ public class TownTests
 			Assert.Equal(1, Storage.GetStorageCount("ART", "NewHand_06"));
 			Assert.Null(UiNewHand.uiNewHand);
 
-			// the contest master walks in again: a tap asks to play the massage contest
+			// at her own house, the contest master: a tap asks to play the massage contest
+			Walk(town, "BtnLeft");
 			Frames(40);
 			Tap("Role02SD");
 			Assert.Equal(AllTag.PopMessageSubject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "Label_Title"));
@@ -612,6 +630,18 @@ public class TownTests
 			Walk(town, "BtnLeft");
 			GameFixture.Tap(GameObject.Find("Top3Player_2001").transform.position);
 			Assert.Equal(AllTag.TownTop3Subject, T3Ui.Text(UiPopMsg.uiPopMsg.gameObject, "Label_Title"));
+			UICamera.Click(UiPopMsg.uiPopMsg.gameObject.getChildGameObject("BtnClose"));
+
+			// the contest: OK to her question begins the massage of Role02, with its story and touch settings
+			Walk(town, "BtnLeft");
+			Walk(town, "BtnLeft");
+			Frames(40);
+			Tap("Role02SD");
+			T3Ui.ClickOk(UiPopMsg.uiPopMsg);
+			for (int i = 0; i < 20 && GameObject.Find("TouchTeach(Clone)") == null; i++) Host.Step(0.1f);
+			Assert.Equal("Role02", UiTouchLive2d.touchRoleId);
+			Assert.NotNull(GameObject.Find("LiveRole_Role02")); // on stage, then how to play
+			Assert.NotNull(BaseGameTouchRole.GetRoleSetting(UiTouchLive2d.touchRoleId));
 		}
 		finally
 		{

@@ -648,7 +648,7 @@ public class UiTown : MonoBehaviour
 					if(BaseBillboardReward.arraySubmitRoles != null && Array.IndexOf(BaseBillboardReward.arraySubmitRoles,hitObj.name) >= 0 && BaseBillboardReward.isPlaying){
 						UiRoom.isPauseEventCheck = true;
 						isStopControl = true;
-						clickRoleId = hitObj.name;
+						clickRoleId = hitObj.name.Substring(0, "Role01".Length);
 						EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_UI_Screen_pop", 1);
 						string msg = AllTag.RankAsk2PlayContent.Replace("#name#", BaseBillboardReward.billboardName);
 

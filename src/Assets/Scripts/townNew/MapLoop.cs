@@ -347,6 +347,7 @@ public class MapLoop : MonoBehaviour
             {
                 GameObject objNew = CreateRoad(i);
                 BaseTownHouse houseData = BaseTownHouse.GetTownHouseByIndex(mapIndex + i);
+                houseData.nowTop3 = TownTop3.GetTop3ByHouse(houseData.houseId);
                 CreateRoadHouse(objNew, nowWeather, houseData);
                 arryNewTown.Add(objNew);
             }
