@@ -72,17 +72,8 @@ public class PlayerInfoTests
 	[Fact]
 	public void PlayerInfoShowsNameTitleGreetingAndRecordsAndKeepsANewGreeting()
 	{
-		GameFixture.StartOffline();
-		// the player's story entered (its data and the player's part of it loaded), the room asked for
-		Global.LoadStory("continue", Player.myPlayer.storyId, string.Empty, 0, 0, "Room");
-		for (int i = 0; i < 20 && !GameFixture.levels.Contains("Room"); i++) Host.Step(0.1f);
-		Assert.Contains("Room", GameFixture.levels);
-		// the Room level's room and its UiRoom (as its Awake leaves them)
-		GameObject room = new GameObject("Room");
-		GameObject holder = new GameObject("Holder");
-		holder.SetActive(false);
-		UiRoom.uiRoom = holder.AddComponent<UiRoom>();
-		UiRoom.roomMain = room;
+		RoomTests.EnterCafe(); // the player's story entered (its data and the player's part of it loaded), in its café
+		GameObject room = UiRoom.roomMain;
 		Player.myPlayer.level = 2;
 		Player.myPlayer.exp = 150;
 		Player.myPlayer.playerTitle = "Ach1001";
@@ -180,9 +171,9 @@ public class PlayerInfoTests
 			Frames(20);
 			UICamera.Click(gift.gameObject.getChildGameObject("BtnClose"));
 
-			UICamera.Click(home.gameObject.getChildGameObject("BtnStart"));
-			for (int i = 0; i < 30 && !GameFixture.levels.Contains("Room"); i++) Host.Step(0.1f);
-			Assert.Contains("Room", GameFixture.levels);
+			UICamera.Click(home.gameObject.getChildGameObject("BtnStart")); // into the story's café, home after two days: its homecoming first
+			for (int i = 0; i < 30 && !GameFixture.levels.Contains("Talk"); i++) Host.Step(0.1f);
+			Assert.Equal("Role01_H001", UiTalk.eventId);
 			Assert.NotNull(Player.myPlayer.arryMasters);
 		}
 		finally

@@ -62,6 +62,7 @@ public class RoomTests
 		Node(null, "02_Moving");
 		GameObject ui = UiRoot(true);
 		ui.AddComponent<UiRoomRoleEvent>();
+		ui.AddComponent<UiMission>(); // shows an event's rewards
 		GameObject talk = Node(null, "UiTalk");
 		Node(talk, "BtnContinue", typeof(UIButton));
 		GameObject bubble = GameFixture.Prefab("BubbleTalk");
@@ -76,21 +77,34 @@ public class RoomTests
 		uiRoom.prefabRoleAvatar.AddComponent<BoxCollider>();
 		uiRoom.prefabLoveProgress = GameFixture.Prefab("LoveProgress");
 		uiRoom.prefabLoveProgress.AddComponent<LoveProgress>();
+		GameFixture.Child<UIWidget>(uiRoom.prefabLoveProgress, "ProgressSize");
 		uiRoom.prefebRoleSign = GameFixture.Prefab("RoleSign");
-		uiRoom.prefebRoleSign.AddComponent<RoleSign>().prefebEat = GameFixture.Prefab("Exclamation");
+		RoleSign sign = uiRoom.prefebRoleSign.AddComponent<RoleSign>();
+		sign.prefebEat = GameFixture.Prefab("Exclamation");
+		sign.prefebLovePlus = GameFixture.Prefab("LovePlus");
+		for (int i = 1; i <= 5; i++) GameFixture.Child<UITexture>(sign.prefebLovePlus, "LoveHeart" + i);
+		GameFixture.Child<TweenAlpha>(sign.prefebLovePlus, "LoveHeart5").duration = 0.5f;
 	}
 
-	// a player who has played the guide, logged in offline, walking into the café
-	static void EnterCafe()
+	// a player who has played the guide, logged in offline (two days after the last time), walking into the café:
+	// the homecoming's story plays first, then the café shows its reward
+	internal static void EnterCafe()
 	{
 		GameFixture.StartOffline();
 		UiNewHand.uiNewHand = null;
 		UiNewHand.isWaitingForLoading = false;
 		UiRoomRoleEvent.roleEvent = null;
 		UiRoom.fromWhere = UiRoom.FromWhere.FromOutside;
-		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Room") BuildRoom(); };
+		Host.levelBuilder = name => { GameFixture.levels.Add(name); if (name == "Room") BuildRoom(); if (name == "Talk") TalkTests.BuildTalkLevel(); };
 		Global.LoadStory("continue", Player.myPlayer.storyId, string.Empty, 0, 0, "Room"); // the story's "continue"
+		for (int i = 0; i < 40 && Application.loadedLevelName != "Room"; i++)
+		{
+			Frames(5);
+			if (UiTalk.uiTalk != null) UICamera.Click(UiTalk.uiTalk.gameObject.getChildGameObject("BtnContinue"));
+		}
 		Frames(20);
+		UICamera.Click(Find(UiPopMsg.uiPopMsg.gameObject, "Background/BtnLong")); // the homecoming's coins
+		Frames(2);
 	}
 
 	[Fact]
@@ -108,6 +122,20 @@ public class RoomTests
 		Frames(30);
 		Assert.Contains("Town", GameFixture.levels);
 		Assert.Equal(Player.myPlayer.storyId, UiTown.fromWhere);
+	}
+
+	[Fact]
+	public void EnteringTheCafeAfterTwoDaysAwayPlaysTheHomecomingOnce()
+	{
+		EnterCafe(); // the login's loginSpan: two days since the last one
+		Assert.Equal("Role01_H001", UiTalk.eventId);
+		Assert.True(GameFixture.levels.IndexOf("Talk") < GameFixture.levels.IndexOf("Room"));
+		Assert.Equal(0, Member.myMember.loginSpan);
+
+		Global.LoadStory("continue", Player.myPlayer.storyId, string.Empty, 0, 0, "Room"); // the café again
+		Frames(20);
+		Assert.Equal(1, GameFixture.levels.FindAll(l => l == "Talk").Count);
+		Assert.Equal("Room", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -182,6 +210,46 @@ public class RoomTests
 		TapStoryMaster();
 		Assert.Equal("[777777]今天的烤箱也很有精神呢！[-]", GameObject.Find("LabelTalk").GetComponent<UILabel>().text); // dao/SD/Role01_C001.xml
 		Assert.False(UiRoom.isStopControl());
+	}
+
+	[Fact]
+	public void AGuestComesIntoTheCafeOfTheStorysOneMaster()
+	{
+		int min = BaseParameters.guestMissionMinSecond, max = BaseParameters.guestMissionMaxSecond;
+		BaseParameters.guestMissionMinSecond = BaseParameters.guestMissionMaxSecond = 0; // the next guest is due at once
+		try
+		{
+			EnterCafe();
+			Frames(5);
+			RoleSD guest = GameObject.Find("Role03SD").GetComponent<RoleSD>(); // Role01_G001, time 客人_Role03, with the member's GuestQuest
+			for (int i = 0; i < 60 && guest.GetGuestEvent() == null; i++) Frames(1); // it walks to its place
+			Assert.Equal("Role01_G001", guest.GetGuestEvent().id);
+		}
+		finally
+		{
+			BaseParameters.guestMissionMinSecond = min;
+			BaseParameters.guestMissionMaxSecond = max;
+		}
+	}
+
+	[Fact]
+	public void AfterALoveGainTheLoveBarGoesAndTheCafeTakesTouchesAgain()
+	{
+		EnterCafe();
+		UiPopMsg pop;
+		StoreItem love = StoreTests.OpenItem(BaseStoreItem.getItemByTypeTypeId("ART", "Love5"), out pop); // the café's store
+		UICamera.Click(love.gameObject);
+		T3Ui.ClickOk(pop);
+		Frames(1);
+		UICamera.Click(T3Ui.Shown(pop).getChildGameObject("BtnShort1")); // use it now
+		Assert.NotNull(LoveProgress.uiLove);
+		Assert.True(UiRoom.isStopControl());
+		Frames(30);
+		Assert.Null(LoveProgress.uiLove);
+		Assert.False(UiRoom.isStopControl());
+		TapStoryMaster(); // its signed event
+		Frames(20);
+		Assert.Contains("Talk", GameFixture.levels);
 	}
 
 	[Fact]
@@ -383,7 +451,8 @@ public class RoomTests
 			if (name == "TalkLive2D") BuildTalkLive2D();
 		};
 		UiRoom.ReadyTouchMode(); // the massage rank's "go" button, after its loading curtain
-		Frames(2); // UiTouchLive2d.Start plays dao/Invite/MassageRole01.xml: she shows, then how to play
+		// UiTouchLive2d.Start plays dao/Invite/MassageRole01.xml: she shows, then how to play
+		for (int i = 0; i < 20 && GameObject.Find("TouchTeach(Clone)") == null; i++) Frames(1);
 	}
 
 	[Fact]
@@ -391,7 +460,7 @@ public class RoomTests
 	{
 		GoToMassage();
 		Assert.Equal("Live2D", Application.loadedLevelName);
-		Assert.Contains("TalkLive2D", GameFixture.levels);
+		Assert.NotNull(RoleBig.roleBig); // the Live2D stage, kept since the homecoming's talk
 
 		// the story's last command shows how to play; its button starts the game
 		Assert.Equal("Teach_Role01", GameObject.Find("TouchTeach(Clone)").GetComponent<UITexture>().mainTexture.name);

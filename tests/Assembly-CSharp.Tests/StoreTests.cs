@@ -77,7 +77,7 @@ public class StoreTests
 	}
 
 	// the store with its title bar, and one StoreItem prefab (name, text, picture, price, buy button) opened on the item
-	static StoreItem OpenItem(BaseStoreItem item, out UiPopMsg pop)
+	internal static StoreItem OpenItem(BaseStoreItem item, out UiPopMsg pop)
 	{
 		BaseStoreItem.arryStoreItems = new ArrayList { item };
 		pop = T3Ui.PopMsg();

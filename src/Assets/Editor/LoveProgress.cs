@@ -111,6 +111,7 @@ public class LoveProgress : MonoBehaviour
     private void CompletedAlpha()
     {
         this.gameObject.SetActive(false);
+        UiRoom.isPauseEventCheck = false;
 
         if (isCheckTalk == true)
         {

@@ -251,6 +251,10 @@ public class UiMission : MonoBehaviour {
 				UiMissionIcons.uiMissionIcons.UpdateIconsStatus(true);
 			}
 		}
+		else if (UiRoom.uiRoom != null)
+		{
+			UiRoom.UpdateMasterEvent(); //事件的獎勵: 回到甜點屋時略過的師傅事件
+		}
 		isShowMission = true;
 		if (UiMainMenu.uiMenu != null)
 		{
