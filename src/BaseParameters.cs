@@ -215,6 +215,11 @@ public class BaseParameters
 			case "TITLE":
 				name = BasePlayerTitle.GetPlayerTitleById(itemId);
 				break;
+			case "EPISODE":
+			case "EVENT":
+				BaseEvent ev = BaseEvent.GetEventById(itemId, BaseGacha.arryEvents);
+				if (ev != null) name = ev.storyName;
+				break;
 			case "VAR":
 			case "數值":
 				switch (itemId)

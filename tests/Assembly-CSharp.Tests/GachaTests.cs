@@ -95,11 +95,44 @@ public class GachaTests
 		for (int i = 0; i < 6; i++) T3Ui.Go(anim, "TextureGacha" + i, typeof(Spin));
 		T3Ui.Go(anim, "TextureSpotLight", typeof(UITexture));
 		GameObject role = T3Ui.Go(anim, "TextureRole", typeof(UITexture));
-		T3Ui.Go(role, "TextureEgg", typeof(UITexture));
+		T3Ui.Go(role, "TextureEgg", typeof(UITexture), typeof(UIButton), typeof(TweenScale));
 		T3Ui.Go(role, "TextureRoleHead", typeof(UITexture));
 		T3Ui.Go(anim, "TextureBar", typeof(UITexture), typeof(TweenRotation));
+		GachaAnimation shown = anim.GetComponent<GachaAnimation>();
+		GameObject result = shown.prefebGachaResult = T3Ui.Prefab("GachaResult");
+		foreach (string tex in new[] { "Subject", "ReultDemo", "CostIcon" }) T3Ui.Go(result, tex, typeof(UITexture));
+		foreach (string label in new[] { "LabelResultInfo", "LabelAgain" }) T3Ui.Go(result, label, typeof(UILabel));
+		foreach (string button in new[] { "btnAgain", "btnLeave", "btnRead" })
+		{
+			T3Ui.Add<UILabel>(T3Ui.Go(result, button, typeof(UIButton), typeof(UITexture)), "LabelInfo");
+			T3Ui.Add<UILabel>(result.getChildGameObject(button), "LabelTip");
+		}
+		shown.particalConfetti = T3Ui.Prefab("Confetti");
+		shown.prefabNotify = T3Ui.Prefab("GachaNotify", typeof(GachaNotify));
+		T3Ui.Add<UILabel>(shown.prefabNotify, "LabelProgress");
+		T3Ui.Add<UISprite>(shown.prefabNotify, "GachaTreeCell");
+		T3Ui.Add<UITexture>(shown.prefabNotify, "Picture");
 		ui.prefabAnimation = anim;
 		return ui;
+	}
+
+	// the shipped member's tenth draw of the shipped gacha is the promised one: a gacha event, shown by its story's name
+	[Fact]
+	public void PromisedDrawOfTheShippedGachaShowsItsEpisodesStoryName()
+	{
+		GameFixture.StartOffline();
+		UiPopMsg pop = T3Ui.PopMsg();
+		UiGacha ui = BuildGacha();
+		T3Ui.Steps(1);
+		ui.OpenGacha("T01");
+		UICamera.Click(ui.gameObject.getChildGameObject("BtnGacha"));
+		T3Ui.ClickOk(pop);
+		GameObject anim = GachaAnimation.uiGachaAnimation.gameObject;
+		UICamera.Click(anim.getChildGameObject("BtnSkip"));
+		UICamera.Click(anim.getChildGameObject("TextureEgg"));
+		Assert.Equal("夏日祭・上", T3Ui.Text(anim, "LabelResultInfo"));
+		// a second draw of the owned unique prize names what it gives instead: an article of the table
+		Assert.NotNull(BaseArticle.GetBaseArticleById(((BaseGacha)BaseGacha.arryGachas[0]).doubleItemId));
 	}
 
 	// opening a gacha shows its prizes, tickets and price; a draw paid with gems spends them, gives the

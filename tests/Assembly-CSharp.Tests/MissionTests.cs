@@ -265,6 +265,8 @@ public class MissionTests
 		Child(view, "IconContents");
 		UiMissionIcons icons = root.AddComponent<UiMissionIcons>();
 		icons.prefebMissionIcon = icon;
+		icons.prefebMissionEvent = Child(prefabs, "MissionEvent");
+		icons.prefebMissionEvent.AddComponent<UIButton>();
 		return icons;
 	}
 
@@ -304,6 +306,18 @@ public class MissionTests
 		Frames(2);
 		Assert.Equal(BaseMission.MISSION_STATUS.Failure, timed.status);
 		Assert.Contains(icons.GetComponentsInChildren<UILabel>(), l => l.name == "LabelTime" && l.text == AllTag.MissionStatusFail);
+	}
+
+	// the massage contest (Activities' billboard): the story's answer gives the member its key, the icon is offered
+	[Fact]
+	public void ContestIconIsOfferedToTheShippedMemberDuringTheMassageContest()
+	{
+		GameFixture.StartOffline();
+		Save2DB.LoadStory("continue", Player.myPlayer.storyId, null, 0, 0, null);
+		Assert.Equal("massage", BaseBillboardReward.billboardMode);
+		UiMissionIcons icons = BuildMissionIcons();
+		Frames(2);
+		Assert.NotNull(icons.gameObject.getChildGameObject("MissionEvent(Clone)"));
 	}
 
 	static UiAchievement BuildAchievementScreen()

@@ -134,7 +134,7 @@ public class RoomTests
 
 		Global.LoadStory("continue", Player.myPlayer.storyId, string.Empty, 0, 0, "Room"); // the café again
 		Frames(20);
-		Assert.Equal(1, GameFixture.levels.FindAll(l => l == "Talk").Count);
+		Assert.Single(GameFixture.levels, l => l == "Talk");
 		Assert.Equal("Room", Application.loadedLevelName);
 	}
 

@@ -145,6 +145,25 @@ public class StoreTests
 		Assert.Equal(0, Storage.GetStorageCount("ART", "StorageCookie"));
 	}
 
+	// a love item bought on the home screen and used at once: the love is given, and the menu still answers
+	[Fact]
+	public void LoveItemUsedOnTheHomeScreenLeavesTheMenuAnswering()
+	{
+		GameFixture.StartOffline();
+		GameObject menu = MenusTests.BottomMenu("home");
+		UiPopMsg pop;
+		StoreItem love = OpenItem(BaseStoreItem.getItemByTypeTypeId("ART", "Love5"), out pop);
+		UICamera.Click(love.gameObject);
+		T3Ui.ClickOk(pop);
+		T3Ui.Steps(1);
+		UICamera.Click(T3Ui.Shown(pop).getChildGameObject("BtnShort1")); // use it now
+		T3Ui.Steps(1);
+		Assert.Equal(5, Storage.GetStorageCount("ITEM", "Love"));
+		UICamera.Click(menu.getChildGameObject("BtnMove"));
+		T3Ui.Steps(6);
+		Assert.True(menu.getChildGameObject("Moving").activeSelf);
+	}
+
 	// the use-item ask: its prefab (title, item row, OK and cancel) and the item cell prefab
 	static UiUseMsg BuildUseMsg()
 	{

@@ -1006,11 +1006,14 @@ public class StoreItem : MonoBehaviour
 			}
 			else if (itemDate.id.StartsWith("Love"))
 			{
+				if (UiRoom.uiRoom != null)
+				{
 				int addVal = int.Parse(itemDate.id.Substring("Love".Length));
 				
 				UiRoom.isPauseEventCheck = true;
 				UiRoom.uiRoom.AddRoleEffect("Love", addVal);
 				UiRoom.uiRoom.UpdateRoleEffectAffterReward();
+				}
 			}
 		}
 	}
