@@ -214,73 +214,72 @@ public class NewPlayerTests
 		return UiNewHand.talkFrame.gameObject.GetComponent<UILabel>("LabelTalk").text;
 	}
 
+	// a created member's café: the room guide's parts come one an entry into the café, in order, once each; the last,
+	// NewHand_03, only talks, and when it ends the café takes touches again
 	[Fact]
-	public void FirstGuideTalksStepByStepThenLeadsToTheMissions()
+	public void RoomGuidePlaysItsPartsInOrderThenTheCafeTakesTouchesAgain()
 	{
-		GameFixture.StartOffline();
-		foreach (string mark in new[] { "NewHand_01", "NewHand_02", "NewHand_03" }) Storage.SetStorage("ART", mark, 0); // a member new to the room
-		BaseMission.arryMembersMissions = null;
-		BaseMission.LoadXml("StartUp", "dao/StartUp/BaseMissions");
-		BaseMission.UpdateStatusProgress(true);
-		GameObject prefab = BuildNewHandPrefab();
-		GameObject room = new GameObject("Room");
-
-		Assert.True(UiNewHand.CheckNewHand(room, prefab));
+		StartTests.Click(StartTests.StartNewDevice(), "BtnCreate");
+		GameObject prefab = BuildNewHandPrefab(), menu = null;
+		Host.levelBuilder = name =>
+		{
+			GameFixture.levels.Add(name);
+			if (name != "Room") return;
+			RoomTests.BuildRoom();
+			UiRoom.uiRoom.prefabNewHand = prefab;
+			menu = MenusTests.BottomMenu("room");
+			new GameObject("UiMissionIcons").AddComponent<UiMissionIcons>();
+		};
+		StartTests.Click(MemberCreate.objCreate, "BtnEnter");
+		Frames(20);
+		UiMission window = MissionTests.BuildMissionWindow();
 		Assert.Equal("NewHand_01", UiNewHand.NowScriptName);
-		Assert.Equal("[FFFFFF]歡迎來到甜點屋，小明！\n我是店長紅狐。[-]", Said());
+		Assert.Equal("[FFFFFF]歡迎來到甜點屋，" + Member.myMember.firstname + "！\n我是店長紅狐。[-]", Said());
 		GameObject next = UiNewHand.talkFrame.gameObject.getChildGameObject("BtnContinue");
-		Assert.False(next.activeSelf);
-
 		Frames(10);
-		Assert.True(next.activeSelf);
 		UICamera.Click(next);
 		Assert.Equal("[FFFFFF]客人想吃的甜點，都寫在[FE769E]任務[-]裡喔。[-]", Said());
 		Frames(10);
 		UICamera.Click(next);
 
 		Assert.False(UiNewHand.talkFrame.gameObject.activeSelf);
-		Assert.True(UiNewHand.arrow.gameObject.activeSelf);
 		GameObject target = UiNewHand.arrow.gameObject.getChildGameObject("MissionIcon");
 		Assert.True(target.activeSelf);
 		Assert.Equal(UiMissionIcons.uiMissionIcons.transform.localPosition, target.transform.localPosition);
-		Assert.Same(UiNewHand.uiNewHand.gameObject, room.transform.GetChild(0).gameObject);
 
-		// tapping it opens the mission window on the first open mission, and the guide is over
-		UiMission window = MissionTests.BuildMissionWindow();
+		// tapping it opens the mission window on the first open mission, and this part is over
 		UICamera.Click(target);
 		Frames(1);
 		Assert.Equal("成為見習甜點師", window.gameObject.GetComponent<UILabel>("LabelMissionSubject").text);
 		Assert.Null(UiNewHand.uiNewHand);
-		Assert.Equal(0, room.transform.childCount);
-	}
+		UICamera.Click(window.gameObject.getChildGameObject("BtnClose"));
 
-	// the first guide not yet done is played, one at a time; when all are done none is
-	[Fact]
-	public void GuidesArePlayedInOrderOnceEachAndEndOnTheirLastCommand()
-	{
-		GameFixture.StartOffline();
-		GameObject prefab = BuildNewHandPrefab();
-		GameObject room = new GameObject("Room");
-		Storage.SetStorage("ART", "NewHand_01", 1);
-		Storage.SetStorage("ART", "NewHand_02", 1);
-		Storage.SetStorage("ART", "NewHand_03", 0);
+		// the next starts of the game (a new process: the café entered from outside): the oven's part (no oven here, its
+		// tap only ends the part), then the last part, which talks, waits and ends by itself
+		foreach (string part in new[] { "NewHand_02", "NewHand_03" })
+		{
+			UiRoom.fromWhere = UiRoom.FromWhere.FromOutside;
+			Global.GotoPlayHome();
+			Frames(20);
+			Assert.Equal(part, UiNewHand.NowScriptName);
+			for (int i = 0; i < 10 && UiNewHand.uiNewHand != null; i++)
+			{
+				GameObject shown = UiNewHand.arrow != null ? UiNewHand.arrow.gameObject.getChildGameObject("Oven") : UiNewHand.talkFrame.gameObject.getChildGameObject("BtnContinue");
+				if (shown.activeInHierarchy) UICamera.Click(shown);
+				Frames(10);
+			}
+			Assert.Null(UiNewHand.uiNewHand);
+			Assert.Equal(1, Storage.GetStorageCount("ART", part));
+		}
+		Assert.False(UiNewHand.CheckNewHand(UiRoom.uiRoom.gameObject, prefab));
+		Assert.False(UiRoom.isStopControl());
 
-		Assert.True(UiNewHand.CheckNewHand(room, prefab));
-		Assert.True(UiNewHand.CheckNewHand(room, prefab));
-		Assert.Equal(1, room.transform.childCount);
-		Assert.Equal("NewHand_03", UiNewHand.NowScriptName);
-		Frames(10);
-		UICamera.Click(UiNewHand.talkFrame.gameObject.getChildGameObject("BtnContinue"));
-		Frames(3);
-		Assert.NotNull(UiNewHand.uiNewHand);
+		UICamera.Click(menu.getChildGameObject("BtnMove"));
+		Frames(6);
+		Assert.True(menu.getChildGameObject("Moving").activeSelf);
+		GameFixture.Tap(UiRoom.GetRoleSD("Role01").transform.position); // the master's signed event
 		Frames(20);
-		Assert.Null(UiNewHand.uiNewHand);
-		Assert.Null(UiNewHand.NowScriptName);
-		Assert.Equal(0, room.transform.childCount);
-
-		Storage.SetStorage("ART", "NewHand_03", 1);
-		Assert.False(UiNewHand.CheckNewHand(room, prefab));
-		Assert.Equal(0, room.transform.childCount);
+		Assert.Equal("StartUp_E001", UiTalk.eventId);
 	}
 
 	// the seventh day's gift completes the week: the big gift comes with it

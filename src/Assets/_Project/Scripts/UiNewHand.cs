@@ -230,6 +230,7 @@ public class UiNewHand : MonoBehaviour {
 			RewardObject rewardObject = new RewardObject();
 			rewardObject.PushRewardItem("ART",NowScriptName,1,null,"add",false);
 			Save2DB.SaveRewardObject ("NewHand", false, rewardObject.arryItems, null, false, null);
+			if (arrow == null) UiRoom.isPauseEventCheck = false;		//沒有箭頭開啟的視窗, 交還控制
 		}
 
 		isAllowMoving = false;
