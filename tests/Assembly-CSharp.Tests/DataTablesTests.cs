@@ -15,14 +15,15 @@ public class DataTablesTests
 		Assert.Null(BaseRole.GetRoleById("Nobody"));
 	}
 
-	// each AllTag text that the code reads is loaded from AllTag.xml, and one that it fills with
-	// AllTag.X.Replace("#…#", …)(.Replace("#…#", …)…) carries those placeholders
+	// each AllTag text that the code reads is loaded from AllTag.xml, one that it fills with
+	// AllTag.X.Replace("#…#", …)(.Replace("#…#", …)…) carries those placeholders, and none shows a raw "%d"/"%s"
+	// that no code replaces
 	[Fact]
 	public void EveryAllTagTextIsLoadedAndCarriesThePlaceholdersItsCodeReplaces()
 	{
 		AllTag.LoadXml("dao/AllTag", false);
-		Regex use = new Regex(@"AllTag\.(\w+)(\s*\.Replace\(\s*""(?<p>#\w+#)""(?>[^()]|\((?<d>)|\)(?<-d>))*(?(d)(?!))\))+");
-		List<string> missing = new List<string>();
+		Regex use = new Regex(@"AllTag\.(\w+)(\s*\.Replace\(\s*""(?<p>#\w+#|%[ds])""(?>[^()]|\((?<d>)|\)(?<-d>))*(?(d)(?!))\))+");
+		List<string> missing = new List<string>(), filled = new List<string>();
 		foreach (string file in Directory.GetFiles(Path.Combine(Resources.rootPath, "..", ".."), "*.cs", SearchOption.AllDirectories))
 		{
 			string code = File.ReadAllText(file);
@@ -31,9 +32,16 @@ public class DataTablesTests
 					missing.Add(m.Groups[1].Value + " " + Path.GetFileName(file));
 			foreach (Match m in use.Matches(code))
 				foreach (Capture p in m.Groups["p"].Captures)
+				{
+					filled.Add(m.Groups[1].Value + " " + p.Value);
 					if (!((string)typeof(AllTag).GetField(m.Groups[1].Value).GetValue(null)).Contains(p.Value))
 						missing.Add(m.Groups[1].Value + " " + p.Value + " " + Path.GetFileName(file));
+				}
 		}
+		foreach (System.Reflection.FieldInfo f in typeof(AllTag).GetFields())
+			foreach (Match raw in Regex.Matches(f.GetValue(null) as string ?? "", "%[ds]"))
+				if (!filled.Contains(f.Name + " " + raw.Value))
+					missing.Add(f.Name + " " + raw.Value + " shown raw");
 		Assert.Empty(missing);
 	}
 
