@@ -211,10 +211,12 @@ public class UiTalk : MonoBehaviour {
 				CheckGackground();
 			} else {
 				Debug.Log("處發事件................2");
-				EnjoyAsset asset = EnjoyAsset.GetAssetById(storyName,"Story");
+				EnjoyAsset asset = EnjoyAsset.GetAssetById("Story",storyName);
                 if(asset == null) {
                     EnjoyAsset.AddAsset(storyName,"Story",true,eventVer);
                     UiLoading.loading.LoadAssetBundle(true,CompletedStoryXml);
+                } else {
+                    CompletedStoryXml();
                 }
 			}
 		} else {
