@@ -816,7 +816,7 @@ public class Save2DB
             Player.myPlayer.battleTicketTime = EnjoySystemInfo.Server2LocalTime(EnjoyJson.GetFieldString (j, "btTime"));
             if (EnjoyJson.GetFieldString(j, "fullActTime") == string.Empty)
             {
-                Player.myPlayer.battleTicketTime = DateTime.Now;
+                Player.myPlayer.fullActionTime = DateTime.Now;
             }
             else
             {
