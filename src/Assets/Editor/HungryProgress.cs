@@ -201,8 +201,8 @@ public class HungryProgress : MonoBehaviour
         else
         {
             nowHungry = nowHungry + fixHungry;
-            int modFullHungry = nowHungry % BaseParameters.LovesExchangeMassageTicket;
-            int endWidth = (int)(modFullHungry * totalLeng / BaseParameters.LovesExchangeMassageTicket);
+            int modFullHungry = nowHungry % BaseParameters.fullMax;
+            int endWidth = (int)(modFullHungry * totalLeng / BaseParameters.fullMax);
 
             if (fixHungry != 0)
             {
