@@ -21,6 +21,7 @@ public class LongPress : MonoBehaviour
         {
             if (endTime <= DateTime.Now)
             {
+                endTime = null;
                 if (callback != null)
                 {
                     callback();
