@@ -121,7 +121,7 @@ public class HungryProgress : MonoBehaviour
         {
             if (fixHungry + modFullHungry > BaseParameters.fullMax)
             {
-                fullProgress = fixHungry / BaseParameters.fullMax;
+                fullProgress = (fixHungry + modFullHungry) / BaseParameters.fullMax - 1;
 
                 if (tw != null)
                 {

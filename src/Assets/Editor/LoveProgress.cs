@@ -72,7 +72,7 @@ public class LoveProgress : MonoBehaviour
 
             if (fixLove + modFullLove > BaseParameters.LovesExchangeMassageTicket)
             {
-                fullProgress = fixLove / BaseParameters.LovesExchangeMassageTicket;
+                fullProgress = (fixLove + modFullLove) / BaseParameters.LovesExchangeMassageTicket - 1;
 
                 if (tw != null)
                 {
