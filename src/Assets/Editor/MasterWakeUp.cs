@@ -24,6 +24,7 @@ public class MasterWakeUp : MonoBehaviour
         UITexture ActionPoint = EnjoyGameObject.GetComponent<UITexture>(this.gameObject, "ActionPoint");
         TweenAlpha ta = TweenAlpha.Begin(ActionPoint.gameObject, 0.3f, 0f);
         ta.delay = 0.5f;
+        EventDelegate.Add(ta.onFinished, CompletedAlpha);
     }
 
     private void CompletedAlpha()
