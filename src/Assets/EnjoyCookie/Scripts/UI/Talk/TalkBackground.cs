@@ -110,6 +110,10 @@ public class TalkBackground : MonoBehaviour {
             {
                 EventDelegate.Add(tweenScale.onFinished, CompletedScale);
             }
+            else if (callback != null)
+            {
+                callback.Invoke();
+            }
         }
         else
         {
@@ -364,6 +368,7 @@ public class TalkBackground : MonoBehaviour {
                     }
                 }
                 else {
+                    nextSprite.color = Color.white;
                     if (callback != null) {
                         callback.Invoke();
                     }
