@@ -345,6 +345,11 @@ public class UiMaterialMenu : MonoBehaviour {
 			EventDelegate.Remove(btnMatInfo.onClick, clickMaterial);
 			GameObject.Destroy(btnMatInfo.gameObject);
 		}
+		if(btnBattle!=null){
+			EventDelegate.Remove(btnBattle.onClick, clickToBattle);
+			GameObject.Destroy(btnBattle.gameObject);
+			btnBattle = null;
+		}
 		menuListArray = new ArrayList();
 		infoListArray = new ArrayList();
 	}
@@ -363,6 +368,8 @@ public class UiMaterialMenu : MonoBehaviour {
 				}
 				if(((BaseMaterial)a).id.CompareTo(((BaseMaterial)b).id)<0){
 					cb = 3;
+				}else if(((BaseMaterial)a).id.CompareTo(((BaseMaterial)b).id)>0){
+					ca = 3;
 				}
 			}else{
 				if(((BaseMaterial)a).coinType == "Coin"){
