@@ -66,7 +66,7 @@ public class NewHandTalk : MonoBehaviour
 		//======設置說話紅狐說話的內容
 		UILabel talkLabel = EnjoyGameObject.GetComponent<UILabel>(gameObject, "LabelTalk");
 		talkLabel.isIgnoreSpace = true;
-		talk = talk.Replace(char.ConvertFromUtf32(12302),"[FE769E]");
+		talk = (talk ?? "").Replace(char.ConvertFromUtf32(12302),"[FE769E]");
 		talk = talk.Replace(char.ConvertFromUtf32(12303),"[-]");
 		talkLabel.text = "[FFFFFF]"+talk+"[-]";
 		//=======設置“繼續”按鈕
