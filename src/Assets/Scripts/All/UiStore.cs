@@ -565,9 +565,11 @@ public class UiStore:MonoBehaviour
 	void ClickRestroe()
 	{
 		EnjoySound.AddSound(EnjoySound.SoundType.SoundUi,"SP_UI_Generic_button",1);
-		UiLoading.Beginning();
 		if(EnjoyIAB.myIAB != null)
+		{
+			UiLoading.Beginning();
 			EnjoyIAB.myIAB.queryInventory();
+		}
 	}
 
 	void setPageTarget(string pageName)
