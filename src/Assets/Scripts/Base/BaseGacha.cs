@@ -147,6 +147,8 @@ public class BaseGacha
 
 	public static BaseGachaItem RandomItem(ArrayList arryItems,int weight)
 	{
+		if(weight <= 0)
+			return (arryItems != null && arryItems.Count > 0) ? arryItems[0] as BaseGachaItem : null;
 		int rdRandom = UnityEngine.Random.Range (101, 1101 + weight);
 		rdRandom %= weight;
 
