@@ -62,13 +62,13 @@ public class BaseGiftItem
 		if(temptime == string.Empty){
 			stTime = DateTime.ParseExact("2016/03/01 09:00:00","yyyy/MM/dd hh:mm:ss",null);
 		}else{
-			stTime = DateTime.ParseExact(temptime,"yyyy/MM/dd hh:mm:ss",null);
+			stTime = DateTime.ParseExact(temptime,"yyyy/MM/dd HH:mm:ss",null);
 		}
 		temptime = xe.GetAttribute ("endTime");
 		if(temptime == string.Empty){
 			endTime = DateTime.ParseExact("2030/10/30 09:00:00","yyyy/MM/dd hh:mm:ss",null);
 		}else{
-			endTime = DateTime.ParseExact(temptime,"yyyy/MM/dd hh:mm:ss",null);
+			endTime = DateTime.ParseExact(temptime,"yyyy/MM/dd HH:mm:ss",null);
 		}
 
 		if (arrayMenuTag.IndexOf (pageTag) == -1) {
