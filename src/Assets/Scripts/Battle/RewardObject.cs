@@ -67,7 +67,14 @@ public class RewardObject
 				this.PushRewardWithoutStorage(itemType, itemId, itemCount, updateMode);
 				break;
 			case "Coin":
-				Player.myPlayer.gameCoin += itemCount;
+				if (updateMode == "update")
+				{
+					Player.myPlayer.gameCoin = itemCount;
+				}
+				else
+				{
+					Player.myPlayer.gameCoin += itemCount;
+				}
 				this.PushRewardWithoutStorage(itemType, itemId, itemCount, updateMode);
 				break;
 			case "AP":
