@@ -254,14 +254,18 @@ public class UiPopMsg : MonoBehaviour {
 		btn.gameObject.SetActive(false);
 	}
 	IEnumerator CloseGui(float sec) {
+		GameObject popup = objBuyAsk;
 		yield return new WaitForSeconds(sec);
-		ClickContinue();
+		if (popup == objBuyAsk) {
+			ClickContinue();
+		}
 	}
 	/// <summary>
 	/// 繼續返回
 	/// </summary>
 	private void ClickContinue() {
 		if (objBuyAsk != null) {
+			EnjoyEscape.eventRemove();
 			if (backBuyAsk != null) {
 				backBuyAsk.Invoke(0);
 			} else {
@@ -464,7 +468,7 @@ public class UiPopMsg : MonoBehaviour {
 					}
 					break;
 				case "ART":
-					BaseArticle artObj = BaseArticle.GetBaseArticleById(value);
+					BaseArticle artObj = BaseArticle.GetBaseArticleById(infoContain[1]);
 					if (artObj != null) {
 						icon.mainTexture = Resources.Load(artObj.picture) as Texture2D;
 					}
