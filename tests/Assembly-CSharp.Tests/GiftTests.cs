@@ -45,6 +45,11 @@ public class GiftTests
 		Assert.Null(PushInfo.getInfoByID(6));
 		Assert.Equal(0, bar.transform.childCount);
 		Assert.False(bar.IsInvoking("checkPushMsg"));
+
+		PushInfo.addData(Push(7, "Sale tomorrow", 1, 2)); // not begun yet: kept for later, not shown
+		for (int i = 0; i < 30; i++) Host.Step(0.5f);
+		Assert.NotNull(PushInfo.getInfoByID(7));
+		Assert.Equal(0, bar.transform.childCount);
 	}
 
 	// the gift box: same-item check (used by the store and gacha), made gifts, removal by type

@@ -30,11 +30,11 @@ public class UiPushMsg : MonoBehaviour {
 		for (int i = 0; i < PushInfo.arryInfos.Count; i++) {
 			PushInfo pushInfo = (PushInfo)PushInfo.arryInfos[i];
  
-			if (System.DateTime.Now < pushInfo.startTime || System.DateTime.Now > pushInfo.endTime) {
+			if (System.DateTime.Now > pushInfo.endTime) {
  
 				PushInfo.removeData(pushInfo);
  
-			} else if ((System.DateTime.Now - (System.DateTime)pushInfo.updateTime).TotalMinutes >= pushInfo.frequency) {
+			} else if (System.DateTime.Now >= pushInfo.startTime && (System.DateTime.Now - (System.DateTime)pushInfo.updateTime).TotalMinutes >= pushInfo.frequency) {
 				openGui(pushInfo);
 			} else {
 				continue;
