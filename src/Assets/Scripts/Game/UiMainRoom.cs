@@ -1068,7 +1068,7 @@ public class UiMainRoom : MonoBehaviour
     public void CompletedEatCookie()
     {
         this.isEating = true;
-        string[] sArray = Player.myPlayer.shareCookie.Split(new char[] { '-' });
+        string[] sArray = friendInfo.shareCookie.Split(new char[] { '-' });
 
         BaseRoleRecipe itemRecipe = BaseRoleRecipe.getRecipeByID(sArray[0]);
         this.dateTimeUpdateVisitor = System.DateTime.Now + new TimeSpan(0, 0, 7);
@@ -1076,7 +1076,7 @@ public class UiMainRoom : MonoBehaviour
         string groupType = string.Empty;
         if (itemRecipe != null)
         {
-            arryMaterial = this.getReward(false, Player.myPlayer.shareCookie);
+            arryMaterial = this.getReward(false, friendInfo.shareCookie);
             groupType = itemRecipe.group;
         }
         
