@@ -214,7 +214,7 @@ public class TalkLight : MonoBehaviour
 		int g = int.Parse (commandTable ["g"] as string);
 		int b = int.Parse (commandTable ["b"] as string);
 		int a = int.Parse (commandTable ["a"] as string);
-		Color tagetColor = new Color (r, g, b, a);
+		Color tagetColor = new Color (r, g, b, a / 255f);
 		if (commandTable ["time"] != null) {
 			animationTime = int.Parse (commandTable ["time"] as string) / 1000f;
 			if(Global.isTalkTurbo){
