@@ -115,7 +115,10 @@ public class UiMyRecipe : MonoBehaviour
 
 			baseX += 145;
 		}
-		updatePage(arryStorys[0].ToString());
+		if(arryStorys.Count > 0)
+		{
+			updatePage(arryStorys[0].ToString());
+		}
 	}
 	// 更新料理頁面
 	void updatePage(string pageName)
