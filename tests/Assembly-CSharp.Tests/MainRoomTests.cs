@@ -136,6 +136,12 @@ public class MainRoomTests
 		Assert.False(bar.gameObject.activeSelf);
 		Assert.Null(HungryProgress.uiHungry);
 
+		// unfed longer than the 68 points last, not a whole bar longer: the stomach is empty, not below it
+		Player.myPlayer.fullActionTime = DateTime.Now.AddSeconds(-100 * BaseParameters.fullDecreaseTime);
+		main.ShowHungry(0);
+		Assert.Equal(0, Storage.GetStorageCount("ART", "FullActionPoint"));
+		Steps(25);
+
 		// long unfed: a tap on oneself shows an empty stomach, no time left to tell; not through a widget over it
 		Player.myPlayer.fullActionTime = DateTime.Now.AddSeconds(-200 * BaseParameters.fullDecreaseTime);
 		GameObject ui = new GameObject("UI Camera");

@@ -335,7 +335,7 @@ public class Player
 		if(fullActionPoint == 0)
 		{
 			this.fullActionTime = DateTime.Now;
-		}else if( second-fullActionPoint >= BaseParameters.fullMax){
+		}else if( second >= fullActionPoint){
 			fullActionPoint =0;
 			this.fullActionTime = DateTime.Now;
 			Storage.UpdateStorage("ART","FullActionPoint" ,fullActionPoint);	
