@@ -137,6 +137,23 @@ public class NewPlayerTests
 		Assert.Equal(0, Storage.GetStorageCount("ART", "NewhandGiftDay4"));
 	}
 
+	// the first day missed, the other six taken on their days: the week's chain gift is not given
+	[Fact]
+	public void NewhandChainGiftWantsEveryDayOfTheWeek()
+	{
+		GameFixture.StartOffline();
+		UiNewhandGift gift = BuildNewhandGift();
+		for (int day = 1; day < 7; day++)
+		{
+			gift.openGui(new TimeSpan(day, 1, 0, 0));
+			Frames(10);
+			UICamera.Click(gift.transform.GetChild(0).gameObject.getChildGameObject("BtnClose"));
+			Frames(1);
+		}
+		Assert.Equal(1, Storage.GetStorageCount("ART", "NewhandGiftDay7"));
+		Assert.Equal(0, Storage.GetStorageCount("ART", "NewhandChainGift"));
+	}
+
 	static UiPopMsg BuildPopMsg()
 	{
 		UiPopMsg pop = new GameObject("UiPopMsg").AddComponent<UiPopMsg>();

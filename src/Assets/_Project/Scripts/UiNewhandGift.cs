@@ -278,7 +278,7 @@ public class UiNewhandGift : MonoBehaviour {
 
 	
 	private bool checkRewardState(){//-- 檢查是否完成所有一次性獎勵, 傳回true則顯示連續獎勵
-		for(int i=1;i<7;i++){
+		for(int i=0;i<7;i++){
 			int count = Storage.GetStorageCount("ART","NewhandGiftDay"+(i+1));
 			if(count == 0){
 				return false;
