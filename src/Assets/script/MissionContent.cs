@@ -1559,7 +1559,7 @@ public class MissionContent : MonoBehaviour {
 						BaseParameters.ExchangeReward(submitType,levelReward,submitEnjoyCoun,baseMission.type,baseMission.id,baseMission.arrySpecial,arrySubmitOverMissions,OnCompletedEventRewardSpecial,null,baseMission.arryRequire,arryCookies);
 						break;
 					default:
-						BaseParameters.ExchangeReward(subType,levelReward,submitEnjoyCoun,baseMission.type,baseMission.id,baseMission.arryReward,arrySubmitOverMissions,OnCompletedEventRewardSpecial,null,baseMission.arryRequire,arryCookies);
+						BaseParameters.ExchangeReward(subType,levelReward,submitEnjoyCoun,baseMission.type,baseMission.id,baseMission.arryReward,arrySubmitOverMissions,OnCompletedEventReward,null,baseMission.arryRequire,arryCookies);
 						break;
 				}
 			}
