@@ -501,6 +501,7 @@ public class UiBattle : MonoBehaviour {
 		isShowContinueUi = false;
 
 		extraStar = 0;
+		arryRewardItems = null;
 	}
 
 
