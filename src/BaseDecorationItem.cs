@@ -196,7 +196,7 @@ public class BaseDecorationItem
 		for(int i=0; i<arryInfo.Count; i++)
 		{
 			BaseDecorationItem itemInfo = (BaseDecorationItem)arryInfo[i]; 
-			if(itemInfo.groupType=="Default")
+			if(itemInfo.groupType==groupType)
 			{
 				infoList.Add(itemInfo);
 			}
