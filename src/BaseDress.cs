@@ -255,7 +255,7 @@ public class BaseDress{
 				{
 					//	判斷基準
 					BaseDress currentDress = GetDressById(dressItem.itemType,dressItem.itemId);
-					if(HasTheSameTexture(dressData,currentDress))
+					if(currentDress != null && HasTheSameTexture(dressData,currentDress))
 					{
 						RemoveDress(arrayDresses,currentDress);
 					}
