@@ -352,6 +352,8 @@ public class BaseEvent
 	public bool IsRequired()
 	{
 		bool isUnLock = true;
+		if(arryRequire == null)
+			return isUnLock;
 		
 		for(int i = 0; i < arryRequire.Length; i ++)
 		{
