@@ -390,7 +390,7 @@ public class UiMasterGift : MonoBehaviour {
 
 	private void  setDemoTween (bool isOpen, bool isInit = false) {
 		if (isTpDemo) {
-			return;
+			EventDelegate.Remove (tpDemo.onFinished, tpFinish);
 		}
 		if (isOpen) {
 			tpDemo = TweenPosition.Begin (giftDemoSel, 0.2f, new Vector3 (165, 240, 0));
@@ -430,6 +430,8 @@ public class UiMasterGift : MonoBehaviour {
 				}
 			} else if (Input.GetMouseButtonUp (0)) {
 				// touch finish
+				lastX = -1;
+				lastY = -1;
 			}
 		}
 	}
