@@ -38,6 +38,7 @@ public class Global
 				BaseRecipe.arryRecipe.Clear();
 				BaseRecipe.arryRecipe=null;
 			}
+			BaseRecipeSubmit.arryRecipe=null;
 			if(Oven.arryOvens!=null){
 				Oven.arryOvens.Clear();
 				Oven.arryOvens=null;
@@ -123,9 +124,9 @@ public class Global
 		}
 		public static void GotoPlayHome(){
 			if(Storage.GetStorageCount("ART","StartUp")<=0){
-				if(Player.myPlayer!=null){
-					PlayerStory.DeleteStory(Player.myPlayer.storyId);
-				}
+				if(Player.myPlayer==null)
+					return;
+				PlayerStory.DeleteStory(Player.myPlayer.storyId);
 				Player.myPlayer.storyId="StartUp";
 				Player.myPlayer.arryCoolDown=null;
 				PlayerStory.AddStory(Player.myPlayer.storyId);
@@ -155,10 +156,10 @@ public class Global
 		private static void ConfirmEntryStory(int sel){
 			if(sel==1){//Yes
 				int level=0;
-				if(Player.myPlayer!=null){
-					level=Player.myPlayer.level;
-					PlayerStory.DeleteStory(Player.myPlayer.storyId);
-				}
+				if(Player.myPlayer==null)
+					return;
+				level=Player.myPlayer.level;
+				PlayerStory.DeleteStory(Player.myPlayer.storyId);
 				ReleaseStoryData();
 				Player.myPlayer.storyId=askStoyId;
 				EnjoyMusic.SetMusic("main",Player.myPlayer.storyId,true);
