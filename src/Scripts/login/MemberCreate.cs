@@ -115,6 +115,7 @@ public class MemberCreate : MonoBehaviour
 			if(CheckNameVaild()) {
 				Member.myMember.lastname = LabelFamily.text;
 				Member.myMember.firstname = LabelFirst.text;
+				EnjoyEscape.eventRemove();
 				NGUITools.Destroy(gameObject);
 				UiLoading.Beginning("alpha");
 				if(UiSetting.uiSetting != null) {
@@ -126,6 +127,7 @@ public class MemberCreate : MonoBehaviour
 			}
 		}
 		else { //no change
+			EnjoyEscape.eventRemove();
 			NGUITools.Destroy(gameObject);
 			objCreate = null;
 		}
