@@ -4,9 +4,20 @@ using UnityEngine;
 
 public class SettingTitleItem : MonoBehaviour {
 	string titleId;
+	static SettingTitleItem escapeOwner;
 	
 	void Start () {
-		EnjoyEscape.addEscapeEvent(ClickItem);
+		if(escapeOwner == null) {
+			escapeOwner = this;
+			EnjoyEscape.addEscapeEvent(CloseByEscape);
+		}
+	}
+	
+	void CloseByEscape() {
+		EnjoyEscape.eventRemove();
+		if(SettingTitle.uiSettingTitle != null) {
+			SettingTitle.uiSettingTitle.CloseGui();
+		}
 	}
 	
 	// Update is called once per frame
