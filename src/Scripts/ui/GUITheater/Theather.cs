@@ -195,6 +195,7 @@ public class Theather : MonoBehaviour
 	{
 		callback = back;
 		TweenAlpha end = TweenAlpha.Begin(gameObject , 1f , 0f);
+		EventDelegate.Remove(end.onFinished , CompletePlay);
 		EventDelegate.Add(end.onFinished , CompleteEnd , false);
 	}
 	
