@@ -112,6 +112,8 @@ public class UiRank : MonoBehaviour {
 
 		if(resultCode == 1){
 			RefreashRank();			
+		}else{
+			UiLoading.Ending(CompletedOpenGui);
 		}
 		if(UiTown.showNewScore > 0){
 			string subject = AllTag.RankMassageSubject.Replace("#BillboardName#",BaseBillboardReward.billboardName);
