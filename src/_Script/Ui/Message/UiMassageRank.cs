@@ -342,6 +342,10 @@ public class UiMassageRank : MonoBehaviour
 		{
 			scrollView.enabled = false;
 		}
+		else
+		{
+			scrollView.enabled = true;
+		}
 	}
 
 	private void CompletedOpenGui()
