@@ -778,6 +778,8 @@ public class GachaTreeCell : MonoBehaviour
 
 			Album albumData = Album.GetAlbumByEventId(treeData.rewardId);
 			BaseEvent eventData = BaseEvent.GetEventById(treeData.rewardId,BaseGacha.arryEvents);
+			if(eventData != null)
+				eventVer = eventData.eventVer;
 
 			if(albumData == null)
 			{
