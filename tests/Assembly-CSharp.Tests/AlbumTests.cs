@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 18: the album (UiAlbum, Album, AlbumPage and its list items) and the theater (Theather, TheatherPicture).
+// The album (UiAlbum, Album, AlbumPage and its list items) and the theater (Theather, TheatherPicture).
 public class AlbumTests
 {
 	static T C<T>(GameObject parent, string path) where T : Component { return GameFixture.Child<T>(parent, path); }

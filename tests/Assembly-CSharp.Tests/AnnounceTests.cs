@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 21: announcements (UiAnnounce, UiAnnounceDetail) and the news rows they show (BaseAnnounce).
+// Announcements (UiAnnounce, UiAnnounceDetail) and the news rows they show (BaseAnnounce).
 public class AnnounceTests
 {
 	static GameObject Node(GameObject parent, string name, params Type[] comps)

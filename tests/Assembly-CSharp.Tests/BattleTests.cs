@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 15: Battle (UiBattle, BattleList, BattlePlayer, PlayerBattle, UiBattleContinue, RewardObject, BattleATK, TweenDestroyEvent, RewardEffect)
+// Battle (UiBattle, BattleList, BattlePlayer, PlayerBattle, UiBattleContinue, RewardObject, BattleATK, TweenDestroyEvent, RewardEffect)
 public class BattleTests
 {
 	static T Child<T>(GameObject parent, string path) where T : Component

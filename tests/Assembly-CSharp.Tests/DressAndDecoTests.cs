@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 19: dress (UiDress, DressDemo, DressMode, BaseDress); job 20: decoration (UiDecoMenu, UiDecoDemo).
+// Dress (UiDress, DressDemo, DressMode, BaseDress); decoration (UiDecoMenu, UiDecoDemo).
 public class DressAndDecoTests
 {
 	static T C<T>(GameObject parent, string path) where T : Component { return GameFixture.Child<T>(parent, path); }

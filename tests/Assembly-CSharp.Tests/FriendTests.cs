@@ -9,7 +9,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Job 13: Friends and chat (UiFriend, FriendList, Friend, Save2DB.refreshFriend, ChatRoom, UiChatBlock, UiChatroom, ChatLog)
+// Friends and chat (UiFriend, FriendList, Friend, Save2DB.refreshFriend, ChatRoom, UiChatBlock, UiChatroom, ChatLog)
 public class FriendTests
 {
 	static GameObject Node(GameObject parent, string name)

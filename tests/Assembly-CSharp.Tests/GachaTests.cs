@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 8: Gacha (UiGacha, GachaContents, GachaReplacement, GachaItem, GachaAnimation) and its draw rules (BaseGacha, BaseGachaItem)
+// Gacha (UiGacha, GachaContents, GachaReplacement, GachaItem, GachaAnimation) and its draw rules (BaseGacha, BaseGachaItem)
 public class GachaTests
 {
 	static BaseGacha Gacha(int promiseTimes)

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 9: Gifts and messages — the gift box (UiGift, MessageGift), push messages (PushInfo, UiPushMsg), gifts in the room (GiftAppear)
+// Gifts and messages — the gift box (UiGift, MessageGift), push messages (PushInfo, UiPushMsg), gifts in the room (GiftAppear)
 public class GiftTests
 {
 	static UiPushMsg PushBar()

@@ -1,4 +1,4 @@
-// Jobs 25 (menus: UiMenu, UiQuickLaunch, UiMainMenu, Ui_Mouse_Detect, TagPage*) and 26 (pop-up messages: UiPopMsg,
+// Menus (UiMenu, UiQuickLaunch, UiMainMenu, Ui_Mouse_Detect, TagPage*) and pop-up messages (UiPopMsg,
 // TipMsg), through the screens' own handlers on the few GameObjects they look up.
 using System;
 using System.Collections.Generic;

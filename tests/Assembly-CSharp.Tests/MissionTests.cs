@@ -1,4 +1,4 @@
-// Job 10, missions, achievements, level up: a mission's status follows the player's level and storage
+// Missions, achievements, level up: a mission's status follows the player's level and storage
 // (dao/StartUp/BaseMissions.xml); UiMissionNotify tells of a finished one, UiMissionIcons/MissionIcon list the
 // open ones, UiMission/MissionContent hand out a reward (LevelUp for the level mission); UiAchievement and
 // AchievementItem (with UiStar) show achievement levels and give their rewards (dao/BaseAchieve.xml).

@@ -1,6 +1,6 @@
-// Job 23, daily login gift: UiLoginGift stamps today's day on the 30-day card and gives its reward
+// Daily login gift: UiLoginGift stamps today's day on the 30-day card and gives its reward
 // (the login event comes with the offline login, Boundle/Save2DB/Member.json).
-// Job 22, new-player guide and gift: UiNewHand plays a guide script (dao/StartUp/Story/NewHand_0x.xml)
+// New-player guide and gift: UiNewHand plays a guide script (dao/StartUp/Story/NewHand_0x.xml)
 // with NewHandTalk and NewHandArrow; UiNewhandGift gives the gift of each of the first seven days.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 24, player info and home: UiPlayerInfo lists the logged-in player's name, title, greeting and
+// Player info and home: UiPlayerInfo lists the logged-in player's name, title, greeting and
 // records (dao/BasePlayerInfo.xml) under a UiTitlePlayerInfo bar; UiPlayerNormal is the home level
 // entered after the login (with PlayerNomalStars); UiPlayerHome chooses the main story's master.
 using System.Collections.Generic;
@@ -157,7 +157,7 @@ public class PlayerInfoTests
 		UiGacha.isFromGacha = false;
 		UiRank.fromWhere2Rank = null;
 		UiAlbum.playEvent = null;
-		BaseAnnounce.isPopedAnnounce = true;	// this session's announcement was shown (UiAnnounce is job 21's)
+		BaseAnnounce.isPopedAnnounce = true;	// this session's announcement was shown
 		try
 		{
 			UiLoginGift gift = NewPlayerTests.BuildLoginGift();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 14: Ranking and the massage score (UiRank, RankMassagePlayer, RankRewardItem, RankMassage, RankPlayer, Save2DB.LoadRank)
+// Ranking and the massage score (UiRank, RankMassagePlayer, RankRewardItem, RankMassage, RankPlayer, Save2DB.LoadRank)
 public class RankTests
 {
 	static GameObject Node(GameObject parent, string name)

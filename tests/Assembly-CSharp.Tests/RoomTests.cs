@@ -1,5 +1,5 @@
-// Job 3 (the café room: UiRoom, UiRoomMenu, UiRoomRoleEvent, RoleSign, RoleMsgEvent, RoomControl, UiClickParticle,
-// FloatingDisappear) and job 16 (Live2D touch: UiTouchLive2d, RoleBig, BeatCollect, BeatSpin), on a player logged in
+// The café room (UiRoom, UiRoomMenu, UiRoomRoleEvent, RoleSign, RoleMsgEvent, RoomControl, UiClickParticle,
+// FloatingDisappear) and the Live2D touch (UiTouchLive2d, RoleBig, BeatCollect, BeatSpin), on a player logged in
 // offline and the few GameObjects of the scenes that the handlers look up.
 using System.Collections;
 using UnityEngine;
@@ -391,7 +391,7 @@ public class RoomTests
 		Assert.Equal(new[] { "Battle" }, GameFixture.levels);
 	}
 
-	// ---- job 16: Live2D touch (the massage game)
+	// ---- Live2D touch (the massage game)
 
 	// the big Live2D stage of the talk scenes (level TalkLive2D, kept across levels)
 	internal static void BuildTalkLive2D()

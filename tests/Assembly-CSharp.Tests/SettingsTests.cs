@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Job 17: settings (UiSetting), name change (MemberCreate from the settings), titles (SettingTitle,
+// Settings (UiSetting), name change (MemberCreate from the settings), titles (SettingTitle,
 // SettingTitleItem), invite code, serial number (UiMemberSerialNum).
 public class SettingsTests
 {

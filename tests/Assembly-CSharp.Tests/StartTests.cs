@@ -1,4 +1,4 @@
-// Job 1 "Start" (issue [12/13]): the Main scene's UiMain, the offline data and login, the new member
+// The start: the Main scene's UiMain, the offline data and login, the new member
 // (WelcomeMember, MemberCreate), the recruit code (MemberRecruit), the login's time fields, EnjoyAES
 // through EnjoyAsset, and the bundle progress bar (UiAssetBundle).
 using System;

@@ -100,7 +100,7 @@ static class T3Ui
 	}
 }
 
-// Job 6: Storage (UiStorage, StoragePage, StorageCookie; UiStorageSubmit, StorageSubmit, ScoreSubmitEffect), Storage and StorageSort rules
+// Storage (UiStorage, StoragePage, StorageCookie; UiStorageSubmit, StorageSubmit, ScoreSubmitEffect), Storage and StorageSort rules
 public class StorageTests
 {
 	static UiStorage BuildStorage()

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 7: Store (UiStore, StorePage, StoreItem, BaseStoreItem, UiUseMsg): buy with gems or coins, real-money purchase that billing leaves unpaid, use items
+// Store (UiStore, StorePage, StoreItem, BaseStoreItem, UiUseMsg): buy with gems or coins, real-money purchase that billing leaves unpaid, use items
 public class StoreTests
 {
 	// the StoreItem prefab: name, text, picture, price, buy button, storage count

@@ -1,4 +1,4 @@
-// Job 11, story talk: UiTalk plays a story script (dao/Town/TownRole01.xml) through its TalkFrame and
+// Story talk: UiTalk plays a story script (dao/Town/TownRole01.xml) through its TalkFrame and
 // TalkSelection prefabs; Switch and Selection choose the label the story goes on with; TalkLogs keeps what was
 // said. A room event (dao/Role01/Story/Role01_E001.xml) plays in the Talk scene (TalkScene, TalkBackground,
 // TalkPlaceName, TalkLight) and goes back to the room; a story hands out gifts (dao/Invite/InviteRole01.xml);

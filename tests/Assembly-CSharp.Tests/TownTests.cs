@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Job 12: Town (UiTown with MapLoop and HallLoop, its guide and invitations, UiTownMenu, Global.EnjoyLoadLevel("Town"), BaseTownEvent,
+// Town (UiTown with MapLoop and HallLoop, its guide and invitations, UiTownMenu, Global.EnjoyLoadLevel("Town"), BaseTownEvent,
 // UiTop3BlessAndJealousy, TownTop3Talk, UiTownHouseInfo, UiTownInvite, CloudLoop, CloudAppear, TownStar, TownSky,
 // SkyControl, TownButterfly, and a guest RoleSD walking)
 public class TownTests
