@@ -53,7 +53,7 @@ public class UiTouchLive2d : MonoBehaviour {
     UiTouchLive2d.totalSlowTimes = 0;
     UiTouchLive2d.totalFullTimes = 0;
     UiTown.showNewScore = 0;
-    UnityEngine.Debug.Log((object) ("UiTown.showNewScore.4========" + (object) UiTown.showNewScore));
+    UnityEngine.Debug.Log("UiTown.showNewScore.4========" + UiTown.showNewScore);
     this.bestWith = 640;
     if (ScreenScale.screenWidth <= this.bestWith)
       this.bestWith = ScreenScale.screenWidth;
@@ -64,22 +64,22 @@ public class UiTouchLive2d : MonoBehaviour {
     this.PanelMessage = EnjoyGameObject.GetComponent<UIPanel>(this.gameObject, "PanelMessage");
     this.BtnBack = EnjoyGameObject.GetComponent<UIButton>(this.gameObject, "BtnBack");
     EventDelegate.Add(this.BtnBack.onClick, new EventDelegate.Callback(this.ClickBack));
-    ((Component) this.BtnBack).transform.localPosition = new Vector3((float) (-this.bestWith / 2 + 60), (float) (ScreenScale.screenHeight / 2 + 40), 0.0f);
+    this.BtnBack.transform.localPosition = new Vector3(-this.bestWith / 2 + 60, ScreenScale.screenHeight / 2 + 40, 0.0f);
     this.LabelBeats = EnjoyGameObject.GetComponent<UILabel>(this.gameObject, "LabelBeats");
-    ((Component) this.LabelBeats).transform.localPosition = new Vector3((float) (-this.bestWith / 2 + 200), (float) (-ScreenScale.screenHeight / 2 - 60), 0.0f);
+    this.LabelBeats.transform.localPosition = new Vector3(-this.bestWith / 2 + 200, -ScreenScale.screenHeight / 2 - 60, 0.0f);
     this.LabelBeats.color = Color.white;
-    this.LabelBeatsNum = EnjoyGameObject.GetComponent<UILabel>(((Component) this.LabelBeats).gameObject, "LabelBeatsNum");
+    this.LabelBeatsNum = EnjoyGameObject.GetComponent<UILabel>(this.LabelBeats.gameObject, "LabelBeatsNum");
     this.TextureClock = EnjoyGameObject.GetComponent<UITexture>(this.gameObject, "TextureClock");
-    ((Component) this.TextureClock).transform.localPosition = new Vector3((float) (-this.bestWith / 2 + 60), (float) (-ScreenScale.screenHeight / 2 - 130), 0.0f);
-    this.ProgressBar = EnjoyGameObject.GetComponent<UIPanel>(((Component) this.TextureClock).gameObject, "ProgressBar");
+    this.TextureClock.transform.localPosition = new Vector3(-this.bestWith / 2 + 60, -ScreenScale.screenHeight / 2 - 130, 0.0f);
+    this.ProgressBar = EnjoyGameObject.GetComponent<UIPanel>(this.TextureClock.gameObject, "ProgressBar");
     this.MistNormal = EnjoyGameObject.GetComponent<UITexture>(this.gameObject, "MistNormal");
     this.MistNormal.alpha = 0.0f;
     this.gameStatus = UiTouchLive2d.GAME_TOUCH_STATUS.GameTouchLoading;
-    this.LabelBeatsNum.text = string.Empty + (object) UiTouchLive2d.getTouchScore();
+    this.LabelBeatsNum.text = string.Empty + UiTouchLive2d.getTouchScore();
     this.nowPhase = 1;
     UiMainRoom.fromWhere = UiRoom.FromWhere.FromGameTouch;
     UiRoom.fromWhere = UiRoom.FromWhere.FromGameTouch;
-    this.touchForceWheel = (TouchForce) null;
+    this.touchForceWheel = null;
     UiLoading.Ending(new EnjoyParameters.OnCompleted(this.PlayPreceding), null);
     try {
       LAppLive2DManager.Instance.SetTouchMode2D(true);
@@ -97,10 +97,10 @@ public class UiTouchLive2d : MonoBehaviour {
     this.gameStatus = UiTouchLive2d.GAME_TOUCH_STATUS.GameTouchIntruduct;
     string id = "Massage" + UiTouchLive2d.touchRoleId;
     BaseTownEvent eventById = BaseTownEvent.GetEventById(id);
-    int num = 1;
+    int eventVer = 1;
     if (eventById != null)
-      num = eventById.eventVer;
-    UiTalk.CallStory(false, "Invite/" + id, new EnjoyParameters.OnCompleted(this.EntryRoom), "Town", id, num);
+      eventVer = eventById.eventVer;
+    UiTalk.CallStory(false, "Invite/" + id, new EnjoyParameters.OnCompleted(this.EntryRoom), "Town", id, eventVer);
   }
 
   private void Update() {
@@ -115,18 +115,18 @@ public class UiTouchLive2d : MonoBehaviour {
           this.posActionItem = Vector3.zero;
         }
         if (this.isPinching && (touch1.phase == TouchPhase.Moved || touch2.phase == TouchPhase.Moved)) {
-          if ((double) Vector3.Distance(this.posActionItem, Vector3.zero) < 10.0) {
-            Vector3 vector3_1 = Camera.main.ScreenToWorldPoint((Vector3) touch1.position) * 100f;
-            Vector3 vector3_2 = Camera.main.ScreenToWorldPoint((Vector3) touch2.position) * 100f;
-            this.posActionItem = vector3_1.y <= vector3_2.y ? new Vector3(-vector3_2.x, 0.0f, 0.0f) : new Vector3(-vector3_1.x, 0.0f, 0.0f);
+          if (Vector3.Distance(this.posActionItem, Vector3.zero) < 10.0) {
+            Vector3 worldPos1 = Camera.main.ScreenToWorldPoint(touch1.position) * 100f;
+            Vector3 worldPos2 = Camera.main.ScreenToWorldPoint(touch2.position) * 100f;
+            this.posActionItem = worldPos1.y <= worldPos2.y ? new Vector3(-worldPos2.x, 0.0f, 0.0f) : new Vector3(-worldPos1.x, 0.0f, 0.0f);
           }
           float magnitude1 = (touch1.position - touch2.position).magnitude;
           float magnitude2 = (touch1.position - touch1.deltaPosition - (touch2.position - touch2.deltaPosition)).magnitude;
-          if ((double) magnitude2 > (double) magnitude1) {
-            if ((double) touch2.position.y < (double) touch1.position.y)
-              this.UpdatePinch((Vector3) touch2.position, Time.deltaTime, (Vector3) touch1.position);
+          if (magnitude2 > magnitude1) {
+            if (touch2.position.y < touch1.position.y)
+              this.UpdatePinch(touch2.position, Time.deltaTime, touch1.position);
             else
-              this.UpdatePinch((Vector3) touch1.position, Time.deltaTime, (Vector3) touch2.position);
+              this.UpdatePinch(touch1.position, Time.deltaTime, touch2.position);
           }
         }
       }
@@ -143,63 +143,63 @@ public class UiTouchLive2d : MonoBehaviour {
       case UiTouchLive2d.GAME_TOUCH_STATUS.GameTouchNormal:
         if (this.endTime > DateTime.Now) {
           double totalSeconds = (this.endTime - DateTime.Now).TotalSeconds;
-          float num = (float) totalSeconds * 710f / BaseGameTouch.gameSeconds;
-          if ((double) num <= 1.0)
-            num = 1f;
-          this.ProgressBar.baseClipRegion = new Vector4(-152.5f, 0.0f, num, 50f);
+          float clipWidth = (float) totalSeconds * 710f / BaseGameTouch.gameSeconds;
+          if (clipWidth <= 1.0)
+            clipWidth = 1f;
+          this.ProgressBar.baseClipRegion = new Vector4(-152.5f, 0.0f, clipWidth, 50f);
           break;
         }
         LAppModel.isTouchMode = false;
         this.gameStatus = UiTouchLive2d.GAME_TOUCH_STATUS.GameTouchResult;
         this.EndPinch(true);
         this.objGameOver = NGUITools.AddChild(this.gameObject, this.prefabGameOver);
-        TweenScale component1 = EnjoyGameObject.GetComponent<TweenScale>(this.objGameOver, "TimesUp");
-        EventDelegate.Add(component1.onFinished, new EventDelegate.Callback(this.CompletedTimesUp));
-        EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SPMini_SFX_Times_up", 1, (EnjoySound.OnCompleted) null, false, 0.0f);
-        EnjoyMusic.FadeVolume(false, 500, 0, (EnjoyMusic.OnCompleted) null);
-        TweenPosition.Begin(this.BtnBack.gameObject, 0.5f, new Vector3((float) (-this.bestWith / 2 + 60), (float) (ScreenScale.screenHeight / 2 + 40), 0.0f));
+        TweenScale timesUp = EnjoyGameObject.GetComponent<TweenScale>(this.objGameOver, "TimesUp");
+        EventDelegate.Add(timesUp.onFinished, new EventDelegate.Callback(this.CompletedTimesUp));
+        EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SPMini_SFX_Times_up", 1, null, false, 0.0f);
+        EnjoyMusic.FadeVolume(false, 500, 0, null);
+        TweenPosition.Begin(this.BtnBack.gameObject, 0.5f, new Vector3(-this.bestWith / 2 + 60, ScreenScale.screenHeight / 2 + 40, 0.0f));
         break;
     }
   }
 
   private void CompletedTimesUp() {
-    if ((UnityEngine.Object) UiClickParticle.uiClickParticle != (UnityEngine.Object) null)
+    if (UiClickParticle.uiClickParticle != null)
       UiClickParticle.uiClickParticle.gameObject.SetActive(true);
     int touchScore = UiTouchLive2d.getTouchScore();
     RankMassage.addMyScore(touchScore);
     if (touchScore > RankMassage.getBestScore())
       RankMassage.setBestScore(touchScore);
-    UiLoading.Beginning("alpha", (EnjoyParameters.OnCompleted) null);
-    RewardObject rewardObject = (RewardObject) null;
+    UiLoading.Beginning("alpha", null);
+    RewardObject rewardObject = null;
     if (this.arryRewardItems != null) {
       rewardObject = new RewardObject();
       for (int index = 0; index < this.arryRewardItems.Count; ++index) {
         UiTouchLive2d.RewardItemCounter rewardItemCounter = this.arryRewardItems[index] as UiTouchLive2d.RewardItemCounter;
-        rewardObject.PushRewardItem(rewardItemCounter.itemType, rewardItemCounter.itemId, rewardItemCounter.itemCount, (string) null, "add", false);
+        rewardObject.PushRewardItem(rewardItemCounter.itemType, rewardItemCounter.itemId, rewardItemCounter.itemCount, null, "add", false);
       }
     }
     if (rewardObject != null) {
       UiTown.showNewScore = touchScore;
       Save2DB.SaveMassageRank("score", UiTown.showNewScore, RankMassage.getBestScore(), UiTouchLive2d.touchRoleId, new Save2DB.OnCompleted(this.ComplededSaveScore), null, rewardObject.arryItems);
-      Debug.Log((object) ("UiTown.showNewScore.5========" + (object) UiTown.showNewScore));
+      Debug.Log("UiTown.showNewScore.5========" + UiTown.showNewScore);
     }
     else {
       UiTown.showNewScore = touchScore;
       Save2DB.SaveMassageRank("score", UiTown.showNewScore, RankMassage.getBestScore(), UiTouchLive2d.touchRoleId, new Save2DB.OnCompleted(this.ComplededSaveScore), null, null);
-      Debug.Log((object) ("UiTown.showNewScore.6========" + (object) UiTown.showNewScore));
+      Debug.Log("UiTown.showNewScore.6========" + UiTown.showNewScore);
     }
   }
 
   private void ComplededSaveScore(int resoultCode, string descript) {
-    if (!((UnityEngine.Object) this.objGameOver != (UnityEngine.Object) null))
+    if (this.objGameOver == null)
       return;
     UiTown.willOpenUi = "Billboard";
     EventDelegate.Add(EnjoyGameObject.GetComponent<UIButton>(this.objGameOver.gameObject, "BtnContunue").onClick, new EventDelegate.Callback(this.ClickShowResult), true);
   }
 
   private void ClickShowResult() {
-    TweenPosition.Begin(((Component) this.TextureClock).gameObject, 0.5f, new Vector3((float) (-this.bestWith / 2 + 60), (float) (-ScreenScale.screenHeight / 2 - 130), 0.0f));
-    TweenPosition tweenPosition = TweenPosition.Begin(((Component) this.LabelBeats).gameObject, 0.5f, new Vector3((float) (-this.bestWith / 2 + 200), (float) (-ScreenScale.screenHeight / 2 - 60), 0.0f));
+    TweenPosition.Begin(this.TextureClock.gameObject, 0.5f, new Vector3(-this.bestWith / 2 + 60, -ScreenScale.screenHeight / 2 - 130, 0.0f));
+    TweenPosition tweenPosition = TweenPosition.Begin(this.LabelBeats.gameObject, 0.5f, new Vector3(-this.bestWith / 2 + 200, -ScreenScale.screenHeight / 2 - 60, 0.0f));
     EventDelegate.Add(tweenPosition.onFinished, new EventDelegate.Callback(this.GotoResultScript));
     this.objGameOver.SetActive(false);
   }
@@ -253,9 +253,9 @@ public class UiTouchLive2d : MonoBehaviour {
   private void StartTouchMode(int resultCode, string descript) {
     if (resultCode != 1)
       return;
-    TweenPosition.Begin(this.BtnBack.gameObject, 0.5f, new Vector3((float) (-this.bestWith / 2 + 60), (float) (ScreenScale.screenHeight / 2 - 40), 0.0f));
-    TweenPosition.Begin(((Component) this.TextureClock).gameObject, 0.5f, new Vector3((float) (-this.bestWith / 2 + 60), (float) (-ScreenScale.screenHeight / 2 + 60), 0.0f));
-    TweenPosition.Begin(((Component) this.LabelBeats).gameObject, 0.5f, new Vector3((float) (-this.bestWith / 2 + 200), (float) (-ScreenScale.screenHeight / 2 + 130), 0.0f));
+    TweenPosition.Begin(this.BtnBack.gameObject, 0.5f, new Vector3(-this.bestWith / 2 + 60, ScreenScale.screenHeight / 2 - 40, 0.0f));
+    TweenPosition.Begin(this.TextureClock.gameObject, 0.5f, new Vector3(-this.bestWith / 2 + 60, -ScreenScale.screenHeight / 2 + 60, 0.0f));
+    TweenPosition.Begin(this.LabelBeats.gameObject, 0.5f, new Vector3(-this.bestWith / 2 + 200, -ScreenScale.screenHeight / 2 + 130, 0.0f));
     EnjoyMusic.SetMusic("story", "SP_BGM_Dating_game", true);
     this.endTime = DateTime.Now + new TimeSpan(0, 0, (int) BaseGameTouch.gameSeconds);
     this.isPinching = false;
@@ -263,7 +263,7 @@ public class UiTouchLive2d : MonoBehaviour {
     this.gameStatus = UiTouchLive2d.GAME_TOUCH_STATUS.GameTouchNormal;
     RoleBig.roleBig.ChangeRoleExpression(0, "Normal");
     this.ChangeRolePhase(1);
-    if (!((UnityEngine.Object) UiClickParticle.uiClickParticle != (UnityEngine.Object) null))
+    if (UiClickParticle.uiClickParticle == null)
       return;
     UiClickParticle.uiClickParticle.gameObject.SetActive(false);
   }
@@ -271,7 +271,7 @@ public class UiTouchLive2d : MonoBehaviour {
   private void ClickBack() {
     if (this.gameStatus == UiTouchLive2d.GAME_TOUCH_STATUS.GameTouchNormal) {
       this.pauseSpanTime = this.endTime - DateTime.Now;
-      Debug.Log((object) ("暫停時的剩餘時間.pauseSpanTime=" + (object) this.pauseSpanTime));
+      Debug.Log("暫停時的剩餘時間.pauseSpanTime=" + this.pauseSpanTime);
       this.gameStatus = UiTouchLive2d.GAME_TOUCH_STATUS.GameTouchPause;
       UiPopMsg.uiPopMsg.popUiMsg(AllTag.TouchBackSubject, AllTag.TouchBackContent, AllTag.ButtonOK, AllTag.ButtonCancel, new EnjoyParameters.OnCompletedWithIntager(this.ConfirmBack), false, false, null);
     }
@@ -295,13 +295,13 @@ public class UiTouchLive2d : MonoBehaviour {
   }
 
   private void EntryRoom() {
-    if ((UnityEngine.Object) UiClickParticle.uiClickParticle != (UnityEngine.Object) null)
+    if (UiClickParticle.uiClickParticle != null)
       UiClickParticle.uiClickParticle.gameObject.SetActive(true);
     LAppModel.isTouchMode = false;
-    ((Component) this.MistNormal).gameObject.SetActive(false);
-    UiLoading.Beginning("black", (EnjoyParameters.OnCompleted) null);
-    ((Component) this.PanelMessage).gameObject.SetActive(false);
-    if ((UnityEngine.Object) RoleBig.roleBig != (UnityEngine.Object) null)
+    this.MistNormal.gameObject.SetActive(false);
+    UiLoading.Beginning("black", null);
+    this.PanelMessage.gameObject.SetActive(false);
+    if (RoleBig.roleBig != null)
       RoleBig.roleBig.ReleaseRoles();
     if (UiRoom.fromWhere == UiRoom.FromWhere.FromGameTouch) {
       int touchScore = UiTouchLive2d.getTouchScore();
@@ -311,14 +311,14 @@ public class UiTouchLive2d : MonoBehaviour {
     }
     else {
       EnjoyMusic.SetMusic("main", Player.myPlayer.storyId, true);
-      UiTouchLive2d.uiTouchLive2d = (UiTouchLive2d) null;
+      UiTouchLive2d.uiTouchLive2d = null;
       if (BaseGameTouch.arryTouchPhases != null) {
         BaseGameTouch.arryTouchPhases.Clear();
-        BaseGameTouch.arryTouchPhases = (ArrayList) null;
+        BaseGameTouch.arryTouchPhases = null;
       }
       if (BaseGameTouchRole.arryTouchRoles != null) {
         BaseGameTouchRole.arryTouchRoles.Clear();
-        BaseGameTouchRole.arryTouchRoles = (ArrayList) null;
+        BaseGameTouchRole.arryTouchRoles = null;
       }
       if (UiRank.fromWhere2Rank != null)
         Global.EnjoyLoadLevel(UiRank.fromWhere2Rank);
@@ -331,14 +331,14 @@ public class UiTouchLive2d : MonoBehaviour {
     if (resultCode != 1)
       return;
     EnjoyMusic.SetMusic("main", Player.myPlayer.storyId, true);
-    UiTouchLive2d.uiTouchLive2d = (UiTouchLive2d) null;
+    UiTouchLive2d.uiTouchLive2d = null;
     if (BaseGameTouch.arryTouchPhases != null) {
       BaseGameTouch.arryTouchPhases.Clear();
-      BaseGameTouch.arryTouchPhases = (ArrayList) null;
+      BaseGameTouch.arryTouchPhases = null;
     }
     if (BaseGameTouchRole.arryTouchRoles != null) {
       BaseGameTouchRole.arryTouchRoles.Clear();
-      BaseGameTouchRole.arryTouchRoles = (ArrayList) null;
+      BaseGameTouchRole.arryTouchRoles = null;
     }
     UiMainRoom.fromWhere = UiRoom.FromWhere.FromGameTouch;
     UiRoom.fromWhere = UiRoom.FromWhere.FromGameTouch;
@@ -350,7 +350,7 @@ public class UiTouchLive2d : MonoBehaviour {
 
   private void EntryRoomGiveUp() {
     LAppModel.isTouchMode = false;
-    if ((UnityEngine.Object) UiClickParticle.uiClickParticle != (UnityEngine.Object) null)
+    if (UiClickParticle.uiClickParticle != null)
       UiClickParticle.uiClickParticle.gameObject.SetActive(true);
     UiTalk.uiTalk.Command_EndEvent();
     UiRoom.fromWhere = UiRoom.FromWhere.InTheRoom;
@@ -363,14 +363,13 @@ public class UiTouchLive2d : MonoBehaviour {
   }
 
   public void ChangeRolePhase(int phase) {
-    Debug.Log((object) ("變更角色階段..." + (object) phase));
+    Debug.Log("變更角色階段..." + phase);
     this.nowPhase = phase;
     this.roleSetting = BaseGameTouchRole.GetRoleSetting(UiTouchLive2d.touchRoleId);
     this.phaseSetting = BaseGameTouch.GetGameSetting(this.nowPhase);
-    float num1 = -2f;
-    float num2 = this.phaseSetting.roleSize / 100f;
-    float num3 = num1 - 2.2f * ((float) this.phaseSetting.roleSize - 120f) / 50f;
-    RoleBig.roleBig.ChangeRoleSize(num2, num3);
+    float size = this.phaseSetting.roleSize / 100f;
+    float posY = -2f - 2.2f * (this.phaseSetting.roleSize - 120f) / 50f;
+    RoleBig.roleBig.ChangeRoleSize(size, posY);
     RoleBig.roleBig.SetTalkingMouth();
     if (phase == 1 && this.roleSetting.arryExpressions.Length > 0) {
       this.expIndex = UnityEngine.Random.Range(0, 100);
@@ -383,7 +382,7 @@ public class UiTouchLive2d : MonoBehaviour {
   private void EndPinch(bool isTimeUp) {
     try {
       this.isPinching = false;
-      if (!((UnityEngine.Object) this.touchForceWheel != (UnityEngine.Object) null))
+      if (this.touchForceWheel == null)
         return;
       int nowForce = this.touchForceWheel.GetNowForce();
       int score = nowForce;
@@ -395,17 +394,17 @@ public class UiTouchLive2d : MonoBehaviour {
         if (score >= 25) {
           score = 25;
           ++UiTouchLive2d.totalFullTimes;
-          Debug.Log((object) ("滿花：" + (object) UiTouchLive2d.totalFullTimes));
+          Debug.Log("滿花：" + UiTouchLive2d.totalFullTimes);
         }
         else if (index == this.arryBeats.Length - 1)
           --index;
         GameObject child = NGUITools.AddChild(this.gameObject, this.arryBeats[index]);
-        child.transform.localPosition = ((Component) this.touchForceWheel).transform.localPosition;
-        TweenPosition tweenPosition = TweenPosition.Begin(child, 0.5f, new Vector3(((Component) this.LabelBeats).transform.localPosition.x - 125f, ((Component) this.LabelBeats).transform.localPosition.y, 0.0f));
+        child.transform.localPosition = this.touchForceWheel.transform.localPosition;
+        TweenPosition tweenPosition = TweenPosition.Begin(child, 0.5f, new Vector3(this.LabelBeats.transform.localPosition.x - 125f, this.LabelBeats.transform.localPosition.y, 0.0f));
         EventDelegate.Add(tweenPosition.onFinished, new EventDelegate.Callback(this.CompleteBeats));
         UiTouchLive2d.AddTouchScore(score);
-        EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_SFX_Dating_Level_Meter", 1, (EnjoySound.OnCompleted) null, false, 0.0f);
-        if (!isTimeUp && !((Component) TouchTalkFrame.uiTouchTalkFrame).gameObject.activeSelf) {
+        EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_SFX_Dating_Level_Meter", 1, null, false, 0.0f);
+        if (!isTimeUp && !TouchTalkFrame.uiTouchTalkFrame.gameObject.activeSelf) {
           if (score < 5) {
             TouchTalkFrame.uiTouchTalkFrame.OpenGui(this.roleSetting.slowly);
             ++UiTouchLive2d.totalSlowTimes;
@@ -413,9 +412,9 @@ public class UiTouchLive2d : MonoBehaviour {
           else if (score >= 5 && score <= 12)
             TouchTalkFrame.uiTouchTalkFrame.OpenGui(this.roleSetting.justOK);
         }
-        if ((UnityEngine.Object) this.touchForceWheel != (UnityEngine.Object) null) {
-          NGUITools.Destroy((UnityEngine.Object) ((Component) this.touchForceWheel).gameObject);
-          this.touchForceWheel = (TouchForce) null;
+        if (this.touchForceWheel != null) {
+          NGUITools.Destroy(this.touchForceWheel.gameObject);
+          this.touchForceWheel = null;
         }
       }
       if (score >= 3) {
@@ -438,12 +437,12 @@ public class UiTouchLive2d : MonoBehaviour {
     this.LabelBeatsNum.text = touchScore.ToString();
     if (this.nowPhase >= 5 || touchScore < this.phaseSetting.flowerCount)
       return;
-    EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_SFX_Dating_ToolTap", 1, (EnjoySound.OnCompleted) null, false, 0.0f);
+    EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_SFX_Dating_ToolTap", 1, null, false, 0.0f);
     this.ChangeRolePhase(this.nowPhase + 1);
   }
 
   private void UpdatePinch(Vector3 posPich1, float d, Vector3 posPich2) {
-    if ((UnityEngine.Object) this.touchForceWheel == (UnityEngine.Object) null) {
+    if (this.touchForceWheel == null) {
       LAppModel.isTouchMode = true;
       GameObject child = NGUITools.AddChild(this.gameObject, this.prefebTouchForces);
       this.touchForceWheel = child.GetComponent<TouchForce>();
@@ -455,24 +454,24 @@ public class UiTouchLive2d : MonoBehaviour {
         Debug.LogException(ex);
       }
     }
-    if ((UnityEngine.Object) this.touchForceWheel != (UnityEngine.Object) null) {
+    if (this.touchForceWheel != null) {
       if (this.touchForceWheel.AddForce(d))
         this.EndPinch(false);
       else {
-        Vector3 vector3_1 = Camera.main.ScreenToWorldPoint(posPich1);
-        ((Component) this.touchForceWheel).transform.localPosition = new Vector3(vector3_1.x * 100f, vector3_1.y * 100f, 0.0f);
-        if ((double) Vector3.Distance(this.prePos1, posPich1) >= 30.0) {
+        Vector3 worldPos1 = Camera.main.ScreenToWorldPoint(posPich1);
+        this.touchForceWheel.transform.localPosition = new Vector3(worldPos1.x * 100f, worldPos1.y * 100f, 0.0f);
+        if (Vector3.Distance(this.prePos1, posPich1) >= 30.0) {
           this.prePos1 = posPich1;
           GameObject heart = UnityEngine.Object.Instantiate((UnityEngine.Object) this.prefabHeart) as GameObject;
           heart.transform.parent = this.gameObject.transform;
-          heart.transform.localPosition = new Vector3(vector3_1.x * 100f, vector3_1.y * 100f, 0.0f);
+          heart.transform.localPosition = new Vector3(worldPos1.x * 100f, worldPos1.y * 100f, 0.0f);
         }
-        if ((double) Vector3.Distance(this.prePos2, posPich2) >= 30.0) {
+        if (Vector3.Distance(this.prePos2, posPich2) >= 30.0) {
           this.prePos2 = posPich2;
-          Vector3 vector3_2 = Camera.main.ScreenToWorldPoint(posPich2);
+          Vector3 worldPos2 = Camera.main.ScreenToWorldPoint(posPich2);
           GameObject heart = UnityEngine.Object.Instantiate((UnityEngine.Object) this.prefabHeart) as GameObject;
           heart.transform.parent = this.gameObject.transform;
-          heart.transform.localPosition = new Vector3(vector3_2.x * 100f, vector3_2.y * 100f, 0.0f);
+          heart.transform.localPosition = new Vector3(worldPos2.x * 100f, worldPos2.y * 100f, 0.0f);
         }
         try {
           LAppLive2DManager.Instance.TouchesMoved(posPich1);
@@ -484,27 +483,27 @@ public class UiTouchLive2d : MonoBehaviour {
   }
 
   private void AddRewardItems(string itemType, string itemId, int itemCount) {
-    UiTouchLive2d.RewardItemCounter rewardItemCounter1 = (UiTouchLive2d.RewardItemCounter) null;
+    UiTouchLive2d.RewardItemCounter one = null;
     if (this.arryRewardItems == null) {
       this.arryRewardItems = new ArrayList();
     }
     else {
       for (int index = 0; index < this.arryRewardItems.Count; ++index) {
-        UiTouchLive2d.RewardItemCounter rewardItemCounter2 = this.arryRewardItems[index] as UiTouchLive2d.RewardItemCounter;
-        if (rewardItemCounter2.itemType == itemType && rewardItemCounter2.itemId == itemId) {
-          rewardItemCounter1 = rewardItemCounter2;
-          rewardItemCounter1.itemCount += itemCount;
+        UiTouchLive2d.RewardItemCounter two = this.arryRewardItems[index] as UiTouchLive2d.RewardItemCounter;
+        if (two.itemType == itemType && two.itemId == itemId) {
+          one = two;
+          one.itemCount += itemCount;
           break;
         }
       }
     }
-    if (rewardItemCounter1 != null)
+    if (one != null)
       return;
-    rewardItemCounter1 = new UiTouchLive2d.RewardItemCounter();
-    rewardItemCounter1.itemType = itemType;
-    rewardItemCounter1.itemId = itemId;
-    rewardItemCounter1.itemCount = itemCount;
-    this.arryRewardItems.Add((object) rewardItemCounter1);
+    one = new UiTouchLive2d.RewardItemCounter();
+    one.itemType = itemType;
+    one.itemId = itemId;
+    one.itemCount = itemCount;
+    this.arryRewardItems.Add(one);
   }
 
   private void OnDestroy() {
