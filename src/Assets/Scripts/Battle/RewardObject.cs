@@ -12,31 +12,31 @@ public class RewardObject
 
 	public void PushRewardActionPoint()
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
-		jSONObject.AddField("updateType", "actionPoint");
-		jSONObject.AddField("actionPoint", Player.myPlayer.actionPoint);
+		JSONObject jsonItem = new JSONObject(JSONObject.Type.OBJECT);
+		jsonItem.AddField("updateType", "actionPoint");
+		jsonItem.AddField("actionPoint", Player.myPlayer.actionPoint);
 		if (Player.myPlayer.updateActionTime.HasValue)
 		{
-			jSONObject.AddField("updateActionTime", EnjoySystemInfo.Local2ServerTime(Player.myPlayer.updateActionTime.Value));
+			jsonItem.AddField("updateActionTime", EnjoySystemInfo.Local2ServerTime(Player.myPlayer.updateActionTime.Value));
 		}
 		else
 		{
-			jSONObject.AddField("updateActionTime", string.Empty);
+			jsonItem.AddField("updateActionTime", string.Empty);
 		}
-		this.arryItems.Add(jSONObject);
+		this.arryItems.Add(jsonItem);
 	}
 
 	public void PushRewardWithoutStorage(string itemType, string itemId, int itemCount, string updateMode)
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
+		JSONObject jsonItem = new JSONObject(JSONObject.Type.OBJECT);
 		if (updateMode != "add")
 		{
-			jSONObject.AddField("updateType", updateMode);
+			jsonItem.AddField("updateType", updateMode);
 		}
-		jSONObject.AddField("itemType", itemType);
-		jSONObject.AddField("itemId", itemId);
-		jSONObject.AddField("addCount", itemCount);
-		this.arryItems.Add(jSONObject);
+		jsonItem.AddField("itemType", itemType);
+		jsonItem.AddField("itemId", itemId);
+		jsonItem.AddField("addCount", itemCount);
+		this.arryItems.Add(jsonItem);
 	}
 
 	public RewardObject.REWARD_SATAUS PushRewardItem(string itemType, string itemId, int itemCount = 1, string giftMsg = null, string updateMode = "add", bool isUnique = false)
@@ -48,8 +48,7 @@ public class RewardObject
 			result = RewardObject.REWARD_SATAUS.Gift;
 			return result;
 		}
-		string text = itemType;
-		switch (text)
+		switch (itemType)
 		{
 		case "VAR":
 		case "數值":
@@ -92,15 +91,7 @@ public class RewardObject
 				break;
 			}
 			default:
-				Debug.LogWarning(string.Concat(new string[]
-				{
-					"RewardObject.PushRewardItem.",
-					"位置的物品兌換...(",
-					itemType,
-					",",
-					itemId,
-					")"
-				}));
+				Debug.LogWarning("RewardObject.PushRewardItem." + "位置的物品兌換...(" + itemType + "," + itemId + ")");
 				break;
 			}
 			break;
@@ -112,9 +103,9 @@ public class RewardObject
 			else
 			{
 				int storageCount = Storage.GetStorageCount(itemType, itemId);
-				int num = storageCount + itemCount;
+				int count = storageCount + itemCount;
 				int maxStorageMaterial = BaseParameters.GetMaxStorageMaterial();
-				if (num > maxStorageMaterial)
+				if (count > maxStorageMaterial)
 				{
 					if (giftMsg != null)
 					{
@@ -123,10 +114,10 @@ public class RewardObject
 					}
 					else
 					{
-						num = maxStorageMaterial - storageCount;
-						if (num > 0)
+						count = maxStorageMaterial - storageCount;
+						if (count > 0)
 						{
-							this.PushRewardStorage(itemType, itemId, num, updateMode);
+							this.PushRewardStorage(itemType, itemId, count, updateMode);
 						}
 					}
 				}
@@ -192,27 +183,19 @@ public class RewardObject
 		{
 			if (updateMode == "add")
 			{
-				Debug.Log(string.Concat(new object[]
+				Debug.Log("心情值.itemType=" + itemType + ",itemId=" + itemId + ",itemCount=" + itemCount);
+				int mood = Storage.GetStorageCount(itemType, itemId);
+				if (mood == 0)
 				{
-					"心情值.itemType=",
-					itemType,
-					",itemId=",
-					itemId,
-					",itemCount=",
-					itemCount
-				}));
-				int num2 = Storage.GetStorageCount(itemType, itemId);
-				if (num2 == 0)
-				{
-					num2 = BaseParameters.townInitalMood;
+					mood = BaseParameters.townInitalMood;
 				}
-				num2 += itemCount;
-				if (num2 > BaseParameters.townInitalMood)
+				mood += itemCount;
+				if (mood > BaseParameters.townInitalMood)
 				{
-					num2 = BaseParameters.townInitalMood;
+					mood = BaseParameters.townInitalMood;
 				}
-				Storage.SetStorage(itemType, itemId, num2);
-				this.PushRewardStorage(itemType, itemId, num2, "update");
+				Storage.SetStorage(itemType, itemId, mood);
+				this.PushRewardStorage(itemType, itemId, mood, "update");
 			}
 			else
 			{
@@ -243,73 +226,73 @@ public class RewardObject
 
 	private void PushRewardAchieve(string itemType, string itemId, int itemCount, string updateMode)
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
-		jSONObject.AddField("updateType", updateMode);
-		jSONObject.AddField("itemType", itemType);
-		jSONObject.AddField("itemId", itemId);
-		jSONObject.AddField("addCount", itemCount);
-		this.arryItems.Add(jSONObject);
+		JSONObject jsonItem = new JSONObject(JSONObject.Type.OBJECT);
+		jsonItem.AddField("updateType", updateMode);
+		jsonItem.AddField("itemType", itemType);
+		jsonItem.AddField("itemId", itemId);
+		jsonItem.AddField("addCount", itemCount);
+		this.arryItems.Add(jsonItem);
 	}
 
 	private void PushRewardGift(string itemType, string itemId, int itemCount, string giftMsg)
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
-		jSONObject.AddField("updateType", "gift");
-		jSONObject.AddField("itemType", itemType);
-		jSONObject.AddField("itemId", itemId);
-		jSONObject.AddField("addCount", itemCount);
-		jSONObject.AddField("keepDay", 14);
-		jSONObject.AddField("message", giftMsg);
-		this.arryItems.Add(jSONObject);
+		JSONObject jsonItem = new JSONObject(JSONObject.Type.OBJECT);
+		jsonItem.AddField("updateType", "gift");
+		jsonItem.AddField("itemType", itemType);
+		jsonItem.AddField("itemId", itemId);
+		jsonItem.AddField("addCount", itemCount);
+		jsonItem.AddField("keepDay", 14);
+		jsonItem.AddField("message", giftMsg);
+		this.arryItems.Add(jsonItem);
 	}
 
 	public void PushRewardAlbum(Album album)
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
-		jSONObject.AddField("updateType", "ALBUM");
-		jSONObject.AddField("storyId", album.storyId);
-		jSONObject.AddField("eventId", album.eventId);
-		jSONObject.AddField("selections", album.selections);
-		jSONObject.AddField("status", album.status);
-		this.arryItems.Add(jSONObject);
+		JSONObject jsonItem = new JSONObject(JSONObject.Type.OBJECT);
+		jsonItem.AddField("updateType", "ALBUM");
+		jsonItem.AddField("storyId", album.storyId);
+		jsonItem.AddField("eventId", album.eventId);
+		jsonItem.AddField("selections", album.selections);
+		jsonItem.AddField("status", album.status);
+		this.arryItems.Add(jsonItem);
 	}
 
 	private void PushRewardStorage(string itemType, string itemId, int itemCount, string updateMode)
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
+		JSONObject jsonItem = new JSONObject(JSONObject.Type.OBJECT);
 		if (updateMode != "add")
 		{
-			jSONObject.AddField("updateType", updateMode);
+			jsonItem.AddField("updateType", updateMode);
 		}
-		jSONObject.AddField("itemType", itemType);
-		jSONObject.AddField("itemId", itemId);
+		jsonItem.AddField("itemType", itemType);
+		jsonItem.AddField("itemId", itemId);
 		if (itemType == "RECIPE")
 		{
 			BaseRecipe recipeByID = BaseRecipe.getRecipeByID(itemId);
-			jSONObject.AddField("recipeName", recipeByID.name);
+			jsonItem.AddField("recipeName", recipeByID.name);
 		}
 		if (itemId == "BattleTicket")
 		{
-			int num = 0;
+			int ticketCount = 0;
 			if (updateMode == "update")
 			{
 				Storage.SetStorage("ART", "BattleTicket", itemCount);
-				num = itemCount;
+				ticketCount = itemCount;
 			}
 			else
 			{
-				num = Storage.AddStorage("ART", "BattleTicket", itemCount);
+				ticketCount = Storage.AddStorage("ART", "BattleTicket", itemCount);
 			}
-			jSONObject.RemoveField("updateType");
-			jSONObject.AddField("updateType", "update");
-			jSONObject.AddField("addCount", num);
+			jsonItem.RemoveField("updateType");
+			jsonItem.AddField("updateType", "update");
+			jsonItem.AddField("addCount", ticketCount);
 			if (Player.myPlayer.battleTicketTime.HasValue)
 			{
-				jSONObject.AddField("BtTime", EnjoySystemInfo.Local2ServerTime(Player.myPlayer.battleTicketTime.Value));
+				jsonItem.AddField("BtTime", EnjoySystemInfo.Local2ServerTime(Player.myPlayer.battleTicketTime.Value));
 			}
 			else
 			{
-				jSONObject.AddField("BtTime", "Now");
+				jsonItem.AddField("BtTime", "Now");
 			}
 		}
 		else
@@ -323,39 +306,39 @@ public class RewardObject
 				Debug.Log("增加庫存..." + itemType + "," + itemId + "," + itemCount);
 				Storage.AddStorage(itemType, itemId, itemCount);
 			}
-			jSONObject.AddField("addCount", itemCount);
+			jsonItem.AddField("addCount", itemCount);
 		}
-		this.arryItems.Add(jSONObject);
+		this.arryItems.Add(jsonItem);
 	}
 
 	public void PushMissionProgress(BaseMission mission)
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
+		JSONObject jsonItem = new JSONObject(JSONObject.Type.OBJECT);
 		if (mission.isActiveQuest)
 		{
-			jSONObject.AddField("quest", "QUEST");
+			jsonItem.AddField("quest", "QUEST");
 		}
-		jSONObject.AddField("updateType", "MissionUpdate");
-		jSONObject.AddField("missonId", mission.id);
-		jSONObject.AddField("missonStatus", mission.status.ToString());
+		jsonItem.AddField("updateType", "MissionUpdate");
+		jsonItem.AddField("missonId", mission.id);
+		jsonItem.AddField("missonStatus", mission.status.ToString());
 		if (mission.countEndTime.HasValue)
 		{
-			jSONObject.AddField("endTime", EnjoySystemInfo.Local2ServerTime(mission.countEndTime.Value));
+			jsonItem.AddField("endTime", EnjoySystemInfo.Local2ServerTime(mission.countEndTime.Value));
 		}
 		if (mission.arryRequire != null)
 		{
 			int i;
 			for (i = 0; i < mission.arryRequire.Length; i++)
 			{
-				jSONObject.AddField("progress" + i, mission.arryRequire[i].progress);
+				jsonItem.AddField("progress" + i, mission.arryRequire[i].progress);
 			}
 			while (i < 2)
 			{
-				jSONObject.AddField("progress" + i, 0);
+				jsonItem.AddField("progress" + i, 0);
 				i++;
 			}
 		}
-		this.arryItems.Add(jSONObject);
+		this.arryItems.Add(jsonItem);
 	}
 
 	public enum REWARD_SATAUS
