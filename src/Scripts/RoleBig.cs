@@ -139,12 +139,12 @@ public class RoleBig : MonoBehaviour {
 			}
 			if (commandTable["expression"] != null) {
 				string expression = (string)commandTable["expression"];
-				Debug.Log(string.Concat(new object[] { roleName, "換表情...", expression, "...", System.DateTime.Now }));
+				Debug.Log(roleName + "換表情..." + expression + "..." + System.DateTime.Now);
 				model.SetExpression(expression, wasOnStage);
 			}
 			if (commandTable["motion"] != null) {
 				string motion = (string)commandTable["motion"];
-				Debug.Log(string.Concat(new object[] { roleName, "換動作...", motion, "...", System.DateTime.Now }));
+				Debug.Log(roleName + "換動作..." + motion + "..." + System.DateTime.Now);
 				model.StartMotion(motion, 0, 3, hasRole);
 			} else {
 				model.SetIdleMotion(true);
