@@ -294,7 +294,7 @@ public class NewPlayerTests
 		UICamera.Click(menu.getChildGameObject("BtnMove"));
 		Frames(6);
 		Assert.True(menu.getChildGameObject("Moving").activeSelf);
-		GameFixture.Tap(UiRoom.GetRoleSD("Role01").transform.position); // the master's signed event
+		RoomTests.TapStoryMaster(); // the master's signed event
 		Frames(20);
 		Assert.Equal("StartUp_E001", UiTalk.eventId);
 	}

@@ -167,7 +167,7 @@ public class RoomTests
 	}
 
 	// a tap on the story master: the player walks to it
-	static void TapStoryMaster()
+	internal static void TapStoryMaster()
 	{
 		GameFixture.Tap(StoryMaster().transform.position);
 		RoleSD player = GameObject.Find("Role00SD").GetComponent<RoleSD>();
