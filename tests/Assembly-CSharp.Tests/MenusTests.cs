@@ -410,6 +410,14 @@ public class MenusTests
 		Assert.Equal(Color.gray, Find(friendRoom, "BtnDress").GetComponent<UISprite>().color);
 		Assert.False(Find(friendRoom, "BtnTown").activeSelf);
 		Assert.Null(Find(friendRoom, "TextureWarning").GetComponent<UITexture>().mainTexture);
+
+		// the town leaves the event button on: with no gacha it opens nothing, and the menu still answers
+		BaseGacha.arryGachas = null;
+		GameObject town = BottomMenu("town");
+		Frames(1);
+		UICamera.Click(Find(town, "BtnEvent"));
+		UICamera.Click(Find(town, "BtnMove"));
+		Assert.True(Find(town, "Moving").activeSelf);
 	}
 
 	static GameObject QuickLaunch(string showMode)

@@ -190,10 +190,10 @@ public class UiMenu : MonoBehaviour
 			UiStorage.uiStorage.OpenGui();
 			break;
 		case "BtnEvent":
-			UiRoom.isPauseEventCheck = true;
 			EnjoySound.AddSound(EnjoySound.SoundType.SoundUi, "SP_UI_Screen_pop", 1, null, true, 0f);
 			if (BaseGacha.arryGachas != null && BaseGacha.arryGachas.Count > 0)
 			{
+				UiRoom.isPauseEventCheck = true;
 				UiLoading.Beginning("alpha", new EnjoyParameters.OnCompleted(this.GoGacha));
 			}
 			break;
